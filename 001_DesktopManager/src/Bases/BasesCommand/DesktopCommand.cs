@@ -1,0 +1,69 @@
+using System;
+using System.Windows;
+using System.Windows.Threading;
+using DesktopManager.ComponentsView.ViewModels;
+using DesktopManager.ComponentsView.ViewModels.DesktopsViewModel;
+using FrameworkBases.AsbtractBases.MainBases;
+using FrameworkBases.Interfaces;
+using FrameworkTools.Tools.UC;
+
+namespace DesktopManager.Bases.BasesCommand
+{
+    public class DesktopCommand : Commands.AbstractCommand.AbstractDeskCommand
+    {
+        public int Position { get; set; }
+        public MainWindow CurrentView { get; set; }
+
+        public DesktopCommand(int position)
+        {
+            Initialized();
+
+            Position = position;
+        }
+
+
+        /// <summary>
+        /// Must be called before Start, which reads CurrentView's DataContext as the main view
+        /// model.
+        /// </summary>
+        public void SetInitializedData(MainWindow mainWindow)
+        {
+            CurrentView = mainWindow;
+        }
+
+        /// <summary>
+        /// Queued on the dispatcher. parameter must be non-null and parse as an int, or the queued
+        /// action throws.
+        /// </summary>
+        public override void Start(object parameter)
+        {
+            Application.Current.Dispatcher?.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
+            {
+                var viewModel = CurrentView.DataContext as MainWindowViewModel;
+
+                // The list is taken once and walked twice, so every note is deleted before any
+                // note is saved.
+                var allPostIts = viewModel.GetAllPostIts();
+                foreach (PostIt postIt in allPostIts)
+                {
+                    postIt.DeletePostIt();
+                }
+
+                foreach (PostIt postIt in allPostIts)
+                {
+                    postIt.SavePostIt();
+                }
+
+                viewModel.CmdClosePostIt.SetInitializedData(viewModel);
+                viewModel.CmdClosePostIt.Execute(null);
+
+                // parameter is the target desktop as text. It is stored in Position and passed to
+                // the new view model.
+                string value = parameter.ToString();
+                Position = int.Parse(value);
+                MainWindowViewModel viewModelDesktop = new MainWindowViewModel(CurrentView, value, false);
+                viewModelDesktop.SetInitializedData(CurrentView);
+            }));
+        }
+    }
+}

@@ -1,0 +1,98 @@
+using System;
+using System.Windows;
+using System.Windows.Media.Imaging;
+using DesktopManager.Bases.Commands.Abstracts;
+using System.Windows.Input;
+using System.Windows.Threading;
+using System.IO;
+using FrameworkTools.Tools.MiniTools;
+using FrameworkBases.Behaviors;
+using DesktopManager.Popups;
+using DesktopManager.Popups.ViewModels;
+using BusinessLogic;
+
+namespace DesktopManager.Commands
+{
+    /// <summary>
+    /// Classe gérant les commandes de l'interface utilisateurs.
+    /// </summary>
+    public class CommandActionClass : DesktopManager.Bases.Commands.AbstractCommand.AbstractDeskCommand
+    {
+        #region Constructeur
+
+        /// <summary>
+        /// Constructeur de la classe CommandActionClass qui hérite de AbstractCommand.
+        /// </summary>
+        public CommandActionClass():base()
+        {
+            Initialized();
+        }
+
+        #endregion
+
+        #region Champs
+
+        // MainWindow
+        private MainWindow _currentView;
+
+        public MainWindow CurrentView
+        {
+            get { return _currentView; }
+            set { _currentView = value; }
+        }
+
+        #endregion
+
+        #region Méthodes
+        /// <summary>
+        /// Permet d'initialiser la MainWindow.
+        /// </summary>
+        /// <param name="mainWindow">La MainWindow.</param>
+        public void SetInitializedData(IMainWindow mainWindow)
+        {
+            // A view that is not a MainWindow gives null.
+            CurrentView = mainWindow as MainWindow;
+        }
+
+        /// <summary>
+        /// Initialise la commande click d'un outils spécifié.
+        /// </summary>
+        /// <param name="parameter">le paramètre.</param>
+        public override void Start(object parameter)
+        {
+            // Queued on the UI thread, so Start may be called from any thread and returns before
+            // the window exists; each call opens another window.
+            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate()
+            {
+                Window windows = new Window();
+                // The icon path depends on the working directory.
+                windows.Icon = new BitmapImage(new Uri(Directory.GetCurrentDirectory() + "/Datas/Logos/logoradio.jpg", UriKind.RelativeOrAbsolute));
+                // With WindowStyle None there is no title bar; dragging with the left button is
+                // the only way to move the window.
+                windows.MouseLeftButtonDown += popupPlayer_MouseLeftButtonDown;
+                windows.ResizeMode = ResizeMode.NoResize;
+                var miniTools = new MiniTools();
+                // SetInitializedData must run before Start, or MiniTools gets null.
+                miniTools.SetInitializedData(CurrentView);
+                windows.Content = miniTools;
+                // Adds 20 to each side length; a 300 by 200 MiniTools gives a 320 by 220 window.
+                windows.Height = miniTools.Height +20;
+                windows.Width = miniTools.Width + 20;
+                windows.AllowsTransparency = false;
+                windows.Topmost = true;
+                windows.WindowStyle = WindowStyle.None;
+                windows.WindowStartupLocation = WindowStartupLocation.CenterScreen;
+                windows.Show();
+
+            }));
+        }
+
+        protected  void popupPlayer_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            (sender as Window).DragMove();
+        }
+        #endregion
+
+
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Imaging;
+
+
+namespace DesktopManager.Popups
+{
+    /// <summary>
+    /// Interaction logic for OpenFilePopupScreen.xaml
+    /// </summary>
+    public partial class OpenFilePopupScreen : Window
+    {
+       public OpenFilePopupScreen()
+        {
+            this.InitializeComponent();
+
+            Icon = new BitmapImage(new System.Uri(string.Format(FxResources.DesktopManager.Display.Images.PersonalPathPicture, System.IO.Directory.GetCurrentDirectory(), FxResources.DesktopManager.Display.Images.WindowPersonalXmlPath), System.UriKind.RelativeOrAbsolute));
+
+            
+        }
+
+    }
+}
