@@ -112,9 +112,8 @@ namespace ExtractCDA
                     tinfo.RedBookTrackLength = (RedBookStruct)br.ReadInt32();
                     // End is one past the last sector, e.g. start 150 plus length 1000 gives 1150.
                     tinfo.EndTrackHSG = tinfo.StartTrackHSG + tinfo.TrackLengthHSG;
-                    // The +1 counts one extra sector: for length 1000 the size is 1001 * 2352 =
-                    // 2354352 bytes.
-                    tinfo.TrackSize = (tinfo.EndTrackHSG - tinfo.StartTrackHSG + 1) * RAW_SECTOR_SIZE;
+                    // For length 1000 the size is 1000 * 2352 = 2352000 bytes.
+                    tinfo.TrackSize = tinfo.TrackLengthHSG * RAW_SECTOR_SIZE;
                 }
             }
             br.Close();

@@ -329,11 +329,12 @@ namespace ExtractCDA
 
                 int length_wav_bytes = 0;
                 int total_sectors = track.EndTrackHSG - track.StartTrackHSG;
-                // Stops while a full batch still fits before the track end, so up to the last 27
-                // sectors are not read.
-                while (currentLba + sectors < track.EndTrackHSG)
+                // Reads full batches, then the sectors left before the track end as one last,
+                // shorter batch.
+                while (currentLba < track.EndTrackHSG)
                 {
                     RAW_READ_INFO struct1 = new RAW_READ_INFO();
+                    sectors = Math.Min(LARGEST_SECTORS_PER_READ, track.EndTrackHSG - currentLba);
 
 
                     // The raw read takes its offset in 2048-byte units even though each returned
@@ -354,13 +355,12 @@ namespace ExtractCDA
 
                     if (succes)
                     {
-                        // Copies the whole buffer, so every successful batch adds 63504 bytes to
-                        // the data length.
+                        // Copies the sectors of this batch: 63504 bytes for a full one.
                         Marshal.Copy(bufferArrayptr, rawbytes,
-                            0, rawbytes.Length);
-                        bwout.Write(rawbytes);
+                            0, sectors * RAW_SECTOR_SIZE);
+                        bwout.Write(rawbytes, 0, sectors * RAW_SECTOR_SIZE);
 
-                        length_wav_bytes += rawbytes.Length;
+                        length_wav_bytes += sectors * RAW_SECTOR_SIZE;
                         // Increment lba
                         currentLba += sectors;
                         
@@ -402,9 +402,8 @@ namespace ExtractCDA
                 
                 // RIFF Header
                 wch.ChunkId = "RIFF".ToCharArray();
-                // RIFF size covers everything after the 8-byte RIFF header; subtracting 4 adds the
-                // 4 bytes of the size field itself.
-                wch.ChunkSize = (int)bwout.BaseStream.Length - 4;
+                // RIFF size covers everything after the 8-byte RIFF header.
+                wch.ChunkSize = (int)bwout.BaseStream.Length - 8;
                 Marshal.StructureToPtr(wch, bufferArrayptr, true);
                 Marshal.Copy(bufferArrayptr, rawbytes, 0, rawbytes.Length);
                 bwout.Seek(0, SeekOrigin.Begin);
