@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-namespace Logger
+namespace LoggingTools.Logger
 {
   public partial class MessageLoggerView : UserControl
   {

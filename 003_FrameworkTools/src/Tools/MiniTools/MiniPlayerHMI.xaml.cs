@@ -1,14 +1,19 @@
+using System.Windows;
 using System.Windows.Controls;
 
 namespace FrameworkTools.Tools.MiniTools
 {
-    public partial class MiniPlayerHMI : UserControl
+  /// <summary>
+  /// Logique d'interaction pour MiniPlayerHMI.xaml
+  /// </summary>
+  public partial class MiniPlayerHMI : UserControl
+  {
+    /// <summary>
+    /// Only loads the XAML layout; its named elements exist after this call.
+    /// </summary>
+    public MiniPlayerHMI()
     {
-        public MiniPlayerHMI()
-        {
-            // Named controls stay null until this runs; the StaticResource button styles must
-            // already resolve.
-            InitializeComponent();
-        }
+      InitializeComponent();
     }
+  }
 }

@@ -1,14 +1,19 @@
+using System.Windows;
 using System.Windows.Controls;
 
 namespace FrameworkTools.Tools.MiniTools
 {
-    public partial class MiniPostITHMI : UserControl
+  /// <summary>
+  /// Logique d'interaction pour MiniPostITHMI.xaml
+  /// </summary>
+  public partial class MiniPostITHMI : UserControl
+  {
+    /// <summary>
+    /// Only loads the XAML layout; its named elements exist after this call.
+    /// </summary>
+    public MiniPostITHMI()
     {
-        public MiniPostITHMI()
-        {
-            // The CloseButton and MapButton templates must resolve from outer resources, or
-            // loading throws.
-            InitializeComponent();
-        }
+      InitializeComponent();
     }
+  }
 }

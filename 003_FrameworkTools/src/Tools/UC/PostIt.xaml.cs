@@ -1,93 +1,107 @@
-#region
-
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using System.Windows.Threading;
 using BusinessLogic;
 using FrameworkBases.Interfaces;
 using FrameworkTools.Tools.AddOns.PostIT;
 using FrameworkTools.Tools.UC.Commands;
 
-#endregion
-
-
-
-// ReSharper disable once CheckNamespace
 namespace FrameworkTools.Tools.UC
 {
     /// <summary>
-    ///     Interaction logic for PostIt.xaml
+    /// Logique d'interaction pour PostIt.xaml
     /// </summary>
-    public partial class PostIt : IPostIt
+    public partial class PostIt : Window, IPostIt
     {
-        private static int position;
+        private CommandToolPostIt cmdPostIt = new CommandToolPostIt();
+        private static int position = 0;
+        private IMainViewModel mainViewModel;
 
-        private readonly CommandToolPostIt cmdPostIt = new CommandToolPostIt();
-        private IMainViewModel _mainViewModel;
-
-        // All Variables
         private CommandSavePostIt cmdSavePostIt;
-        private CommandDeletePostIt cmdDeletePostIt;
-        private CommandToolPostIt cmdToolPostIt;
-
 
         /// <summary>
-        /// _mainViewModel is not set here; SetInitializedData must run before GetIdDesktop, closing
-        /// or adding a note.
+        /// Property CmdSavePostIt
         /// </summary>
+        public CommandSavePostIt CmdSavePostIt
+        {
+            get
+            {
+                if (cmdSavePostIt == null)
+                {
+                    cmdSavePostIt = new CommandSavePostIt();
+
+                }
+                return cmdSavePostIt;
+            }
+        }
+
+        #region Methods
+        /// <summary>
+        /// Construct PostIt
+        /// </summary>
+        /// <param name="mainViewModel"></param>
         public PostIt(IMainViewModel mainViewModel)
         {
             InitializeComponent();
-            Icon = new BitmapImage(new Uri(Directory.GetCurrentDirectory() + "\\Resources\\Images\\Icone_App.ico", UriKind.RelativeOrAbsolute));
-            double width = SystemParameters.PrimaryScreenWidth;
-            double height = SystemParameters.PrimaryScreenHeight;
 
-            var model = new PostITViewModel(mainViewModel);
-            // The window is 240 wide, so this leaves a 10 px gap at the right edge: on a 1920 px
-            // screen, Left is 1670 and the right edge is 1910.
-            Left = SystemParameters.PrimaryScreenWidth - 250;
-            DataContext = model;
+            //setting postit icon
+
+            Icon = new BitmapImage(new Uri(System.IO.Directory.GetCurrentDirectory()
+                + "/dramebexLogo.ico", UriKind.RelativeOrAbsolute));
+
+            var screenWidth = SystemParameters.PrimaryScreenWidth;
+
+            var data = new PostITViewModel(mainViewModel);
+
+            this.Left = screenWidth - 250;
+            this.DataContext = data;
+
             position += 5;
-            // The save command gets the constructor's model, even though _mainViewModel is still
-            // null at this point.
-            CmdSavePostIt.SetInitializedData(mainViewModel, this);
-         
-        }
+            this.CmdSavePostIt.SetInitializedData(mainViewModel, this);
 
-        public string  GetIdDesktop() {
-            return _mainViewModel.GetIdentifier();
-        }
-
-        public void SetInitializedData(IMainViewModel mainViewModel)
-        {
-            _mainViewModel = mainViewModel;
         }
 
         /// <summary>
-        /// The note is deleted and removed from the workspace list while the window is still open;
-        /// Close comes last.
+        /// Method to get desktop current ID
         /// </summary>
+        /// <returns></returns>
+        public string GetIdDesktop()
+        {
+            return this.mainViewModel.GetIdentifier();
+        }
+
+        /// <summary>
+        ///  Method to setInitialized Data
+        /// </summary>
+        /// <param name="mainViewModel"></param>
+        public void SetInitializedData(IMainViewModel mainViewModel)
+        {
+            this.mainViewModel = mainViewModel;
+
+      
+        }
+
+
         private void MetataDataClose_Click(object sender, RoutedEventArgs e)
         {
             position += 5;
             DeletePostIt();
-            bool resultat = _mainViewModel.GetAllPostIts().Remove(this);
 
-            Close();
-        }
-
-        public CommandSavePostIt CmdSavePostIt
-        {
-            get { return cmdSavePostIt ?? (cmdSavePostIt = new CommandSavePostIt()); }
+            this.mainViewModel.GetAllPostIts().Remove(this);
+            this.Close();
         }
 
         /// <summary>
-        /// The delete command is built once and keeps whatever _mainViewModel held on first read,
-        /// so it must not be read before SetInitializedData.
+        /// Property cmdDeletePostIt
+        /// </summary>
+        private CommandDeletePostIt cmdDeletePostIt;
+
+        /// <summary>
+        /// Property CmdDeletePostIt
         /// </summary>
         public CommandDeletePostIt CmdDeletePostIt
         {
@@ -96,61 +110,83 @@ namespace FrameworkTools.Tools.UC
                 if (cmdDeletePostIt == null)
                 {
                     cmdDeletePostIt = new CommandDeletePostIt();
-                    this.cmdDeletePostIt.SetInitializedData(_mainViewModel,this);
+                    cmdDeletePostIt.SetInitializedData(this.mainViewModel, this);
+
+
                 }
                 return cmdDeletePostIt;
             }
         }
 
+        /// <summary>
+        /// Property CmdToolPostIt
+        /// </summary>
         public CommandToolPostIt CmdToolPostIt
         {
-            get { return cmdToolPostIt ?? (cmdToolPostIt = new CommandToolPostIt()); }
+            get
+            {
+                if (cmdToolPostIt == null)
+                {
+                    cmdToolPostIt = new CommandToolPostIt();
+
+                }
+                return cmdToolPostIt;
+            }
         }
 
+        /// <summary>
+        /// Property cmdToolPostIt
+        /// </summary>
+        private CommandToolPostIt cmdToolPostIt;
         private void MetataDataAdd_Click(object sender, RoutedEventArgs e)
         {
-            // Deferred until the click handler returns. Both commands are rebound to the current
-            // model before the new note is created.
-            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
-                                                                      {
-                                                                          this.CmdToolPostIt.SetInitializedData(_mainViewModel);
-                                                                          this.CmdSavePostIt.SetInitializedData(_mainViewModel,this);
-                                                                          CmdToolPostIt.Execute(null);
-                                                                      }));
+            Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(
+            delegate ()
+            {
+                this.CmdToolPostIt.SetInitializedData(this.mainViewModel);
+                this.CmdSavePostIt.SetInitializedData(this.mainViewModel, this);
+                // The new note opens lower by the offset that each note's opening and closing adds.
+                this.CmdToolPostIt.TopValue = position;
+                this.CmdToolPostIt.Execute(null);
+
+            }));
         }
 
         public void SavePostIt()
         {
-            CmdSavePostIt.Execute(null); //c'est une fonction void comme ça
+            CmdSavePostIt.Execute(null);
         }
 
-        public void DeletePostIt()
+        public void DeletePostIt() 
         {
-            CmdDeletePostIt.Execute(null); //c'est une fonction void comme ça
+            this.CmdDeletePostIt.Execute(null);
         }
 
-        /// <summary>
-        /// The clicked swatch's colour goes into both stops of all three gradients (frame, title
-        /// bar and text), so the note is one flat colour.
-        /// </summary>
+
+        //Change PostIt Colors
         private void ColorPalette_Click(object sender, RoutedEventArgs e)
         {
-            GradientStop gradientStop= PaletteBorder.FindName("GradientStopTop") as GradientStop;
-            GradientStop gradientStop1 = PaletteBorder.FindName("GradientStopBottom") as GradientStop;
-            Button btn = (sender as Button).FindName("ButtonToolsClick") as Button;
-            // Each palette button's Background is bound to a SolidColorBrush item, so this cast
-            // holds.
-            gradientStop.Color = ((btn.Background as SolidColorBrush).Color);
-            gradientStop1.Color = ((btn.Background as SolidColorBrush).Color);
-            StackPanel stack = PaletteBorder.FindName("stackPanelTitlePostIt") as StackPanel;
-            GradientStop gradientStop2 = stack.FindName("GradientStopTop2") as GradientStop;
-            GradientStop gradientStop3 = stack.FindName("GradientStopBottom2") as GradientStop;
-            gradientStop2.Color = ((btn.Background as SolidColorBrush).Color);
-            gradientStop3.Color = ((btn.Background as SolidColorBrush).Color);
-            GradientStop gradientStop4 = ContentTextBox.FindName("GradientStopTop3") as GradientStop;
-            GradientStop gradientStop5 = ContentTextBox.FindName("GradientStopBottom3") as GradientStop;
-            gradientStop4.Color = ((btn.Background as SolidColorBrush).Color);
-            gradientStop5.Color = ((btn.Background as SolidColorBrush).Color);
+            GradientStop c0 = this.BdrMetadatas.FindName("ColorOffsetX1") as GradientStop;
+            GradientStop y0 = this.BdrMetadatas.FindName("ColorOffsetY1") as GradientStop;
+
+            Button btn = (sender as Button).FindName("BtnPalette") as Button;
+
+            c0.Color = ((btn as Button).Background as SolidColorBrush).Color;
+            y0.Color = ((btn as Button).Background as SolidColorBrush).Color;
+
+
+            GradientStop c1 = (this.BdrMetadatas.FindName("StackPanelPostIT") as StackPanel).FindName("ColorOffsetX2") as GradientStop;
+            GradientStop y1 = (this.BdrMetadatas.FindName("StackPanelPostIT") as StackPanel).FindName("ColorOffsetY2") as GradientStop;
+            c1.Color = ((btn as Button).Background as SolidColorBrush).Color;
+            y1.Color = ((btn as Button).Background as SolidColorBrush).Color;
+
+            GradientStop c2 = (this.TxtMetadata.FindName("ColorOffsetX3") as GradientStop);
+            GradientStop y2 = (this.TxtMetadata.FindName("ColorOffsetY3") as GradientStop);
+            c2.Color = ((btn as Button).Background as SolidColorBrush).Color;
+            y2.Color = ((btn as Button).Background as SolidColorBrush).Color;
         }
+        #endregion Methods
+
+
     }
 }

@@ -1,4 +1,4 @@
-using JalvoTecPro;
+using DesktopManager;
 using System.Windows.Media;
 
 namespace FrameworkTools.Tools.AddOns.PostIT

@@ -1,5 +1,5 @@
 using BusinessLogic;
-using JalvoTecPro;
+using DesktopManager;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using BusinessLogic;
 using FrameworkBases.Interfaces;
-using JalvoTecPro.Bases.Commands.AbstractCommand;
+using DesktopManager.Bases.Commands.AbstractCommand;
 
 namespace FrameworkTools.Tools.UC.Commands
 {

@@ -1,6 +1,6 @@
 using BusinessLogic;
 using FrameworkBases.Extensions;
-using JalvoTecPro.Bases.Commands.AbstractCommand;
+using DesktopManager.Bases.Commands.AbstractCommand;
 using System;
 using System.Xml;
 
@@ -87,8 +87,15 @@ namespace FrameworkTools.Tools.UC.Commands
 
             if (postitsNode != null &&  postitsNode.Count > 0)
             {
-                if (postitsNode[0].HasChildNodes)
-                    postitsNode[0].RemoveChild(postitsNode[0].FirstChild);
+                // Removes the entry of the note being closed.
+                foreach (XmlNode postit in postitsNode[0].ChildNodes)
+                {
+                    if (postit["Value"]?.InnerText == PostItView.TxtMetadata.Text)
+                    {
+                        postitsNode[0].RemoveChild(postit);
+                        break;
+                    }
+                }
             }
 
             xmlDoc.ToXDocument().Save(DramebexDesktopFolder + @"\Configurations" + $"/{ConfigNameFile}");

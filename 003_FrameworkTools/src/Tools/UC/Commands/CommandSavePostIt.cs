@@ -1,6 +1,6 @@
 using BusinessLogic;
 using FrameworkBases.Extensions;
-using JalvoTecPro.Bases.Commands.AbstractCommand;
+using DesktopManager.Bases.Commands.AbstractCommand;
 using System;
 using System.Windows.Controls;
 using System.Xml;

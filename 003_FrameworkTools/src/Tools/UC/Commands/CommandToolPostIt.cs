@@ -1,5 +1,5 @@
 using BusinessLogic;
-using JalvoTecPro.Bases.Commands.AbstractCommand;
+using DesktopManager.Bases.Commands.AbstractCommand;
 using System;
 using System.Windows;
 using System.Windows.Input;
@@ -79,7 +79,7 @@ namespace FrameworkTools.Tools.UC.Commands
                                post.AllowsTransparency = true;
                                post.WindowStyle = WindowStyle.None;
                                post.MouseLeftButtonDown += new MouseButtonEventHandler(postIt_MouseLeftButtonDown);
-                               post.Top += TopValue;
+                               post.Top = TopValue;
                                post.Show();
                            }
                            catch (Exception e)

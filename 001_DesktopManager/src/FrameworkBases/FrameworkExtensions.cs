@@ -1,0 +1,19 @@
+using System.Xml;
+using System.Xml.Linq;
+
+namespace FrameworkBases.Extensions
+{
+    /// <summary>
+    /// Extension methods of the framework.
+    /// </summary>
+    public static class FrameworkExtensions
+    {
+        public static XDocument ToXDocument(this XmlDocument xmlDocument)
+        {
+            using (var reader = new XmlNodeReader(xmlDocument))
+            {
+                return XDocument.Load(reader);
+            }
+        }
+    }
+}
