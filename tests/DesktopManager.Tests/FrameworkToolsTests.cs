@@ -1,4 +1,6 @@
-using FrameworkTools;
+extern alias desktop;
+
+using desktop::FrameworkTools;
 using Xunit;
 
 namespace DesktopManager.Tests

@@ -195,12 +195,13 @@ namespace ExtractCDA
 				//Nombre de secteur dans la piste à extraire
 				int SectorNumbers=track.EndTrackHSG-track.StartTrackHSG;
 				
-				// Reads only while a whole 27-sector block fits before the track end. For a
-				// 100-sector track, blocks start at 0, 27 and 54, so 81 sectors are written.
-				while(SectorOffset + Sectors < track.EndTrackHSG)
+				// Reads full batches, then the sectors left before the track end as one last,
+				// shorter batch.
+				while(SectorOffset < track.EndTrackHSG)
 				{
 					RAW_READ_INFO CdromRawRead;
 					CdromRawRead = new RAW_READ_INFO() ;
+					Sectors = Math.Min(LARGEST_SECTORS_PER_READ, track.EndTrackHSG - SectorOffset);
 					// The driver takes the offset as sector × 2048, not × 2352, even for raw
 					// reads.
 					CdromRawRead.DiskOffset.LowPart = SectorOffset*2048 ;
@@ -214,9 +215,10 @@ namespace ExtractCDA
 					status=NativeMethods.DeviceIoControl(m_hDevice,IOCTL_CDROM_RAW_READ, ptrRawRead,(uint) Marshal.SizeOf(CdromRawRead), ptrWch ,(uint)iSize , ref BytesReturned , IntPtr.Zero);
 					if (status)
 					{
-						Marshal.Copy(ptrWch,tbl,0, iSize);
-						BW.Write(tbl);
-						SizeExtract=SizeExtract+tbl.Length;
+						// Copies the sectors of this batch: 63504 bytes for a full one.
+						Marshal.Copy(ptrWch,tbl,0, Sectors*RAW_SECTOR_SIZE);
+						BW.Write(tbl, 0, Sectors*RAW_SECTOR_SIZE);
+						SizeExtract=SizeExtract+Sectors*RAW_SECTOR_SIZE;
 						SectorOffset = SectorOffset + Sectors ;
 					}
 					else
@@ -245,7 +247,8 @@ namespace ExtractCDA
 				BW.BaseStream.Seek( pos_TagData,SeekOrigin.Begin) ;
 				BW.Write(tbl);
 				WCH.ChunkId = "RIFF".ToCharArray();
-				WCH.ChunkSize = (int) BW.BaseStream.Length - 4;
+				// RIFF size covers everything after the 8-byte RIFF header.
+				WCH.ChunkSize = (int) BW.BaseStream.Length - 8;
 				
 				Marshal.StructureToPtr(WCH,ptrWch, true);
 				Marshal.Copy(ptrWch,tbl,0,tbl.Length );

@@ -136,15 +136,17 @@ namespace ExtractCDA
 		#region buttonExtractOne_Click
 		void buttonExtractOne_Click(object sender, EventArgs e)
 		{
-			// Each click adds another subscription on the same eat instance.
+			// Removing first keeps exactly one subscription however often the button is clicked.
+			eat.Progression -= new ExtractTrackEventHandler(this.ExtractAudioTrack_OnProgression);
 			eat.Progression += new ExtractTrackEventHandler(this.ExtractAudioTrack_OnProgression);
 			//gère les erreurs saisies pour le nom du fichier
-			eat.ExtractOneTrack(tis[0],ComboBoxDrive.SelectedItem.ToString().Substring(0,2),Path.Combine(OpenDirectoryName+"\\",(string.IsNullOrEmpty(textBoxOuputName.Text)? tis[0].Name: textBoxOuputName.Text) + ".wav"));
+			eat.ExtractOneTrack(trackSelected[0],ComboBoxDrive.SelectedItem.ToString().Substring(0,2),Path.Combine(OpenDirectoryName+"\\",(string.IsNullOrEmpty(textBoxOuputName.Text)? trackSelected[0].Name: textBoxOuputName.Text) + ".wav"));
 		}
 		#endregion
 		#region buttonExtract_Click
 		void buttonExtract_Click(object sender, EventArgs e)
 		{
+			eat.Progression -= new ExtractTrackEventHandler(this.ExtractAudioTrack_OnProgression);
 			eat.Progression += new ExtractTrackEventHandler(this.ExtractAudioTrack_OnProgression);
 			// trackSelected holds at most the one row picked in the grid.
 			eat.ExtrackTracks(trackSelected.ToArray(), ComboBoxDrive.SelectedItem.ToString().Substring(0,2),OpenDirectoryName);

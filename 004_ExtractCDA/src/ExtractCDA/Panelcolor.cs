@@ -1,6 +1,6 @@
 #region Using Directives
 
-using JalvoTec;
+using DesktopManager;
 using System.Windows.Media;
 
 #endregion

@@ -18,7 +18,7 @@ using System.Windows.Threading;
 using JalvoTec.Commands;
 using Microsoft.Win32;
 using MusicPlayerComponent.Mp3Player;
-using NetAudio.Wave;
+using NAudio.Wave;
 using NetAudioWpfDemo;
 using NetAudioWpfDemo.AudioPlaybackDemo;
 using NetAudioWpfDemo.EqualizationDemo;
@@ -29,7 +29,7 @@ using System.ComponentModel.Composition;
 namespace JalvoTec
 {
     [Export(typeof(IModule))]
-    public partial class Mp3Player : UserControl
+    public partial class Mp3Player : UserControl, IModule
     {
 
 
@@ -83,7 +83,7 @@ namespace JalvoTec
         private static extern long mciSendString(string strCommand, StringBuilder strReturn, int iReturnLength, int hwndCallback);
 
 
-        [ImportMany(typeof(IVisualizationPlugin))]
+        [Import(typeof(IVisualizationPlugin))]
         public IVisualizationPlugin Visualization { get; set; }
 
         public void SetVisualization(IVisualizationPlugin Visualization)

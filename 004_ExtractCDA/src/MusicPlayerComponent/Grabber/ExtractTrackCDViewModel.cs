@@ -6,7 +6,7 @@ using System.Reflection;
 using System.Windows.Media;
 using BusinessLogic;
 using ExtractCDA;
-using JalvoTec;
+using DesktopManager;
 
 namespace MusicPlayerComponent.Grabber
 {
