@@ -27,6 +27,7 @@ namespace DesktopManager
             try
             {
                 MainWindow window = new MainWindow();
+                window.Show();
 
                 // Only this assembly is scanned, so IModule exports in other assemblies are not
                 // discovered.

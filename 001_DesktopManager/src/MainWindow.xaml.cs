@@ -28,6 +28,7 @@ using DesktopManager.Properties;
 
 using LoggingTools;
 using LoggingTools.Logger;
+using LicencingService;
 
 using RssFluxWindow;
 
@@ -692,7 +693,7 @@ namespace DesktopManager
                 {
                     MenuItem item = MenuItems[n];
 
-                    var command = new DesktopManager.Commands.CommandActionOpenDesktopClass(this, nlm.Attributes["ConfigID"].Value);
+                    var command = new DesktopCommand(int.Parse(nlm.Attributes["ConfigID"].Value));
 
                     command.SetInitializedData(this);
 
@@ -762,7 +763,7 @@ namespace DesktopManager
 
                 for (int i=0;i<menuItems.Count;i++)
                 {
-                    var command = new DesktopManager.Commands.CommandActionOpenDesktopClass(this, (i+1).ToString());
+                    var command = new DesktopCommand(i + 1);
 
                     command.SetInitializedData(this);
 

@@ -1,11 +1,9 @@
-using DesktopManager.Tools.EventArgs;
 using DesktopManager.Tools.UC;
 using DesktopManager.ViewModels;
 using FrameworkBases.Interfaces;
 using LicencingService;
 using LoggingTools;
 using MusicPlayerComponent;
-using MusicPlayerComponent.ViewModels;
 using System;
 using System.Diagnostics;
 using System.Windows;

@@ -1,9 +1,8 @@
+using DesktopManager.Tools.UC;
 using DesktopManager.ViewModels;
 using FrameworkBases.Interfaces;
 using LoggingTools;
 using MusicPlayerComponent;
-using MusicPlayerComponent.ViewModels;
-using GenuisCalculate;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,12 +1,10 @@
 using System;
 using System.Windows;
 using System.Windows.Media.Imaging;
-using DesktopManager.Bases.Commands.Abstracts;
 using System.Windows.Input;
 using System.Windows.Threading;
 using System.IO;
 using FrameworkTools.Tools.MiniTools;
-using FrameworkBases.Behaviors;
 using DesktopManager.Popups;
 using DesktopManager.Popups.ViewModels;
 using BusinessLogic;

@@ -1,3 +1,4 @@
+using System.Windows.Media.Imaging;
 using System.Xml;
 using System.Xml.Linq;
 
@@ -14,6 +15,14 @@ namespace FrameworkBases.Extensions
             {
                 return XDocument.Load(reader);
             }
+        }
+
+        /// <summary>
+        /// The icon of the file, as ExtendedClass caches it.
+        /// </summary>
+        public static BitmapImage UpdateIconBitmapImage(this BitmapImage bitmapImage, string fileName)
+        {
+            return DesktopManager.ExtendedClass.UpdateIconBitmapImage(bitmapImage, fileName, null);
         }
     }
 }

@@ -1,9 +1,7 @@
 namespace DesktopManager.Hmi
 {
     using DesktopManager.Hmi.Main;
-    using DesktopManager.Runtime;
     using DesktopManager.Tools.UC;
-    using LicencingService;
     using LoggingTools;
     using System;
     using System.Windows;

@@ -4,7 +4,7 @@ using DesktopManager.Hmi.Main;
 using DesktopManager.ViewModels;
 using FrameworkBases.Extensions;
 using LicencingService;
-using LoggingTools;
+using Logger = LoggingTools.Logger;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -298,11 +298,11 @@ namespace DesktopManager.Popups
                         var mosaic = new ControlMosaic();
                         mosaic.Width = 400;
                         mosaic.SetInitializedData(currentWindow);
-                        currentWindow.ContainerMosaic.Content = mosaic;
+                        currentWindow.col1.Content = mosaic;
                         var mosaicBottom = new MosaicBottom();
                         mosaicBottom.Width = SystemParameters.WorkArea.Width;
                         mosaicBottom.SetInitializedData(currentWindow);
-                        currentWindow.ContainerMosaicBottom.Content = mosaicBottom;
+                        currentWindow.whiteCap.Content = mosaicBottom;
                         (this.Parent as Window).Close();
                     }));
                     

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using LicencingService;
-using LicencingService.Rules;
 using FxResources.DesktopManager.Display;
 using System.Security.Cryptography;
 using System.Windows.Controls.Primitives;

@@ -9,7 +9,6 @@ using DesktopManager.Commands;
 using DesktopManager.Commands.DesktopActions;
 using FrameworkBases;
 using System.Xml;
-using BusinessLogic.GenuisCalculating.DataObjectView;
 using LoggingTools.Logger;
 using MusicPlayerComponent;
 
@@ -332,9 +331,9 @@ namespace DesktopManager.Tools
                     Grid.SetRow(toggleButton, CreateDesktopCommand.RowIndex);
                     toggleButton.Margin = new Thickness(5);
 
-                    currentWindow.MainGridLayout.Children.Add(toggleButton);
+                    currentWindow.MainGrid.Children.Add(toggleButton);
                     // This forces a layout pass after every button is added.
-                    currentWindow.MainGridLayout.UpdateLayout();
+                    currentWindow.MainGrid.UpdateLayout();
                 }
             }
         }

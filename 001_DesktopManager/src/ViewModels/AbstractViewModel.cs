@@ -1,28 +1,20 @@
-using AppRss.Services;
 using BusinessLogic;
 using DesktopManager.Popups.ViewModels;
-using DesktopManager.ServicesInterne;
 using DesktopManager.Tools.UC;
-using DesktopManager.Tools.Values;
 using DesktopManager.ViewModels;
-using DesktopManager.Windows;
 using FrameworkBases.Extensions;
 using FrameworkBases.Interfaces;
 using FrameworkTools.Tools;
-using License;
 using LoggingTools.Logger;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
-using System.CoreBase.Services.Implements;
 using System.Media;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Resources;
 using System.Xml;
-using TheFrameworkForAll.Src.WPF.ViewModels;
-using Tools;
 
 namespace DesktopManager.ViewModels
 {
@@ -78,6 +70,11 @@ namespace DesktopManager.ViewModels
         protected const string MsgSelectImage = "Select your Background Image";
         protected const string BtnActionKey = "btnAction";
         protected const string TagProcess = "Process";
+
+        /// <summary>
+        /// Tags of the tiles of the program lists; the first is the one they take.
+        /// </summary>
+        public static List<string> Paths = new List<string> { BtnActionKey };
         #endregion
 
         #region message constants

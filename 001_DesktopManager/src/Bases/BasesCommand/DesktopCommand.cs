@@ -2,8 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Threading;
 using DesktopManager.ComponentsView.ViewModels;
-using DesktopManager.ComponentsView.ViewModels.DesktopsViewModel;
-using FrameworkBases.AsbtractBases.MainBases;
 using FrameworkBases.Interfaces;
 using FrameworkTools.Tools.UC;
 
@@ -57,9 +55,9 @@ namespace DesktopManager.Bases.BasesCommand
                 viewModel.CmdClosePostIt.SetInitializedData(viewModel);
                 viewModel.CmdClosePostIt.Execute(null);
 
-                // parameter is the target desktop as text. It is stored in Position and passed to
-                // the new view model.
-                string value = parameter.ToString();
+                // parameter is the target desktop as text, or none for the desktop of Position. It
+                // is stored in Position and passed to the new view model.
+                string value = (parameter ?? Position).ToString();
                 Position = int.Parse(value);
                 MainWindowViewModel viewModelDesktop = new MainWindowViewModel(CurrentView, value, false);
                 viewModelDesktop.SetInitializedData(CurrentView);

@@ -55,10 +55,10 @@ namespace DesktopManager.Commands.AbstractCommand
         {
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
             {
-                CurrentWindow.HistoryDesktopManager.Visibility = Visibility.Collapsed;
-                CurrentWindow.ScreenMinimize.Visibility = Visibility.Visible;
+                CurrentWindow.BackgroundContent.Visibility = Visibility.Collapsed;
+                CurrentWindow.mosaicDesktops.Visibility = Visibility.Visible;
 
-                CurrentWindow.ScreenMinimize.SetInitializedData(this.CurrentWindow);
+                CurrentWindow.mosaicDesktops.SetInitializedData(this.CurrentWindow);
             }));
         }
     }

@@ -18,7 +18,6 @@ namespace DesktopManager.Commands.DesktopActions
     using DesktopManager.Bases.Commands.AbstractCommand;
     using FrameworkBases.Extensions;
     using DesktopManager.Tools.UC;
-    using LicencingService;
     using Brushes = System.Windows.Media.Brushes;
     using Button = System.Windows.Controls.Button;
     using Color = System.Windows.Media.Color;
@@ -26,7 +25,6 @@ namespace DesktopManager.Commands.DesktopActions
     using Image = System.Windows.Controls.Image;
     using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
     using ToggleButton = System.Windows.Controls.Primitives.ToggleButton;
-    using AppSearch = FrameworkTools.AppSearch;
 
     #endregion
 

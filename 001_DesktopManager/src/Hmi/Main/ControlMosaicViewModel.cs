@@ -1,4 +1,3 @@
-using FrameworkBases.ViewModels;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -6,7 +5,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Xml;
 
-using DesktopManager.ViewModels.IHM.Main;
+using DesktopManager.Bases.BasesCommand;
 using DesktopManager.Commands;
 using DesktopManager.Tools.UC;
 
@@ -178,7 +177,7 @@ namespace DesktopManager.Hmi.Main
                     this.mainWindowViewModel = value;
                     if (this.mainWindowViewModel != null)
                     {
-                        var comOpenDesktop = new CommandActionOpenDesktopClass(this.mainWindowViewModel.CurrentView, this.mainWindowViewModel.IdDesktopBck.ToString());
+                        var comOpenDesktop = new DesktopCommand(this.mainWindowViewModel.IdDesktopBck);
                         comOpenDesktop.SetInitializedData(this.mainWindowViewModel.CurrentView);
                         comOpenDesktop.Execute(this.mainWindowViewModel.IdDesktopBck.ToString());
                     }
@@ -294,7 +293,7 @@ namespace DesktopManager.Hmi.Main
                             if (sc != null) {
 
                                 sc.ToolTip = nodes[i].Attributes["Name"].Value;
-                                var comOpenDesktop = new CommandActionOpenDesktopClass(this.MainView, nodes[i].Attributes["Id"].Value);
+                                var comOpenDesktop = new DesktopCommand(int.Parse(nodes[i].Attributes["Id"].Value));
                                 comOpenDesktop.SetInitializedData(this.MainView);
                                 sc.Command = comOpenDesktop;
                             }
@@ -363,7 +362,7 @@ namespace DesktopManager.Hmi.Main
                 {
 
                     sc.ToolTip = nodes[NumberTotalDatas].Attributes["Name"].Value;
-                    var comOpenDesktop = new CommandActionOpenDesktopClass(this.MainView, nodes[NumberTotalDatas].Attributes["Id"].Value);
+                    var comOpenDesktop = new DesktopCommand(int.Parse(nodes[NumberTotalDatas].Attributes["Id"].Value));
                     comOpenDesktop.SetInitializedData(this.MainView);
                     sc.Command = comOpenDesktop;
                 }
@@ -408,7 +407,7 @@ namespace DesktopManager.Hmi.Main
                     if (na != null) {
 
                         na.ToolTip = itm.Key;
-                        var comOpenDesktop = new CommandActionOpenDesktopClass(this.MainView, nodes[i].Attributes["Id"].Value);
+                        var comOpenDesktop = new DesktopCommand(int.Parse(nodes[i].Attributes["Id"].Value));
                         comOpenDesktop.SetInitializedData(this.MainView);
                         na.Command = comOpenDesktop;
                         this.MosaicDatas[i].ScreenMinimize = na;

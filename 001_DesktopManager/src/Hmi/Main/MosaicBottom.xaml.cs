@@ -1,13 +1,9 @@
-using DesktopManager.BusinessLogic;
-using DesktopManager.Tools.EventArgs;
 using DesktopManager.Tools.UC;
 using DesktopManager.ViewModels;
 using FrameworkBases.Interfaces;
 using LicencingService;
 using LoggingTools;
 using MusicPlayerComponent;
-using MusicPlayerComponent.ViewModels;
-using GenuisCalculate;
 using System;
 using System.Linq;
 using System.Threading;

@@ -1,6 +1,4 @@
 using System.Windows.Controls;
-using BusinessLogic.Commands;
-using DesktopManager.Enumerations;
 using System.IO;
 
 namespace DesktopManager.Popups.ViewModels

@@ -2,8 +2,6 @@ using DesktopManager.Commands;
 using DesktopManager.Commands.DesktopActions;
 using DesktopManager.ComponentsView.Views;
 using DesktopManager.ViewModels;
-using FrameworkBases.Stateful;
-using FrameworkTools.Apps;
 using LoggingTools.Logger;
 using LicencingService;
 using System;

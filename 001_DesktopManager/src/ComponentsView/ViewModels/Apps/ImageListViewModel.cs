@@ -1,11 +1,9 @@
-using DesktopManager.Enums;
 using System.Collections.Generic;
 using System.IO;
 
 namespace DesktopManager.ComponentsView.ViewModels.Apps
 {
     using DesktopManager.Popups.ViewModels;
-    using DesktopManager.Popups.Views;
     using DesktopManager.ViewModels;
     using System;
     using System.Collections.ObjectModel;
@@ -245,8 +243,8 @@ namespace DesktopManager.ComponentsView.ViewModels.Apps
                 if (_mainWindow == null)
                 {
                     SaveImage();
-                    ((MainView.cntMosaic.Content as Hmi.ControlMosaic).DataContext as Hmi.Main.ControlMosaicViewModel).InitDataContext();
-                    ((MainView.cntMosaic.Content as Hmi.ControlMosaic).DataContext as Hmi.Main.ControlMosaicViewModel).Reinitialized();
+                    ((MainView.col1.Content as Hmi.ControlMosaic).DataContext as Hmi.Main.ControlMosaicViewModel).InitDataContext();
+                    ((MainView.col1.Content as Hmi.ControlMosaic).DataContext as Hmi.Main.ControlMosaicViewModel).Reinitialized();
                 }
                 else
                 {

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Input;
 using System.Windows.Media;
-using DesktopManager.Bases.Commands.Abstracts;
 using DesktopManager.Commands;
 using DesktopManager.Popups.ViewModels;
 
