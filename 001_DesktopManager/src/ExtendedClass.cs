@@ -186,7 +186,7 @@ namespace DesktopManager
         }
 
         /// <summary>
-        /// Builds one menu entry per //Screens/Screen node in a file under the .config subfolder.
+        /// Builds one menu entry per desktop of a file in the Configuration folder.
         /// Returns an empty list when there are no nodes. Position is left at the last node's
         /// value.
         /// </summary>
@@ -196,17 +196,17 @@ namespace DesktopManager
             var document = new XmlDocument();
             // With no resolver, DTDs and external entities named in the file are not fetched.
             document.XmlResolver = null;
-            document.Load(String.Format(@"{0}\{1}", GenuisDesktopFolder + @"\.config", configNameFile));
-            var nodes = document.SelectNodes("//Screens/Screen");
+            document.Load(String.Format(@"{0}\{1}", MainWindow.GenuisDesktopFolder + @"\Configuration", configNameFile));
+            var nodes = document.SelectNodes("//Desktops/Desktop");
             if (nodes == null || nodes.Count <= 0)
             {
                 return menuItems;
             }
             foreach (XmlNode node in nodes)
             {
-                // Each Screen needs an integer Position attribute. If it is missing or not a
-                // number, this throws and no list is returned.
-                Position = int.Parse(node.Attributes["Position"].Value);
+                // Each Desktop needs an integer Id attribute. If it is missing or not a number,
+                // this throws and no list is returned.
+                Position = int.Parse(node.Attributes["Id"].Value);
                 var command = new DesktopCommand(Position);
                 command.SetInitializedData(CurrentView);
                 var converter = new BrushConverter();
@@ -216,7 +216,7 @@ namespace DesktopManager
                 var background = (System.Windows.Media.Brush)backgroundConverter.ConvertFromString("#FF1E1E1E");
                 menuItems.Add(new MenuItem
                 {
-                    Header = node.Attributes["Name"],
+                    Header = node.Attributes["Name"].Value,
                     Command = command,
                     CommandParameter = Position,
                     Cursor = Cursors.Hand,

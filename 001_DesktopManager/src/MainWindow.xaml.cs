@@ -567,6 +567,11 @@ namespace DesktopManager
 
             DataContext = MainVM;
 
+            MosaicRemoveMenuItem.Command = new DesktopManager.Commands.CommandActionDeletedDesktop(MainVM);
+            BtnBackground.Command = new DesktopManager.Commands.CommandActionImage(MainVM);
+            Btn1.Command = new DesktopManager.Commands.DesktopActions.CreateDesktopCommand(this);
+            BackgroundColorMenuItem.ItemsSource = BorderColorMenuItem.ItemsSource = ForeColorMenuItem.ItemsSource = new DesktopManager.ComponentsView.ViewModels.Settings.SettingsScreenViewModel(this).PanelColors;
+
             #region [Specify license key]
 
 
@@ -615,9 +620,9 @@ namespace DesktopManager
 
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
-            xmlDoc.Load(string.Format("{0}{1}", GenuisDesktopFolder + @"\Configuration\", @"\configuration0.xml"));
+            xmlDoc.Load(string.Format("{0}{1}", GenuisDesktopFolder + @"\Configuration\", "ConfigurationFile.xml"));
 
-            XmlNodeList xmldeskeditreturned = xmlDoc.SelectNodes("/ListBICs/BIC");
+            XmlNodeList xmldeskeditreturned = xmlDoc.SelectNodes("/Desktops/Desktop");
 
             if (xmldeskeditreturned.Count == 0)
             {
@@ -637,6 +642,8 @@ namespace DesktopManager
 
             bottom.SetInitializedData(this);
             whiteCap.Content = bottom;
+
+            mosaicDesktops.SetInitializedData(this);
 
             #endregion
 
@@ -680,20 +687,20 @@ namespace DesktopManager
                     menu.Items.Add(item);
 
                 var extended = new ExtendedClass(this);
-                var MenuItems = extended.ScreenMenuItems("configuration0");
+                var MenuItems = extended.ScreenMenuItems("ConfigurationFile.xml");
 
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
-                xmlDoc.Load(string.Format("{0}{1}", GenuisDesktopFolder + @"\Configuration\", @"\configuration0.xml"));
+                xmlDoc.Load(string.Format("{0}{1}", GenuisDesktopFolder + @"\Configuration\", "ConfigurationFile.xml"));
 
-                XmlNodeList nodeList = xmlDoc.SelectNodes("/ListBICs/BIC");
+                XmlNodeList nodeList = xmlDoc.SelectNodes("/Desktops/Desktop");
 
                 int n = 0;
                 foreach (XmlNode nlm in nodeList)
                 {
                     MenuItem item = MenuItems[n];
 
-                    var command = new DesktopCommand(int.Parse(nlm.Attributes["ConfigID"].Value));
+                    var command = new DesktopCommand(int.Parse(nlm.Attributes["Id"].Value));
 
                     command.SetInitializedData(this);
 
@@ -759,11 +766,11 @@ namespace DesktopManager
                     menu.Items.Add(item);
 
                 var extended = new ExtendedClass(this);
-                var menuItems = extended.ScreenMenuItems("configuration0");
+                var menuItems = extended.ScreenMenuItems("ConfigurationFile.xml");
 
                 for (int i=0;i<menuItems.Count;i++)
                 {
-                    var command = new DesktopCommand(i + 1);
+                    var command = new DesktopCommand(int.Parse(menuItems[i].CommandParameter.ToString()));
 
                     command.SetInitializedData(this);
 
@@ -1537,7 +1544,7 @@ namespace DesktopManager
 
         BackgroundWorker workerImages = new BackgroundWorker();
 
-        private List<string> extensionAllowed = new List<string>() { "", "", "", "" };
+        private List<string> extensionAllowed = new List<string>() { ".bmp", ".jpg", ".png", ".ico" };
 
         private void UpdateImage()
         {

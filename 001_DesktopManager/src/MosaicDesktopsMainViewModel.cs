@@ -37,11 +37,11 @@ namespace DesktopManager
 
         #region Dependence properties
         /// <summary>
-        /// This resolves to the user's Documents folder plus "\Genuis Desktop". The settings file
-        /// is "...\Genuis Desktop\Desktops\ConfigurationFile.xml".
+        /// The main window's data folder. The settings file is
+        /// "...\GenuisDatas\Configuration\ConfigurationFile.xml".
         /// </summary>
-        public static string GenuisDesktopFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\Genuis Desktop";
-        protected string configurationDir = GenuisDesktopFolder + @"\Desktops";
+        public static string GenuisDesktopFolder = MainWindow.GenuisDesktopFolder;
+        protected string configurationDir = GenuisDesktopFolder + @"\Configuration";
         public static string SoundWave = @"MusicsUI/1008.wav";
         /// <summary>
         /// This is static, so it is shared by every instance and holds the node count from the
@@ -121,11 +121,11 @@ namespace DesktopManager
             // The file is read from disk on every call, so a load reads it once more for each
             // tile.
             xmlDoc.Load(path);
-            XmlNodeList nodeList = xmlDoc.SelectNodes(String.Format(@"//Desktops/Desktop[@id='{0}']", id));
+            XmlNodeList nodeList = xmlDoc.SelectNodes(String.Format(@"//Desktops/Desktop[@Id='{0}']", id));
             if (nodeList != null && nodeList.Count > 0)
             {
                 // Only the presence of the attribute counts, whatever its value.
-                return nodeList[0].Attributes["password"] != null;
+                return nodeList[0].Attributes["Password"] != null;
             }
             return false;
         }
@@ -148,9 +148,8 @@ namespace DesktopManager
                 ScreenMinimize.Position = 1;
                 // Any failure while loading or parsing is caught below and shown. The tiles may
                 // then be partly filled.
-                xmlDoc.Load(String.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Desktops", ConfigNameFile));
-                // Only Desktop nodes whose id equals IdDesktop are selected.
-                XmlNodeList nodeList = xmlDoc.SelectNodes(String.Format(@"//Desktops/Desktop[@id='{0}']", ViewModels.AbstractViewModel.IdDesktop));
+                xmlDoc.Load(String.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", ConfigNameFile));
+                XmlNodeList nodeList = xmlDoc.SelectNodes(@"//Desktops/Desktop");
                 NumberTotalDatas = nodeList.Count;
 
                 MosaicDatas.Clear();
@@ -161,7 +160,7 @@ namespace DesktopManager
                     for (int i = 0; i < nodeList.Count; i++)
                     {
                         //save to
-                        Instance.Position = nodeList[i].Attributes["id"].Value;
+                        Instance.Position = nodeList[i].Attributes["Id"].Value;
                         ScreenMinimize screen = null;
                         // MosaicDatas was cleared above, so only tiles added earlier in this loop
                         // can match.
@@ -169,20 +168,19 @@ namespace DesktopManager
 
                         if (itemSource != null) screen = itemSource.ScreenMinimize;
                         var m = new MainWindowViewModel(screen, Instance.Position);
-                        m.DesktopName = nodeList[i].Attributes["name"].Value;
-                        if (nodeList[i].Attributes["metaDatas"] == null)
+                        m.DesktopName = nodeList[i].Attributes["Name"].Value;
+                        if (nodeList[i]["Description"] == null)
                         {
-                            // The attribute is appended in memory so the read below does not hit
+                            // The element is appended in memory so the read below does not hit
                             // null. The file is not written here.
-                            XmlAttribute Attrb = xmlDoc.CreateAttribute("metaDatas");
-                            XmlAttribute NVAttrib = nodeList[i].Attributes.Append(Attrb);
+                            nodeList[i].AppendChild(xmlDoc.CreateElement("Description"));
                         }
-                        m.MetadatasToDisplay = nodeList[i].Attributes["metaDatas"].Value;
-
-                        m.DesktopAuthorized = !HasPassword(Instance.Position);
                         // A non-numeric id throws here. The catch reports it, and tiles added
                         // before that point are kept.
                         m.IdDesktopBck = int.Parse(Instance.Position);
+                        m.MetadatasToDisplay = nodeList[i]["Description"].InnerText;
+
+                        m.DesktopAuthorized = !HasPassword(Instance.Position);
                         m.SetInitializedData(MainView);
                         MosaicDatas.Add(m);
                     }
@@ -238,7 +236,7 @@ namespace DesktopManager
             {
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
-                xmlDoc.Load(String.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Desktops", ConfigNameFile));
+                xmlDoc.Load(String.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", ConfigNameFile));
                 // If there is no Desktops element this throws, and nothing is written.
                 XmlNodeList nodeList = xmlDoc.SelectSingleNode("//Desktops").ChildNodes;
                 //Loop
@@ -252,13 +250,13 @@ namespace DesktopManager
                         string metaData = mosaicModel.MetadatasToDisplay;
                         //update
                         var item = nodeList[cpt];
-                        // Each matched node must already carry a name attribute.
-                        item.Attributes["name"].Value = name;
-                        if (item.Attributes["metaDatas"] == null)
+                        // Each matched node must already carry a Name attribute.
+                        item.Attributes["Name"].Value = name;
+                        if (item["Description"] == null)
                         {
-                            item.Attributes.Append(xmlDoc.CreateAttribute("metaDatas"));
+                            item.AppendChild(xmlDoc.CreateElement("Description"));
                         }
-                        item.Attributes["metaDatas"].Value = metaData;
+                        item["Description"].InnerText = metaData;
                         cpt++;
                     }
                 }

@@ -16,17 +16,19 @@ namespace DesktopManager.Commands
         }
 
         /// <summary>
-        /// The screen needs a window of its own, which it closes once the desktop is created.
+        /// The screen needs a window of its own, which it closes once the desktop is created; the
+        /// window keeps its frame, so it can be closed when the screen disables its buttons.
         /// </summary>
         public override void Start(object parameter)
         {
+            var addScreenWindow = new Popups.AddScreenWindow(MainWindow);
             Window window = new Window()
             {
+                Title = addScreenWindow.TitleCreateDesktop,
+                Content = addScreenWindow,
                 WindowStartupLocation = WindowStartupLocation.CenterScreen,
-                SizeToContent = SizeToContent.WidthAndHeight,
-                WindowStyle = WindowStyle.None
+                SizeToContent = SizeToContent.WidthAndHeight
             };
-            window.Content = new Popups.AddScreenWindow(MainWindow);
             MainWindow.AddScreenWindowDesktop.Visibility = Visibility.Visible;
             window.ShowDialog();
             MainWindow.AddScreenWindowDesktop.Visibility = Visibility.Collapsed;

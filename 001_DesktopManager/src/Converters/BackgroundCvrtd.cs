@@ -17,7 +17,7 @@ namespace DesktopManager.Converters
         protected const string configurationFile = "ConfigurationFile";
         protected const string extensionPath = ".xml";
         protected const string DesktopBackgroundPath = "//Desktops/Background";
-        public static string GenuisDesktopFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\Genuis";
+        public static string GenuisDesktopFolder = MainWindow.GenuisDesktopFolder + @"\Configuration";
 
         public BackgroundCvrtd() { }
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
@@ -35,7 +35,7 @@ namespace DesktopManager.Converters
                 document.Load(path);
                 // Uses the first Back element whose id attribute matches; its inner text is the
                 // picture URI.
-                XmlNode node = document.SelectSingleNode(string.Format("//Back[@id='{0}']", id));
+                XmlNode node = document.SelectSingleNode(string.Format("/Desktops/Desktop[@Id='{0}']/BackgroundImage", id));
                 if (node != null)
                 {
                     bitmap = new BitmapImage(new Uri(node.InnerText, UriKind.RelativeOrAbsolute));

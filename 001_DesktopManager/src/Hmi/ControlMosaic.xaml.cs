@@ -76,7 +76,7 @@ namespace DesktopManager.Hmi
             }
             if (this.DataContext is ControlMosaicViewModel)
             {
-                (this.DataContext as MosaicDesktopsMainViewModel).Save();
+                (this.DataContext as ControlMosaicViewModel).Save();
                 // MainView must already be set through SetInitializedData, or this throws after
                 // the save.
                 MainView.InitMenuDesktops();

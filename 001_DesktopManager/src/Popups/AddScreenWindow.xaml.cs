@@ -21,12 +21,12 @@ namespace DesktopManager.Popups
     {
         #region Members
         protected const string extensionPath = ".xml";
-        protected const string DesktopBackgroundPath = "//Desktops/Background";
+        protected const string DesktopBackgroundPath = "//Desktops/Desktop";
         protected const string configurationFile = "ConfigurationFile";
         #endregion
 
         #region static Members
-        public static string DramebexDesktopFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + @"\DramebexDesktop";
+        public static string DramebexDesktopFolder = MainWindow.GenuisDesktopFolder + @"\Configuration";
         protected static string configurationDir = DramebexDesktopFolder + @"\";
 
         public const string MsgConfirmCreation = "Desktop Creation";
@@ -146,6 +146,7 @@ namespace DesktopManager.Popups
 
         private void RequirePassword_Checked(object sender, RoutedEventArgs e)
         {
+            txtPwd.IsEnabled = txtPwd2.IsEnabled = RequirePassword.IsChecked == true;
             if(RequirePassword.IsChecked == false)
             {
                 txtPwd.Clear();
@@ -213,7 +214,7 @@ namespace DesktopManager.Popups
                         foreach (XmlNode item in xmlDesktopNodes)
                         {
                             int ids = 0;
-                            if (int.TryParse(item.Attributes["ids"].Value, out ids))
+                            if (int.TryParse(item.Attributes["Id"].Value, out ids))
                             {
                                 if (target < ids)
                                 {
@@ -221,7 +222,7 @@ namespace DesktopManager.Popups
                                 }
                             }
 
-                            if (item.Attributes["name"].Value.Equals(txtDesName.Text))
+                            if (item.Attributes["Name"].Value.Equals(txtDesName.Text))
                             {
                                 (this.Parent as Window).Topmost = false;
                                 Logger.MessageLogger.Display("Desktop Creation", string.Format("Desktop name {0} already exist !", this.NameDesktop, true), false);
@@ -232,13 +233,13 @@ namespace DesktopManager.Popups
                         // Recuperation des desktops
                         var desktops = xmldoc.SelectNodes(@"//Desktops");
                         // Creation de la node Desktop
-                        XmlElement xmlElement = xmldoc.CreateElement("Background");
+                        XmlElement xmlElement = xmldoc.CreateElement("Desktop");
                         // Creation d'un attribut id
-                        XmlAttribute idAtts = xmldoc.CreateAttribute("ids");
+                        XmlAttribute idAtts = xmldoc.CreateAttribute("Id");
                         idAtts.Value = String.Format("{0}", target + 1);
                         var id = xmlElement.Attributes.Append(idAtts);
                         // Creation d'un attribut name
-                        XmlAttribute nameAtts = xmldoc.CreateAttribute("name");
+                        XmlAttribute nameAtts = xmldoc.CreateAttribute("Name");
                         nameAtts.Value = String.Format("{0}", this.NameDesktop);
                         var name = xmlElement.Attributes.Append(nameAtts);
                         // Creation d'un attribut password
@@ -247,7 +248,7 @@ namespace DesktopManager.Popups
                             XmlAttribute pwdAtts = xmldoc.CreateAttribute("protected");
                             pwdAtts.Value = String.Format("{0}", "true");
                             var pwds = xmlElement.Attributes.Append(pwdAtts);
-                            XmlAttribute password = xmldoc.CreateAttribute("password");
+                            XmlAttribute password = xmldoc.CreateAttribute("Password");
                             // Hash
                             MD5 md5 = MD5.Create();
                             md5.Initialize();
@@ -267,10 +268,10 @@ namespace DesktopManager.Popups
                             var pwds = xmlElement.Attributes.Append(pwdAtts);
                         }
 
-                        // Creation d'un attribut description
-                        XmlAttribute descrAtts = xmldoc.CreateAttribute("description");
-                        descrAtts.Value = String.Format("{0}", this.Description);
-                        var descr = xmlElement.Attributes.Append(descrAtts);
+                        // Creation de la node Description
+                        XmlElement descrAtts = xmldoc.CreateElement("Description");
+                        descrAtts.InnerText = String.Format("{0}", this.Description);
+                        var descr = xmlElement.AppendChild(descrAtts);
                         // Node Config
                         XmlElement config = xmldoc.CreateElement("Config");
                         // Creation de la node Config dans la node desktop

@@ -65,9 +65,9 @@ namespace DesktopManager.Popups
         protected const string DesktopBackgroundPath = "//Desktops/Background";
         
         #endregion
-        protected string configurationDir = string.Concat(GenuisDesktopFolder, configurationFile);
+        protected string configurationDir = GenuisDesktopFolder;
 
-        public static string GenuisDesktopFolder = String.Concat(Environment.GetFolderPath(Environment.SpecialFolder.Personal), @"\GenuisDesktop\Config\");
+        public static string GenuisDesktopFolder = DesktopManager.MainWindow.GenuisDesktopFolder + @"\Configuration\";
         public static string SoundWave = "client.car.mp3";
 
         /// <summary>
@@ -78,7 +78,8 @@ namespace DesktopManager.Popups
         {
             this.InitializeComponent();
             this.ID = id;
-            this.MainWindow = mainWindow;
+            this.MainWindow = this.CurrentView = mainWindow;
+            this.DataContext = new LogOnDesktopViewModel();
             this.PasswordBox.Focus();
         }
         
@@ -167,6 +168,7 @@ namespace DesktopManager.Popups
                 }
                 
                 command.SetInitializedData(this.CurrentView);
+                command.IsLoggedOn = true;
                 command.Execute((object)id);
                 if (this.Parent != null)
                 {

@@ -24,7 +24,7 @@ namespace DesktopManager.Tools
         /// <summary>
         /// The base desktop directory used by default, as Genuis Desktop one
         /// </summary>
-        public static string GenuisDesktopFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Desktops";
+        public static string GenuisDesktopFolder = MainWindow.GenuisDesktopFolder + @"\Configuration";
 
         /// <summary>
         /// The default executable desktop name used
@@ -233,8 +233,8 @@ namespace DesktopManager.Tools
         /// <param name="idDeskTop">Used desktop identifier</param>
         public void LoadDesktop(string idDeskTop)
         {
-            // The identifier is used as an element step in the XPath queries below; for example,
-            // "home" selects /desktop/home/icon-icon-app.
+            // The identifier selects the Desktop by its Id in the XPath queries below; for example,
+            // "2" selects /Desktops/Desktop[@Id='2']/Program.
             string desktopId = idDeskTop;
 
             // XmlConfigurationFile is used without an extension, because ".xml" is appended when
@@ -248,11 +248,9 @@ namespace DesktopManager.Tools
             xmlDocument.Load($@"{pathData}{extensionPath}");
 
             // Select the specified background path from xml file
-            var backgroundPath = xmlDocument.SelectSingleNode($"{DesktopBackgroundPath}").InnerText;
+            var backgroundPath = xmlDocument.SelectSingleNode($"/Desktops/Desktop[@Id='{desktopId}']/BackgroundImage")?.InnerText;
 
-            // If the WallPaper child is missing, the catch keeps the full text of the Background
-            // node read above. That earlier read is outside the try, so a file without a
-            // Background node stops LoadDesktop.
+            // If the WallPaper query finds nothing, the catch keeps the BackgroundImage read above.
             try
             {
                 // May store several backgrounds
@@ -280,21 +278,21 @@ namespace DesktopManager.Tools
             #endregion
 
             // Select node list for each past url output
-            var nodes = xmlDocument.SelectNodes($"/desktop/{desktopId}/icon-icon-app");
+            var nodes = xmlDocument.SelectNodes($"/Desktops/Desktop[@Id='{desktopId}']/Program");
 
             // Foreach node, manage icon creation and appended it to the DragDrop container parent
             foreach (XmlNode node in nodes)
             {
                 // Select the icon path for each node
-                var iconPath = node.SelectSingleNode("iconpath").InnerText;
+                var iconPath = node.SelectSingleNode("ProgramFilePath").InnerText;
 
                 // Select the full path name for each node
-                var fullPath = node.SelectSingleNode("iconpath").InnerText;
+                var fullPath = node.SelectSingleNode("ProgramFilePath").InnerText;
 
-                // All three values come from iconpath. For "C:/Apps/notes.txt" the label is
+                // All three values come from ProgramFilePath. For "C:/Apps/notes.txt" the label is
                 // "notes" and the same path is both the icon and the command target. An entry
-                // without iconpath throws and ends the loop.
-                var namePath = node.SelectSingleNode("iconpath").InnerText;
+                // without ProgramFilePath throws and ends the loop.
+                var namePath = node.SelectSingleNode("ProgramFilePath").InnerText;
 
                 // Create the toggle button managing drag and drop properties
                 var toggleButton = CreateDragDropObject(iconPath, System.IO.Path.GetFileNameWithoutExtension(fullPath), namePath);
@@ -316,7 +314,7 @@ namespace DesktopManager.Tools
                     toggleButton.Drop += toggleButton_Drop;
 
                     // This will store the selected soundtrack from the traversed config file
-                    var nodeSoundtrack = xmlDocument.SelectNodes($"/desktop/{desktopId}/{MainWindowViewModel.SoundtrackNameTag}");
+                    var nodeSoundtrack = xmlDocument.SelectNodes($"/Desktops/Desktop[@Id='{desktopId}']/{MainWindowViewModel.SoundtrackNameTag}");
 
                     // A soundtrack is used only when exactly one node matches; zero or several
                     // give an empty path. It is set only inside the loop, so a desktop with no

@@ -36,10 +36,9 @@ namespace DesktopManager.Commands.DesktopActions
 
 
         /// <summary>
-        /// The root folder sits under the user's Documents folder, and the desktops file is in its
-        /// GDesktops subfolder.
+        /// The main window's data folder; the desktops file is in its Configuration subfolder.
         /// </summary>
-        public static string GenuisDesktopFolder = string.Concat(Environment.GetFolderPath(Environment.SpecialFolder.Personal), @"\Genuis Calc");
+        public static string GenuisDesktopFolder = MainWindow.GenuisDesktopFolder;
 
 
         /// <summary>
@@ -297,13 +296,13 @@ namespace DesktopManager.Commands.DesktopActions
             // With no resolver, loading never fetches external DTDs or entities referenced by the
             // file.
             desktopXmlDocument.XmlResolver = null;
-            // The file is Personal\Genuis Calc\GDesktops\GenuisDesktops.xml. Load throws if the
+            // The file is Personal\GenuisDatas\Configuration\ConfigurationFile.xml. Load throws if the
             // file is missing or is not well-formed XML.
-            desktopXmlDocument.Load(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\GDesktops", @"GenuisDesktops.xml"));
+            desktopXmlDocument.Load(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", @"ConfigurationFile.xml"));
             MainWindowViewModel vmw = CurrentWindow.DataContext as MainWindowViewModel;
-            // Selects every Desktop element whose IdDesktop attribute equals the current desktop
-            // id. The id is placed straight into the XPath text.
-            var fileNameSelected = desktopXmlDocument.SelectNodes(string.Format("//Desktop[@IdDesktop='{0}']", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
+            // Selects the programs of the Desktop whose Id attribute equals the current desktop id.
+            // The id is placed straight into the XPath text.
+            var fileNameSelected = desktopXmlDocument.SelectNodes(string.Format("//Desktops/Desktop[@Id='{0}']/Program", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
             // The name stored in LocalProgramName is this first-dot prefix, such as "my" for
             // "my.tool.exe", not the name shown on the tile.
             var localName = (sender as OpenFileDialog).SafeFileName.Split('.');
@@ -323,8 +322,8 @@ namespace DesktopManager.Commands.DesktopActions
                     // The file is read again from disk before the new Program element is built.
                     // Anything done to the first loaded copy is discarded, and the element is
                     // added to what is on disk at this moment.
-                    desktopXmlDocument.Load(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\GDesktops", @"GenuisDesktops.xml"));
-                    var desktopLis = desktopXmlDocument.SelectNodes(string.Format("//Desktop[@IdDesktop='{0}']", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
+                    desktopXmlDocument.Load(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", @"ConfigurationFile.xml"));
+                    var desktopLis = desktopXmlDocument.SelectNodes(string.Format("//Desktops/Desktop[@Id='{0}']", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
                     XmlElement tabRow = desktopXmlDocument.CreateElement("Program");
                     XmlElement persRow = desktopXmlDocument.CreateElement("LocalProgramName");
                     XmlElement persLRow = desktopXmlDocument.CreateElement("IdProgram");
@@ -350,7 +349,7 @@ namespace DesktopManager.Commands.DesktopActions
                         desktopLis[desktopLis.Count == 0 ? 0 : desktopLis.Count - 1].InsertAfter(tabRow,
                             desktopLis[desktopLis.Count == 0 ? 0 : desktopLis.Count - 1].LastChild);
                     // Saving overwrites the whole file with the updated document.
-                    desktopXmlDocument.ToXDocument().Save(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\GDesktops", @"GenuisDesktops.xml"));
+                    desktopXmlDocument.ToXDocument().Save(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", @"ConfigurationFile.xml"));
                 }
             }
             // Grid wrap for this overload. Columns run 1 to 10. Reaching 11 moves to column 1 of
@@ -386,9 +385,9 @@ namespace DesktopManager.Commands.DesktopActions
             string filename = fileInfo.FullName;
             XmlDocument desktopXmlDocument = new XmlDocument();
             desktopXmlDocument.XmlResolver = null;
-            desktopXmlDocument.Load(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\GDesktops", @"GenuisDesktops.xml"));
+            desktopXmlDocument.Load(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", @"ConfigurationFile.xml"));
             MainWindowViewModel vmw = CurrentWindow.DataContext as MainWindowViewModel;
-            var fileNameSelected = desktopXmlDocument.SelectNodes(string.Format("//Desktop[@IdDesktop='{0}']", LicencingService.LicencingService.Encrypt(DesktopManager.ViewModels.AbstractViewModel.IdDesktop, true)));
+            var fileNameSelected = desktopXmlDocument.SelectNodes(string.Format("//Desktops/Desktop[@Id='{0}']/Program", LicencingService.LicencingService.Encrypt(DesktopManager.ViewModels.AbstractViewModel.IdDesktop, true)));
             var localName = fileInfo.Name;
             var found = false;
             foreach (XmlNode desktopRow in fileNameSelected)
@@ -399,8 +398,8 @@ namespace DesktopManager.Commands.DesktopActions
 
             if (!found)
             {
-                desktopXmlDocument.Load(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\GDesktops", @"GenuisDesktops.xml"));
-                var desktopList = desktopXmlDocument.SelectNodes(string.Format("//Desktop[@IdDesktop='{0}']", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
+                desktopXmlDocument.Load(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", @"ConfigurationFile.xml"));
+                var desktopList = desktopXmlDocument.SelectNodes(string.Format("//Desktops/Desktop[@Id='{0}']", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
                 XmlElement programRow = desktopXmlDocument.CreateElement("Program");
                 XmlElement localNameRow = desktopXmlDocument.CreateElement("LocalProgramName");
                 XmlElement idRow = desktopXmlDocument.CreateElement("IdProgram");
@@ -416,7 +415,7 @@ namespace DesktopManager.Commands.DesktopActions
                 programRow.AppendChild(pathRow);
                 desktopList[desktopList.Count == 0 ? 0 : desktopList.Count - 1].InsertAfter(programRow,
                     desktopList[desktopList.Count == 0 ? 0 : desktopList.Count - 1].LastChild);
-                desktopXmlDocument.ToXDocument().Save(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\GDesktops", LicencingService.LicencingService.Encrypt(@"GenuisDesktops.xml", true)));
+                desktopXmlDocument.ToXDocument().Save(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", LicencingService.LicencingService.Encrypt(@"ConfigurationFile.xml", true)));
             }
             if (ColumnIndex >= 9)
             {
@@ -444,9 +443,9 @@ namespace DesktopManager.Commands.DesktopActions
             string filename = fileInfo.FullName;
             XmlDocument desktopXmlDocument = new XmlDocument();
             desktopXmlDocument.XmlResolver = null;
-            desktopXmlDocument.Load(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\GDesktops", @"GenuisDesktops.xml"));
+            desktopXmlDocument.Load(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", @"ConfigurationFile.xml"));
             MainWindowViewModel vmw = CurrentWindow.DataContext as MainWindowViewModel;
-            var fileNameSelected = desktopXmlDocument.SelectNodes(string.Format("//Desktop[@IdDesktop='{0}']", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
+            var fileNameSelected = desktopXmlDocument.SelectNodes(string.Format("//Desktops/Desktop[@Id='{0}']/Program", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
             var localName = fileInfo.Name;
             var l = false;
             foreach (XmlNode databaseRow in fileNameSelected)
@@ -458,8 +457,8 @@ namespace DesktopManager.Commands.DesktopActions
             if (!l)
             {
                 {
-                    desktopXmlDocument.Load(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\GDesktops", @"GenuisDesktops.xml"));
-                    var desktopLis = desktopXmlDocument.SelectNodes(string.Format("//Desktop[@IdDesktop='{0}']", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
+                    desktopXmlDocument.Load(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", @"ConfigurationFile.xml"));
+                    var desktopLis = desktopXmlDocument.SelectNodes(string.Format("//Desktops/Desktop[@Id='{0}']", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
                     XmlElement tabRow = desktopXmlDocument.CreateElement("Program");
                     XmlElement persRow = desktopXmlDocument.CreateElement("LocalProgramName");
                     XmlElement persLRow = desktopXmlDocument.CreateElement("IdProgram");
@@ -483,7 +482,7 @@ namespace DesktopManager.Commands.DesktopActions
                     if (desktopLis.Count == 0)
                     {
                         var desktops = desktopXmlDocument.SelectSingleNode(
-                            string.Format("//Desktop[@IdDesktop='{0}']", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
+                            string.Format("//Desktops/Desktop[@Id='{0}']", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
                         if (desktops != null)
                         {
                             XmlNode youhou = desktops.AppendChild(tabRow);
@@ -494,7 +493,7 @@ namespace DesktopManager.Commands.DesktopActions
                         XmlNode y = desktopLis[desktopLis.Count == 0 ? 0 : desktopLis.Count - 1].InsertAfter(tabRow,
                             desktopLis[desktopLis.Count == 0 ? 0 : desktopLis.Count - 1].LastChild);
                     }
-                    desktopXmlDocument.ToXDocument().Save(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\GDesktops", @"GenuisDesktops.xml"));
+                    desktopXmlDocument.ToXDocument().Save(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", @"ConfigurationFile.xml"));
                 }
             }
             // This overload places eight tiles per row, in columns 1 to 8. When the column reaches

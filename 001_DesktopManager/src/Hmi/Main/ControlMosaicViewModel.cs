@@ -30,7 +30,7 @@ namespace DesktopManager.Hmi.Main
         /// <summary>
         /// The genuis desktop folder
         /// </summary>
-        public static string GenuisDesktopFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Genuis/Desktops";
+        public static string GenuisDesktopFolder = MainWindow.GenuisDesktopFolder;
 
         /// <summary>
         /// The configuration name file
@@ -40,7 +40,7 @@ namespace DesktopManager.Hmi.Main
         /// <summary>
         /// The configuration dir
         /// </summary>
-        protected string configurationDir = GenuisDesktopFolder + "/Configs/";
+        protected string configurationDir = GenuisDesktopFolder + @"\Configuration\";
 
         /// <summary>
         /// The info bar
@@ -130,7 +130,7 @@ namespace DesktopManager.Hmi.Main
             xmlDoc.XmlResolver = null;
             var filePath = string.Format("{0}{1}{2}", configurationDir, ControlMosaicViewModel.configurationFile, ControlMosaicViewModel.extensionPath);
             xmlDoc.Load(filePath);
-            var result = xmlDoc.SelectNodes(string.Format("Desktop[@DesktopId='{0}']", id));
+            var result = xmlDoc.SelectNodes(string.Format("/Desktops/Desktop[@Id='{0}']", id));
             // Only the presence of a Password attribute counts. Its value, even an empty one, is
             // not read.
             if (result != null && result.Count > 0 && result[0].Attributes["Password"] != null)
@@ -248,9 +248,9 @@ namespace DesktopManager.Hmi.Main
             try {
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
-                var filePath = string.Format("{0}/{1}", GenuisDesktopFolder + ControlMosaicViewModel.DesktopBackgroundPath, ControlMosaicViewModel.configurationFile + ControlMosaicViewModel.extensionPath);
+                var filePath = configurationDir + ConfigNameFile;
                 xmlDoc.Load(filePath);
-                var nodes = xmlDoc.SelectNodes(string.Format("Desktop[@Id='{0}']", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
+                var nodes = xmlDoc.SelectNodes("/Desktops/Desktop");
                 ControlMosaicViewModel.NumberTotalDatas = nodes.Count;
                 // Both collections are emptied before reading. If a later step throws, the catch
                 // leaves them partly refilled.
@@ -271,18 +271,17 @@ namespace DesktopManager.Hmi.Main
                         // up afterwards.
                         var item = new MainWindowViewModel(sc, ((dynamic)this.Instance).Position);
                         item.DesktopName = nodes[i].Attributes["Name"].Value;
-                        // The attribute is created when absent so the read below does not hit a
-                        // missing attribute. The change stays in this in-memory document and is
+                        // The element is created when absent so the read below does not hit a
+                        // missing element. The change stays in this in-memory document and is
                         // not saved here.
-                        if (nodes[i].Attributes["MetadatasToDisplay"] == null)
+                        if (nodes[i]["Description"] == null)
                         {
-                            var att = xmlDoc.CreateAttribute("MetadatasToDisplay");
-                            var res1 = nodes[i].Attributes.Append(att);
+                            nodes[i].AppendChild(xmlDoc.CreateElement("Description"));
                         }
 
-                        item.MetadatasToDisplay = nodes[i].Attributes["MetadatasToDisplay"].Value;
-                        item.DesktopAuthorized = !this.HasPassword(((dynamic)this.Instance).Position);
                         item.IdDesktopBck = int.Parse(((dynamic)this.Instance).Position);
+                        item.MetadatasToDisplay = nodes[i]["Description"].InnerText;
+                        item.DesktopAuthorized = !this.HasPassword(((dynamic)this.Instance).Position);
                         // IdDesktopBck is already set when SetInitializedData runs. The later
                         // assignment from the Id attribute gives the same number, because Position
                         // was taken from that Id.
@@ -330,9 +329,9 @@ namespace DesktopManager.Hmi.Main
         {
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
-            var filePath = string.Format("{0}/{1}", GenuisDesktopFolder + ControlMosaicViewModel.DesktopBackgroundPath, ControlMosaicViewModel.configurationFile + ControlMosaicViewModel.extensionPath);
+            var filePath = configurationDir + ConfigNameFile;
             xmlDoc.Load(filePath);
-            var nodes = xmlDoc.SelectNodes(string.Format("Desktop[@Id='{0}']", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
+            var nodes = xmlDoc.SelectNodes("/Desktops/Desktop");
             // Only the last matching node is taken: with 5 nodes the index is 4 and the tile's
             // Position becomes "4", the index rather than the node's Id attribute. With no nodes
             // the index is -1, and this method has no catch.
@@ -343,16 +342,15 @@ namespace DesktopManager.Hmi.Main
             var item = new MainWindowViewModel(sc, ((dynamic)this.Instance).Position);
             item.DesktopName = nodes[NumberTotalDatas].Attributes["Name"].Value;
 
-            if (nodes[NumberTotalDatas].Attributes["MetadatasToDisplay"] == null)
+            if (nodes[NumberTotalDatas]["Description"] == null)
             {
-                var att = xmlDoc.CreateAttribute("MetadatasToDisplay");
-                var res1 = nodes[NumberTotalDatas].Attributes.Append(att);
+                nodes[NumberTotalDatas].AppendChild(xmlDoc.CreateElement("Description"));
             }
 
-            item.MetadatasToDisplay = nodes[NumberTotalDatas].Attributes["MetadatasToDisplay"].Value;
+            item.IdDesktopBck = int.Parse(((dynamic)this.Instance).Position);
+            item.MetadatasToDisplay = nodes[NumberTotalDatas]["Description"].InnerText;
             item.DesktopAuthorized = !this.HasPassword(((dynamic)this.Instance).Position);
             
-            item.IdDesktopBck = int.Parse(((dynamic)this.Instance).Position);
             item.SetInitializedData(this.MainView);
             if (res != null)
             {
@@ -392,9 +390,9 @@ namespace DesktopManager.Hmi.Main
                     return;
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
-                var filePath = string.Format("{0}/{1}", GenuisDesktopFolder + ControlMosaicViewModel.DesktopBackgroundPath, ControlMosaicViewModel.configurationFile + ControlMosaicViewModel.extensionPath);
+                var filePath = configurationDir + ConfigNameFile;
                 xmlDoc.Load(filePath);
-                var nodes = xmlDoc.SelectNodes(string.Format("Desktop[@Id='{0}']", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
+                var nodes = xmlDoc.SelectNodes("/Desktops/Desktop");
                 // Relies on MosaicDatas and nodes holding at least as many entries as the
                 // dictionary, since all three share the same index i.
                 foreach (var itm in this.MosaicDatasTempory) {
@@ -430,7 +428,7 @@ namespace DesktopManager.Hmi.Main
             try {
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
-                var filePath = string.Format("{0}/{1}", GenuisDesktopFolder + ControlMosaicViewModel.DesktopBackgroundPath, ControlMosaicViewModel.configurationFile + ControlMosaicViewModel.extensionPath);
+                var filePath = configurationDir + ConfigNameFile;
                 xmlDoc.Load(filePath);
                 // Tiles are written to the children of the Desktops element by position, not by
                 // Id: the i-th tile goes to the i-th child. Each child needs both attributes
@@ -444,7 +442,7 @@ namespace DesktopManager.Hmi.Main
                         var des = nd.MetadatasToDisplay;
                         var nod = nodes[i];
                         nod.Attributes["Name"].Value = name;
-                        nod.Attributes["MetadatasToDisplay"].Value = des;
+                        nod["Description"].InnerText = des;
                         ++i;
                     }
                 // Saving only happens after the loop, so any failure above leaves the file

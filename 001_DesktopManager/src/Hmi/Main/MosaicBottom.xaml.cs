@@ -107,7 +107,7 @@ namespace DesktopManager.Hmi.Main
             //save
             else if (DataContext is ControlMosaicViewModel)
             {
-                ((MosaicDesktopsMainViewModel)DataContext).Save();
+                ((ControlMosaicViewModel)DataContext).Save();
                 // The menu is rebuilt so it shows the saved names. MainView must already have been
                 // set through SetInitializedData.
                 MainView.InitMenuDesktops();

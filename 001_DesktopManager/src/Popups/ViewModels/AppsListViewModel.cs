@@ -30,7 +30,7 @@ namespace DesktopManager.Popups.ViewModels
         /// </summary>
         protected string configurationDir = GenuisDesktopFolder + Config.ApplicationConfPath;
 
-        public static string GenuisDesktopFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + Config.ApplicationConfPath;
+        public static string GenuisDesktopFolder = MainWindow.GenuisDesktopFolder;
 
         public MainWindow MainView { get; set; }
 
@@ -164,8 +164,8 @@ namespace DesktopManager.Popups.ViewModels
         }
 
         /// <summary>
-        /// Loads the association file from configurationDir and points the current desktop's Button
-        /// or Sound entry at the given path, then writes the file back.
+        /// Loads the configuration file from configurationDir and points the current desktop's
+        /// Soundtrack at the given path, then writes the file back.
         /// </summary>
         private void StartupUpdateConfigurationFile(string app)
         {
@@ -174,14 +174,14 @@ namespace DesktopManager.Popups.ViewModels
             var configXmlDoc = new System.Xml.XmlDocument();
             configXmlDoc.Load(string.Format(@"{0}{1}", configurationDir, Config.AssociationFileName));
 
-            // The desktop id is inserted unquoted into the XPath. A matching Button has its whole
-            // text replaced by the path, which also drops any child elements it held. Otherwise a
-            // new path element is put first under the matching Sound element.
-            var configRoot = configXmlDoc.SelectNodes(string.Format( @"//DesktopReplication/Button[@Id={0}]", DesktopManager.ViewModels.AbstractViewModel.IdDesktop ));
+            // The desktop id is inserted unquoted into the XPath. A matching Soundtrack has its
+            // text replaced by the path. Otherwise a new Soundtrack element is put first under the
+            // matching Desktop element.
+            var configRoot = configXmlDoc.SelectNodes(string.Format( @"//Desktops/Desktop[@Id={0}]/Soundtrack", DesktopManager.ViewModels.AbstractViewModel.IdDesktop ));
 
             if (configRoot.Count == 0 )
             {
-                configRoot = configXmlDoc.SelectNodes(string.Format(@"//DesktopReplication/Sound[@Id={0}]", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
+                configRoot = configXmlDoc.SelectNodes(string.Format(@"//Desktops/Desktop[@Id={0}]", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
                 System.Xml.XmlElement chargementElement = configXmlDoc.CreateElement(DesktopManager.Popups.ViewModels.Config.PathAssocitated);
                 System.Xml.XmlText chargementText = configXmlDoc.CreateTextNode(app);
 
@@ -191,7 +191,7 @@ namespace DesktopManager.Popups.ViewModels
             }
             else
             {
-                configRoot = configXmlDoc.SelectNodes(string.Format(@"//DesktopReplication/Button[@Id={0}]", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
+                configRoot = configXmlDoc.SelectNodes(string.Format(@"//Desktops/Desktop[@Id={0}]/Soundtrack", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
 
                 configRoot[0].InnerText = app;
             }

@@ -19,13 +19,6 @@ namespace DesktopManager.Popups.ViewModels
     /// </summary>
     public static class ConstantsPop
     {
-        public static class Apps
-        {
-            public const string DesktopBackground = @"\Desktops\Desktop";
-            public const string DesktopBackgroundConfigName = "Configuration";
-            public const string DesktopBackgroundConfigFolder = @"\ConfigurationFile.xml";
-        }
-
         public static class Tags
         {
             public const string PanelsIds = "//Desktops/Desktop";

@@ -93,11 +93,11 @@ namespace DesktopManager.Popups.ViewModels
             DispatcherOperation dispatcherOperation = Application.Current.Dispatcher.BeginInvoke(new System.Action(() =>
             {
                 XmlDocument xmlDocument = new XmlDocument();
-                string relativePath = string.Format("{0}" + ConstantsPop.Apps.DesktopBackground + "{1}/" + ConstantsPop.Apps.DesktopBackgroundConfigName + "{2}", GenuisDesktopFolder, IdentifierDesktopConstant, ConstantsPop.Apps.DesktopBackgroundConfigFolder);
+                string relativePath = MainWindow.GenuisDesktopFolder + @"\Configuration\" + ConfigNameFile;
                 xmlDocument.Load(relativePath);
-                XmlNode rootNode = xmlDocument.ChildNodes[1].ChildNodes[0];
+                XmlNode rootNode = xmlDocument.DocumentElement;
 
-                XmlNode xmlNode = rootNode.SelectSingleNode(string.Format("//Desktops/Background/Desk[@Id='{0}']", IdDesktop));
+                XmlNode xmlNode = rootNode.SelectSingleNode(string.Format("//Desktops/Desktop[@Id='{0}']", IdDesktop));
                 if (xmlNode == null) return;
 
                 string nameDesktop = xmlNode.Attributes["Name"].InnerText;
@@ -111,7 +111,7 @@ namespace DesktopManager.Popups.ViewModels
                 else if (!string.IsNullOrEmpty(PasswordDesktopEncrypt))
                 {
                     string passwordToEncrypt = EncryptHelper.PasswordEncryptMD5(PasswordDesktop);
-                    if (!PasswordDesktopEncrypt.Equals(passwordToEncrypt) && !string.IsNullOrEmpty(passwordToEncrypt)) return;
+                    if (!PasswordDesktopEncrypt.Equals(passwordToEncrypt, StringComparison.OrdinalIgnoreCase) && !string.IsNullOrEmpty(passwordToEncrypt)) return;
                 }
 
                 try
@@ -127,6 +127,8 @@ namespace DesktopManager.Popups.ViewModels
                     DeleteDesktopScreenViewModel.InitializedBusinessLayer();
 
                     CurrentView.InitMenuDesktops();
+                    ((CurrentView.col1.Content as Hmi.ControlMosaic).DataContext as Hmi.Main.ControlMosaicViewModel).InitDataContext();
+                    ((CurrentView.whiteCap.Content as Hmi.Main.MosaicBottom).DataContext as Hmi.Main.ControlMosaicViewModel).InitDataContext();
                 }
                 catch (ArgumentException argumentException)
                 {

@@ -108,7 +108,7 @@ namespace DesktopManager.Popups.ViewModels
         {
             XmlDocument xmlDocument = new XmlDocument();
 
-            string strPath = string.Format("{0}" + ConstantsPop.Apps.DesktopBackground + "{1}/" + ConstantsPop.Apps.DesktopBackgroundConfigName + "{2}", GenuisDesktopFolder, IdentifierDesktopConstant, ConstantsPop.Apps.DesktopBackgroundConfigFolder);
+            string strPath = MainWindow.GenuisDesktopFolder + @"\Configuration\" + ConfigNameFile;
             xmlDocument.Load(strPath);
 
             XmlNodeList xmlNodes;

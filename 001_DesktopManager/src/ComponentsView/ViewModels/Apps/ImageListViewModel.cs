@@ -50,7 +50,7 @@ namespace DesktopManager.ComponentsView.ViewModels.Apps
 
         private MainWindow _mainView;
 
-        public static string DramebexDesktopFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments) + "\\Dramebex Desktop";
+        public static string DramebexDesktopFolder = MainWindow.GenuisDesktopFolder;
 
         public MainWindow MainView
         {
@@ -143,8 +143,8 @@ namespace DesktopManager.ComponentsView.ViewModels.Apps
         }
 
         /// <summary>
-        /// Stores the selected picture's full path as IconImage under desktop{IdDesktop}; with
-        /// IdDesktop 3 the query is "desktop_list/desktop3/IconImage". The desktop element itself
+        /// Stores the selected picture's full path as IconImage under the current Desktop; with
+        /// IdDesktop 3 the query is "Desktops/Desktop[@Id='3']/IconImage". The desktop element itself
         /// must already exist, because only the IconImage child is created.
         /// </summary>
         private void Save(string param)
@@ -161,10 +161,10 @@ namespace DesktopManager.ComponentsView.ViewModels.Apps
             // With no resolver, Load does not fetch external DTDs or entities.
             docsct.XmlResolver = null;
             docsct.Load($"{configurationDir}\\{configurationFile}{extensionPath}");
-            XmlNodeList nodes = docsct.SelectNodes("desktop_list/desktop" + AbstractViewModel.IdDesktop + "/IconImage");
+            XmlNodeList nodes = docsct.SelectNodes("Desktops/Desktop[@Id='" + AbstractViewModel.IdDesktop + "']/IconImage");
             if (nodes.Count == 0)
             {
-                nodes = docsct.SelectNodes("desktop_list/desktop" + AbstractViewModel.IdDesktop + "");
+                nodes = docsct.SelectNodes("Desktops/Desktop[@Id='" + AbstractViewModel.IdDesktop + "']");
                 XmlElement newElem = docsct.CreateElement("IconImage");
                 XmlText text2 = docsct.CreateTextNode(finalUri);
                 newElem.AppendChild(text2);
@@ -174,7 +174,7 @@ namespace DesktopManager.ComponentsView.ViewModels.Apps
             }
             else
             {
-                nodes = docsct.SelectNodes("desktop_list/desktop" + AbstractViewModel.IdDesktop + "/IconImage");
+                nodes = docsct.SelectNodes("Desktops/Desktop[@Id='" + AbstractViewModel.IdDesktop + "']/IconImage");
                 // Only the first IconImage is updated; any later duplicates keep their old text.
                 nodes[0].InnerText = finalUri;
             }
@@ -208,10 +208,10 @@ namespace DesktopManager.ComponentsView.ViewModels.Apps
             XmlDocument docsct = new XmlDocument();
             docsct.XmlResolver = null;
             docsct.Load($"{configurationDir}\\{configurationFile}{extensionPath}");
-            XmlNodeList nodes = docsct.SelectNodes("desktop_list/desktop" + AbstractViewModel.IdDesktop + "/BackgroundImage");
+            XmlNodeList nodes = docsct.SelectNodes("Desktops/Desktop[@Id='" + AbstractViewModel.IdDesktop + "']/BackgroundImage");
             if (nodes.Count == 0)
             {
-                nodes = docsct.SelectNodes("desktop_list/desktop" + AbstractViewModel.IdDesktop + "");
+                nodes = docsct.SelectNodes("Desktops/Desktop[@Id='" + AbstractViewModel.IdDesktop + "']");
                 XmlElement newElem = docsct.CreateElement("BackgroundImage");
                 XmlText text2 = docsct.CreateTextNode(finalUri);
                 XmlNode oldChild = newElem.AppendChild(text2);
@@ -219,7 +219,7 @@ namespace DesktopManager.ComponentsView.ViewModels.Apps
             }
             else
             {
-                nodes = docsct.SelectNodes("desktop_list/desktop" + AbstractViewModel.IdDesktop + "/BackgroundImage");
+                nodes = docsct.SelectNodes("Desktops/Desktop[@Id='" + AbstractViewModel.IdDesktop + "']/BackgroundImage");
                 nodes[0].InnerText = finalUri;
             }
 

@@ -19,7 +19,7 @@ namespace FrameworkTools.Tools.UC.Commands
         /// </summary>
         public static string DramebexDesktopFolder = Environment
                                                     .GetFolderPath(Environment
-                                                    .SpecialFolder.Personal) + @"\GenuiSoft Preferences";
+                                                    .SpecialFolder.Personal) + @"\GenuisDatas";
         #endregion Ctor
 
         /// <summary>
@@ -76,21 +76,21 @@ namespace FrameworkTools.Tools.UC.Commands
 
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
-            xmlDoc.Load(DramebexDesktopFolder + @"\Configurations" + $"/{ConfigNameFile}");
+            xmlDoc.Load(DramebexDesktopFolder + @"\Configuration" + $"/{ConfigNameFile}");
 
-            XmlNode desktoNode = xmlDoc.SelectSingleNode($"//Desktops/Desktop[@ID = {this.mainWindowViewModel.GetIdentifier()}]");
+            XmlNode desktoNode = xmlDoc.SelectSingleNode($"//Desktops/Desktop[@Id = {this.mainWindowViewModel.GetIdentifier()}]");
 
             if (desktoNode == null)
                 return;
 
-            XmlNodeList postitsNode = xmlDoc.SelectNodes($"//Desktops/Desktop[@ID = {this.mainWindowViewModel.GetIdentifier()}]/PostIts");
+            XmlNodeList postitsNode = xmlDoc.SelectNodes($"//Desktops/Desktop[@Id = {this.mainWindowViewModel.GetIdentifier()}]/PostIts");
 
             if (postitsNode != null &&  postitsNode.Count > 0)
             {
-                // Removes the entry of the note being closed.
+                // Removes the entry of the note being closed: the value it was opened or saved with.
                 foreach (XmlNode postit in postitsNode[0].ChildNodes)
                 {
-                    if (postit["Value"]?.InnerText == PostItView.TxtMetadata.Text)
+                    if (postit["Value"]?.InnerText == PostItView.Tag as string)
                     {
                         postitsNode[0].RemoveChild(postit);
                         break;
@@ -98,7 +98,7 @@ namespace FrameworkTools.Tools.UC.Commands
                 }
             }
 
-            xmlDoc.ToXDocument().Save(DramebexDesktopFolder + @"\Configurations" + $"/{ConfigNameFile}");
+            xmlDoc.ToXDocument().Save(DramebexDesktopFolder + @"\Configuration" + $"/{ConfigNameFile}");
 
         }
         #endregion Methods

@@ -20,7 +20,7 @@ namespace FrameworkTools.Tools.UC.Commands
         /// </summary>
         public static string DramebexDesktopFolder = Environment
                                                     .GetFolderPath(Environment
-                                                    .SpecialFolder.Personal) + @"\GenuiSoft Preferences";
+                                                    .SpecialFolder.Personal) + @"\GenuisDatas";
         #endregion Ctor
 
         /// <summary>
@@ -72,15 +72,16 @@ namespace FrameworkTools.Tools.UC.Commands
 
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
-            xmlDoc.Load(DramebexDesktopFolder + @"\Configurations" + $"/{ConfigNameFile}");
+            xmlDoc.Load(DramebexDesktopFolder + @"\Configuration" + $"/{ConfigNameFile}");
 
-            XmlNode desktoNode = xmlDoc.SelectSingleNode($"//Desktops/Desktop[@ID = {this.mainWindowViewModel.GetIdentifier()}]");
-            XmlNodeList postitsNode = xmlDoc.SelectNodes($"//Desktops/Desktop[@ID = {this.mainWindowViewModel.GetIdentifier()}]/PostIts");
+            XmlNode desktoNode = xmlDoc.SelectSingleNode($"//Desktops/Desktop[@Id = {this.mainWindowViewModel.GetIdentifier()}]");
+            XmlNodeList postitsNode = xmlDoc.SelectNodes($"//Desktops/Desktop[@Id = {this.mainWindowViewModel.GetIdentifier()}]/PostIts");
 
             XmlElement postitElement = xmlDoc.CreateElement("PostIt");
 
             XmlElement valueElement = xmlDoc.CreateElement("Value");
             valueElement.AppendChild(xmlDoc.CreateTextNode(PostItView.TxtMetadata.Text));
+            PostItView.Tag = PostItView.TxtMetadata.Text;
             postitElement.AppendChild(valueElement);
 
             if (postitsNode.Count == 0)
@@ -94,7 +95,7 @@ namespace FrameworkTools.Tools.UC.Commands
             }
 
 
-            xmlDoc.ToXDocument().Save(DramebexDesktopFolder + @"\Configurations" + $"/{ConfigNameFile}");
+            xmlDoc.ToXDocument().Save(DramebexDesktopFolder + @"\Configuration" + $"/{ConfigNameFile}");
 
         }
         #endregion Methods

@@ -74,6 +74,7 @@ namespace FrameworkTools.Tools.UC.Commands
                                if(parameter != null)
                                {
                                       post.TxtMetadata.Text = parameter.ToString();
+                                      post.Tag = post.TxtMetadata.Text;
                                }
 
                                post.AllowsTransparency = true;
