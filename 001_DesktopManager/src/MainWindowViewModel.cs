@@ -439,8 +439,17 @@ namespace DesktopManager
         /// </summary>
         public override Button CreateButton(string id, string fileName, string txtLabel, string txtValue)
         {
+            var image = new Image { Width = 48, Height = 48 };
+            try
+            {
+                image.Source = new BitmapImage().UpdateIconBitmapImage(fileName);
+            }
+            catch (FileNotFoundException)
+            {
+                // A program that is no longer there keeps its tile, without its icon.
+            }
             var panel = new StackPanel();
-            panel.Children.Add(new Image { Width = 48, Height = 48, Source = new BitmapImage().UpdateIconBitmapImage(fileName) });
+            panel.Children.Add(image);
             panel.Children.Add(new TextBlock { Text = txtLabel, HorizontalAlignment = HorizontalAlignment.Center });
             var button = new Button
             {
