@@ -140,6 +140,23 @@ namespace DesktopManager.Tests
         }
 
         [Fact]
+        public void ARefusedReadEndsTheTrackWithWhatWasRead()
+        {
+            // The image ends at sector 200: the second batch of this track (177 to 203) is refused.
+            WriteCda("Piste03.cda", 3, 150, 60);
+            var track = Array.Find(ListTracks(), t => t.TrackNumber == 3);
+            string output = Path.Combine(folder, "Piste03.wav");
+
+            var events = Extract(eat => eat.ExtractOneTrack(track, "D:", output));
+
+            var wav = File.ReadAllBytes(output);
+            Assert.Equal(44 + 27 * Sector, wav.Length);
+            Assert.Equal(wav.Length - 8, BitConverter.ToInt32(wav, 4));
+            Assert.Equal(27 * Sector, BitConverter.ToInt32(wav, 40));
+            Assert.Equal(2, events.Count);
+        }
+
+        [Fact]
         public void ExtrackTracksWritesEachSelectedTrack()
         {
             var tis = ListTracks();
