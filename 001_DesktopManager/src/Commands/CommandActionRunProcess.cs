@@ -1,25 +1,15 @@
-using System.Diagnostics;
-
 namespace DesktopManager.Commands
 {
     /// <summary>
-    /// Starts a file of the program list.
+    /// Starts a file of the program list, as a tile does.
     /// </summary>
-    public class CommandActionRunProcess : Bases.Commands.AbstractCommand.AbstractDeskCommand
+    public class CommandActionRunProcess : CommandActionClassExec
     {
         public string Title { get; set; }
-        public string FileName { get; set; }
 
-        public CommandActionRunProcess(string title, string fileName)
+        public CommandActionRunProcess(string title, string fileName) : base(fileName, null)
         {
-            Initialized();
             Title = title;
-            FileName = fileName;
-        }
-
-        public override void Start(object parameter)
-        {
-            Process.Start(FileName);
         }
     }
 }
