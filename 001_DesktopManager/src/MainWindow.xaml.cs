@@ -570,6 +570,15 @@ namespace DesktopManager
             MosaicRemoveMenuItem.Command = new DesktopManager.Commands.CommandActionDeletedDesktop(MainVM);
             BtnBackground.Command = new DesktopManager.Commands.CommandActionImage(MainVM);
             Btn1.Command = new DesktopManager.Commands.DesktopActions.CreateDesktopCommand(this);
+            var sketchCommand = new DesktopManager.Commands.SketchManagerCommand();
+            sketchCommand.SetInitializedData(MainVM);
+            Btn3.Command = sketchCommand;
+            var soundPlayerCommand = new JalvoTec.Commands.CommandSoundPlayer(false);
+            soundPlayerCommand.SetInitializedData(MainVM);
+            Btn4.Command = soundPlayerCommand;
+            Btn5.Command = new DesktopManager.Commands.CommandActionExtractTrackCD(MainVM);
+            Btn6.Command = new DesktopManager.Commands.CommandActionApp(MainVM, DesktopManager.Popups.ViewModels.AppType.StartMenu);
+            Btn6.CommandParameter = (int)DesktopManager.Popups.ViewModels.AppType.StartMenu;
             BackgroundColorMenuItem.ItemsSource = BorderColorMenuItem.ItemsSource = ForeColorMenuItem.ItemsSource = new DesktopManager.ComponentsView.ViewModels.Settings.SettingsScreenViewModel(this).PanelColors;
 
             #region [Specify license key]
@@ -1504,8 +1513,9 @@ namespace DesktopManager
             {
                 try
                 {
-                    DesktopManager.ViewModels.AbstractViewModel.OpenFileSound.Open(new Uri("", UriKind.RelativeOrAbsolute));
-                    DesktopManager.ViewModels.AbstractViewModel.OpenFileSound.Play();
+                    DesktopManager.ViewModels.AbstractViewModel.OpenFileSound?.Open(new Uri("", UriKind.RelativeOrAbsolute));
+                    DesktopManager.ViewModels.AbstractViewModel.OpenFileSound?.Play();
+                    view = new RssFluxView();
                     view.Show();
                 }
                 catch (Win32Exception exp)

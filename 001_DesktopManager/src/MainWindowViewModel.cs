@@ -114,6 +114,7 @@ namespace DesktopManager
         private CommandActionCreatedDesktop commandActionCreatedDesktop;
         private CommandActionParameters configCommand;
         private CommandClosePostIt cmdClosePostIt;
+        private CommandToolPostIt postItCommand;
         #endregion
 
         #region Constructors
@@ -193,6 +194,23 @@ namespace DesktopManager
         public CommandClosePostIt CmdClosePostIt
         {
             get { return cmdClosePostIt ?? (cmdClosePostIt = new CommandClosePostIt()); }
+        }
+
+        /// <summary>
+        /// Opens a new post-it on this desktop; bound, so the top-bar button follows the desktop
+        /// shown.
+        /// </summary>
+        public CommandToolPostIt PostItCommand
+        {
+            get
+            {
+                if (postItCommand == null)
+                {
+                    postItCommand = new CommandToolPostIt();
+                    postItCommand.SetInitializedData(this);
+                }
+                return postItCommand;
+            }
         }
         #endregion
 
