@@ -219,6 +219,7 @@ namespace DesktopManager
                 Console.WriteLine(exp.StackTrace);
             }
 
+            ExtendedClass.Initialized();
             var classed = new ExtendedClass(this);
             Btn1.MouseEnter += classed.MouseEnterButton;
             Btn2.MouseEnter += classed.MouseEnterButton;

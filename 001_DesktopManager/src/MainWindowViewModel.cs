@@ -92,7 +92,14 @@ namespace DesktopManager
             }
             foreach (var file in Directory.GetFiles(ExtendedClass.GenuisDesktopFolder, "*.etss", SearchOption.AllDirectories))
             {
-                File.Delete(file);
+                try
+                {
+                    File.Delete(file);
+                }
+                catch (IOException)
+                {
+                    // Still held by a picture on screen: it stays.
+                }
             }
         }
         #endregion

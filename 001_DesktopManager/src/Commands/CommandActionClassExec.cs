@@ -1,4 +1,6 @@
+using System.ComponentModel;
 using System.Diagnostics;
+using LoggingTools.Logger;
 
 namespace DesktopManager.Commands
 {
@@ -19,10 +21,17 @@ namespace DesktopManager.Commands
 
         public override void Start(object parameter)
         {
-            Process process = Process.Start(FileName);
-            if (process != null && MainWindow != null)
+            try
             {
-                MainWindow.ProcessList.Add(process);
+                Process process = Process.Start(FileName);
+                if (process != null && MainWindow != null)
+                {
+                    MainWindow.ProcessList.Add(process);
+                }
+            }
+            catch (Win32Exception exp)
+            {
+                MessageLogger.Display(exp.Message, exp.StackTrace);
             }
         }
     }

@@ -120,8 +120,7 @@ namespace DesktopManager.Hmi
 
         private void BtnReduce_Click(object sender, RoutedEventArgs e)
         {
-            // Assumes this control is hosted in a ContentControl whose parent is a Border. Any
-            // other hosting gives null here, and the next line throws.
+            // Hosted in the window's col1, a ContentControl whose parent is a Border.
             Border borderParent = (this.Parent as ContentControl).Parent as Border;
             // Each click toggles the width by 380. For example, 500 collapses to 120, and because
             // 120 is below 380 the next click restores 500.

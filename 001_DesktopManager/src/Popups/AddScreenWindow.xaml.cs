@@ -281,6 +281,18 @@ namespace DesktopManager.Popups
                         // Save du fichier
                         xmldoc.ToXDocument().Save(String.Format("{0}{1}{2}", DramebexDesktopFolder + @"\", AddScreenWindow.configurationFile, AddScreenWindow.extensionPath));
                         currentWindow.RefreshMenu();
+                        // Les post-its ouverts restent au Desktop quitté
+                        var allPostIts = currentWindow.MainVM.GetAllPostIts();
+                        foreach (FrameworkTools.Tools.UC.PostIt postIt in allPostIts)
+                        {
+                            postIt.DeletePostIt();
+                        }
+                        foreach (FrameworkTools.Tools.UC.PostIt postIt in allPostIts)
+                        {
+                            postIt.SavePostIt();
+                        }
+                        currentWindow.MainVM.CmdClosePostIt.SetInitializedData(currentWindow.MainVM);
+                        currentWindow.MainVM.CmdClosePostIt.Execute(null);
                         // Active le nouveau Desktop
                         AbstractViewModel.IdDesktop = String.Format("{0}", target + 1);
                         ExtendedClass.Initialized();
@@ -304,6 +316,7 @@ namespace DesktopManager.Popups
                         mosaicBottom.Width = SystemParameters.WorkArea.Width;
                         mosaicBottom.SetInitializedData(currentWindow);
                         currentWindow.whiteCap.Content = mosaicBottom;
+                        currentWindow.mosaicDesktops.SetInitializedData(currentWindow);
                         (this.Parent as Window).Close();
                     }));
                     

@@ -129,6 +129,7 @@ namespace DesktopManager.Popups.ViewModels
                     CurrentView.InitMenuDesktops();
                     ((CurrentView.col1.Content as Hmi.ControlMosaic).DataContext as Hmi.Main.ControlMosaicViewModel).InitDataContext();
                     ((CurrentView.whiteCap.Content as Hmi.Main.MosaicBottom).DataContext as Hmi.Main.ControlMosaicViewModel).InitDataContext();
+                    CurrentView.mosaicDesktops.SetInitializedData(CurrentView);
                 }
                 catch (ArgumentException argumentException)
                 {
