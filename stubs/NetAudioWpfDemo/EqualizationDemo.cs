@@ -1,6 +1,7 @@
 // Stand-in for the equalizer of an audio library's WPF demo application, which no registry
-// serves: plays a music file through three peaking filters (NAudio), one slider per band.
+// serves: three peaking filters (NAudio), one slider per band, on the player's playback.
 using System;
+using MusicPlayerComponent.Mp3Player;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
@@ -27,7 +28,7 @@ namespace NetAudioWpfDemo.EqualizationDemo
     /// <summary>
     /// Filters each channel of the source through one peaking filter per band.
     /// </summary>
-    internal class Equalizer : ISampleProvider
+    public class Equalizer : ISampleProvider
     {
         private readonly ISampleProvider source;
         private readonly EqualizerBand[] bands;
@@ -78,13 +79,11 @@ namespace NetAudioWpfDemo.EqualizationDemo
         }
     }
 
+    /// <summary>
+    /// The bands shape the player's playback, which Play, Pause, Stop and Volume drive.
+    /// </summary>
     public class EqualizationDemoViewModel
     {
-        private IWavePlayer player;
-        private AudioFileReader reader;
-        private string musicFilePath;
-        private float volume = 1f;
-
         public EqualizationDemoViewModel()
         {
             Bands = new[] { new EqualizerBand(100), new EqualizerBand(1000), new EqualizerBand(8000) };
@@ -92,66 +91,46 @@ namespace NetAudioWpfDemo.EqualizationDemo
 
         public EqualizerBand[] Bands { get; private set; }
 
-        /// <summary>
-        /// The file that Play plays; setting it stops the one playing.
-        /// </summary>
-        public string MusicFilePath
-        {
-            get { return musicFilePath; }
-            set
-            {
-                Stop();
-                musicFilePath = value;
-            }
-        }
+        public AudioPlayback Playback { get; set; }
+
+        public string MusicFilePath { get; set; }
 
         /// <summary>
-        /// From 0 to 1.
+        /// The playback's volume, from 0 to 1.
         /// </summary>
         public float Volume
         {
-            get { return volume; }
+            get { return Playback == null ? 0f : Playback.Volume; }
             set
             {
-                volume = Math.Max(0f, Math.Min(1f, value));
-                if (reader != null)
+                if (Playback != null)
                 {
-                    reader.Volume = volume;
+                    Playback.Volume = Math.Max(0f, Math.Min(1f, value));
                 }
             }
         }
 
         public void Play()
         {
-            if (player == null)
+            if (Playback != null)
             {
-                if (string.IsNullOrEmpty(musicFilePath))
-                {
-                    return;
-                }
-                reader = new AudioFileReader(musicFilePath) { Volume = volume };
-                player = new WaveOutEvent();
-                player.Init(new Equalizer(reader, Bands));
+                Playback.Play();
             }
-            player.Play();
         }
 
         public void Pause()
         {
-            if (player != null)
+            if (Playback != null)
             {
-                player.Pause();
+                Playback.Pause();
             }
         }
 
         public void Stop()
         {
-            if (player != null)
+            if (Playback != null)
             {
-                player.Dispose();
-                reader.Dispose();
-                player = null;
-                reader = null;
+                Playback.Stop();
             }
         }
     }

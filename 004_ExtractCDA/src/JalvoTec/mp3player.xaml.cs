@@ -144,6 +144,10 @@ namespace JalvoTec
             {
   
                 this.DataContext = new Mp3PlayerViewModel(mainViewModel);
+                // The equalizer's bands, play controls and volume act on the playback heard.
+                var viewModelEqualizer = EqualizationDemoViewComp.DataContext as EqualizationDemoViewModel;
+                viewModelEqualizer.Playback = (this.DataContext as Mp3PlayerViewModel).AudioPlayback;
+                viewModelEqualizer.Playback.Bands = viewModelEqualizer.Bands;
                 this.buttonPlayMedia.Content = "Play";
                 _MediaPlayer = new MediaPlayer();
                 _MediaSoundPlayer = new SoundPlayer();
@@ -425,7 +429,8 @@ namespace JalvoTec
                         trackName = trackName.Replace(string.Format(currentDirectory, @"\"), string.Empty);
                     }
 
-                    dirFile = string.Format("{0}\\{1}", currentDirectory, trackName);
+                    // A file listed by its full path (opened from outside the music folder) is played where it is.
+                    dirFile = System.IO.File.Exists(trackName) ? trackName : string.Format("{0}\\{1}", currentDirectory, trackName);
 
                     //When open a track changed the equalization view to update peak EQ meter
                     if (EqualizationDemoViewComp.DataContext == null)

@@ -1,10 +1,12 @@
 using System;
 using NAudio.Wave;
+using NetAudioWpfDemo.EqualizationDemo;
 
 namespace MusicPlayerComponent.Mp3Player
 {
     /// <summary>
-    /// Plays one music file on the default output, with its volume and balance.
+    /// Plays one music file on the default output, with its volume and balance, through the
+    /// equalizer's bands when it has them.
     /// </summary>
     public class AudioPlayback
     {
@@ -25,8 +27,17 @@ namespace MusicPlayerComponent.Mp3Player
             }
             channel = new WaveChannel32(new AudioFileReader(fileName)) { Volume = volume, Pan = pan };
             player = new WaveOutEvent();
-            player.Init(channel);
+            if (Bands == null)
+            {
+                player.Init(channel);
+            }
+            else
+            {
+                player.Init(new Equalizer(channel.ToSampleProvider(), Bands));
+            }
         }
+
+        public EqualizerBand[] Bands { get; set; }
 
         public void Play()
         {
