@@ -281,6 +281,28 @@ namespace DesktopManager
         }
 
         /// <summary>
+        /// Stores the open notes under the current desktop, then closes them.
+        /// </summary>
+        public void SaveAndClosePostIts()
+        {
+            // The list is taken once and walked twice, so every note is deleted before any
+            // note is saved.
+            var allPostIts = GetAllPostIts();
+            foreach (FrameworkTools.Tools.UC.PostIt postIt in allPostIts)
+            {
+                postIt.DeletePostIt();
+            }
+
+            foreach (FrameworkTools.Tools.UC.PostIt postIt in allPostIts)
+            {
+                postIt.SavePostIt();
+            }
+
+            CmdClosePostIt.SetInitializedData(this);
+            CmdClosePostIt.Execute(null);
+        }
+
+        /// <summary>
         /// Removes from the window what LoadDesktop put on it.
         /// </summary>
         public override void CleanDesktop()

@@ -91,6 +91,9 @@ namespace NetAudioWpfDemo.EqualizationDemo
 
         public EqualizerBand[] Bands { get; private set; }
 
+        /// <summary>
+        /// The player sets it before any other member is used.
+        /// </summary>
         public AudioPlayback Playback { get; set; }
 
         public string MusicFilePath { get; set; }
@@ -100,38 +103,23 @@ namespace NetAudioWpfDemo.EqualizationDemo
         /// </summary>
         public float Volume
         {
-            get { return Playback == null ? 0f : Playback.Volume; }
-            set
-            {
-                if (Playback != null)
-                {
-                    Playback.Volume = Math.Max(0f, Math.Min(1f, value));
-                }
-            }
+            get { return Playback.Volume; }
+            set { Playback.Volume = Math.Max(0f, Math.Min(1f, value)); }
         }
 
         public void Play()
         {
-            if (Playback != null)
-            {
-                Playback.Play();
-            }
+            Playback.Play();
         }
 
         public void Pause()
         {
-            if (Playback != null)
-            {
-                Playback.Pause();
-            }
+            Playback.Pause();
         }
 
         public void Stop()
         {
-            if (Playback != null)
-            {
-                Playback.Stop();
-            }
+            Playback.Stop();
         }
     }
 

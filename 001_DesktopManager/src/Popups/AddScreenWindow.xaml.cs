@@ -282,17 +282,7 @@ namespace DesktopManager.Popups
                         xmldoc.ToXDocument().Save(String.Format("{0}{1}{2}", DramebexDesktopFolder + @"\", AddScreenWindow.configurationFile, AddScreenWindow.extensionPath));
                         currentWindow.RefreshMenu();
                         // Les post-its ouverts restent au Desktop quitté
-                        var allPostIts = currentWindow.MainVM.GetAllPostIts();
-                        foreach (FrameworkTools.Tools.UC.PostIt postIt in allPostIts)
-                        {
-                            postIt.DeletePostIt();
-                        }
-                        foreach (FrameworkTools.Tools.UC.PostIt postIt in allPostIts)
-                        {
-                            postIt.SavePostIt();
-                        }
-                        currentWindow.MainVM.CmdClosePostIt.SetInitializedData(currentWindow.MainVM);
-                        currentWindow.MainVM.CmdClosePostIt.Execute(null);
+                        currentWindow.MainVM.SaveAndClosePostIts();
                         // Active le nouveau Desktop
                         AbstractViewModel.IdDesktop = String.Format("{0}", target + 1);
                         ExtendedClass.Initialized();

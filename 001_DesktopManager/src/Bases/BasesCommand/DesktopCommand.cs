@@ -60,21 +60,7 @@ namespace DesktopManager.Bases.BasesCommand
 
                 var viewModel = CurrentView.DataContext as MainWindowViewModel;
 
-                // The list is taken once and walked twice, so every note is deleted before any
-                // note is saved.
-                var allPostIts = viewModel.GetAllPostIts();
-                foreach (PostIt postIt in allPostIts)
-                {
-                    postIt.DeletePostIt();
-                }
-
-                foreach (PostIt postIt in allPostIts)
-                {
-                    postIt.SavePostIt();
-                }
-
-                viewModel.CmdClosePostIt.SetInitializedData(viewModel);
-                viewModel.CmdClosePostIt.Execute(null);
+                viewModel.SaveAndClosePostIts();
 
                 Position = int.Parse(value);
                 MainWindowViewModel viewModelDesktop = new MainWindowViewModel(CurrentView, value, false);
