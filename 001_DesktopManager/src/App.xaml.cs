@@ -42,9 +42,9 @@ namespace DesktopManager
             }
             catch (Exception exception)
             {
-                // Composition failures are only written to the console, and Modules keeps its
-                // previous value.
+                // Composition failures are shown, and Modules keeps its previous value.
                 Console.WriteLine(exception.StackTrace);
+                LoggingTools.Logger.MessageLogger.Display(exception.Message, exception.StackTrace);
             }
         }
 

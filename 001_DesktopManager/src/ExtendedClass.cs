@@ -112,6 +112,8 @@ namespace DesktopManager
                 Icon icon = Icon.ExtractAssociatedIcon(fileName);
                 Bitmap bitmap = icon.ToBitmap();
                 bitmap.Save(outStream, System.Drawing.Imaging.ImageFormat.Jpeg);
+                bitmap.Dispose();
+                icon.Dispose();
                 long lenght = outStream.Seek(0, SeekOrigin.Begin);
                 var g = Guid.NewGuid();
                 string user_folder = String.Format(@"{0}\{1}", GenuisDesktopFolder, ".media_desktop");
@@ -153,6 +155,7 @@ namespace DesktopManager
 
                         Bitmap bitmap = new Bitmap(fileName);
                         bitmap.Save(outStream, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        bitmap.Dispose();
                         long lenght = outStream.Seek(0, SeekOrigin.Begin);
                         var g = Guid.NewGuid();
                         string user_folder = String.Format(@"{0}\{1}", GenuisDesktopFolder, ".media_desktop");
@@ -304,7 +307,7 @@ namespace DesktopManager
 
                         var buttonCanvasDescriptor = sender as Button;
                         if (!(buttonCanvasDescriptor.Content is Canvas)) return;
-                        if ((buttonCanvasDescriptor.Content as Canvas).Children.Count < 1) return;
+                        if ((buttonCanvasDescriptor.Content as Canvas).Children.Count < 2) return;
                         // The image must be the second child of the button's canvas.
                         var img = (buttonCanvasDescriptor.Content as Canvas).Children[1] as Image;
                         if (img != null)

@@ -240,9 +240,9 @@ namespace DesktopManager
 
                 ConfigureStyleIndependantOfResource();
             }
-            catch (Exception)
+            catch (Exception exp)
             {
-
+                MessageLogger.Display(exp.Message, exp.StackTrace);
             }
         }
 
@@ -493,9 +493,9 @@ namespace DesktopManager
             {
                 String myPossible = Environment.GetFolderPath(Environment.SpecialFolder.MyMusic);
 
-                if (Directory.Exists(Directory.GetCurrentDirectory() + @"\Resources\Music"))
+                if (Directory.Exists(System.AppDomain.CurrentDomain.BaseDirectory + @"\Resources\Music"))
                 {
-                    var dirPath = Directory.GetFiles(Directory.GetCurrentDirectory() + @"\Resources\Music");
+                    var dirPath = Directory.GetFiles(System.AppDomain.CurrentDomain.BaseDirectory + @"\Resources\Music");
 
                     foreach (var item in dirPath)
                     {
@@ -524,7 +524,7 @@ namespace DesktopManager
             #region [Initialize Library of Background and images ]
 
             String myPictures =  Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
-            var dirPath = Directory.GetFiles(Directory.GetCurrentDirectory() + @"\Resources\Images");
+            var dirPath = Directory.GetFiles(System.AppDomain.CurrentDomain.BaseDirectory + @"\Resources\Images");
 
             foreach (var item in dirPath)
             {
@@ -558,7 +558,7 @@ namespace DesktopManager
 
             XmlDocument xmlFiles = new XmlDocument();
             xmlFiles.XmlResolver = null;
-            xmlFiles.Load(string.Format("{0}{1}", Directory.GetCurrentDirectory(), @"\config\configurationfiles.xml"));
+            xmlFiles.Load(string.Format("{0}{1}", System.AppDomain.CurrentDomain.BaseDirectory, @"\config\configurationfiles.xml"));
 
             String filename =  string.Empty; 
 
@@ -1139,13 +1139,13 @@ namespace DesktopManager
 
             var trigger = FindResource("StackPanelStyle2") as System.Windows.Media.LinearGradientBrush;
 
-            triggerReturned.GradientStops[0].Color = color;
-            triggerReturned.GradientStops[1].Color = color;
+            trigger.GradientStops[0].Color = color;
+            trigger.GradientStops[1].Color = color;
 
             var triggerSolid = (FindResource("TheBackgroundImageIcon") as System.Windows.Media.RadialGradientBrush);
 
-            triggerReturned.GradientStops[2].Color = color;
-            triggerReturned.GradientStops[4].Color = color;
+            triggerSolid.GradientStops[2].Color = color;
+            triggerSolid.GradientStops[4].Color = color;
         }
 
 
@@ -1366,7 +1366,7 @@ namespace DesktopManager
             bDraggable = false;
             Initial = e.GetPosition(afficheur);
 
-            droppedObject.ReleaseMouseCapture();
+            droppedObject?.ReleaseMouseCapture();
         }
 
         private void sp_PreviewMouseMove(object sender, MouseEventArgs e)
@@ -1555,7 +1555,7 @@ namespace DesktopManager
 
         BackgroundWorker workerImages = new BackgroundWorker();
 
-        private List<string> extensionAllowed = new List<string>() { ".bmp", ".jpg", ".png", ".ico" };
+        private List<string> extensionAllowed = new List<string>() { ".bmp", ".jpg", ".png", ".ico", ".jpeg" };
 
         private void UpdateImage()
         {
@@ -1574,10 +1574,7 @@ namespace DesktopManager
                     {
                         var nameFile = Path.GetFileNameWithoutExtension(fileInfo.Name);
 
-                        if (fileInfo.Extension.Equals(extensionAllowed[0]) ||
-                            fileInfo.Extension.Equals(extensionAllowed[1]) ||
-                            fileInfo.Extension.Equals(extensionAllowed[2]) ||
-                            fileInfo.Extension.Equals(extensionAllowed[3]))
+                        if (extensionAllowed.Contains(fileInfo.Extension.ToLowerInvariant()))
                         {
                             System.Windows.Media.ImageBrush myBrush = new System.Windows.Media.ImageBrush();
 
@@ -1607,10 +1604,7 @@ namespace DesktopManager
 
                                 int i = newRandom.Next(0, dirPath.Count);
 
-                                if (fileInfo.Extension.Equals(extensionAllowed[0]) ||
-                                    fileInfo.Extension.Equals(extensionAllowed[1]) ||
-                                    fileInfo.Extension.Equals(extensionAllowed[2]) ||
-                                    fileInfo.Extension.Equals(extensionAllowed[3]))
+                                if (extensionAllowed.Contains(dirPath[i].Extension.ToLowerInvariant()))
                                 {
                                     Img.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(dirPath[i].FullName));
 

@@ -249,7 +249,7 @@ namespace DesktopManager
                         string name = mosaicModel.DesktopName;
                         string metaData = mosaicModel.MetadatasToDisplay;
                         //update
-                        var item = nodeList[cpt];
+                        var item = xmlDoc.SelectSingleNode(String.Format(@"//Desktops/Desktop[@Id='{0}']", mosaicModel.IdDesktopBck));
                         // Each matched node must already carry a Name attribute.
                         item.Attributes["Name"].Value = name;
                         if (item["Description"] == null)
@@ -263,6 +263,10 @@ namespace DesktopManager
                 //End loop
                 //Save configuration file
                 xmlDoc.Save(String.Format(@"{0}\{1}", configurationDir, ConfigNameFile));
+                // The snapshot that cancel restores now holds what was saved.
+                MosaicDatasTempory.Clear();
+                foreach (MainWindowViewModel mosaicModel in MosaicDatas)
+                    MosaicDatasTempory.Add(mosaicModel.DesktopName, mosaicModel.MetadatasToDisplay);
             }
             catch (Exception ex)
             {

@@ -19,14 +19,14 @@ namespace DesktopManager.Commands
         }
 
         /// <summary>
-        /// Queued on the dispatcher. It always opens the Accessories menu and forwards parameter
+        /// Queued on the dispatcher. It opens the menu of the stored AppType and forwards parameter
         /// unchanged.
         /// </summary>
         public override void Start(object parameter)
         {
             Application.Current.Dispatcher?.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
             {
-                MainWindowViewModel.DisplayAppToSelectMenu(AppType.Accessories, parameter);
+                MainWindowViewModel.DisplayAppToSelectMenu(AppType, parameter);
             }));
         }
     }

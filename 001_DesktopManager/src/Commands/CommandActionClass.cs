@@ -63,8 +63,8 @@ namespace DesktopManager.Commands
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate()
             {
                 Window windows = new Window();
-                // The icon path depends on the working directory.
-                windows.Icon = new BitmapImage(new Uri(Directory.GetCurrentDirectory() + "/Datas/Logos/logoradio.jpg", UriKind.RelativeOrAbsolute));
+                // The icon path is in the program's folder.
+                windows.Icon = new BitmapImage(new Uri(System.AppDomain.CurrentDomain.BaseDirectory + "/Datas/Logos/logoradio.jpg", UriKind.RelativeOrAbsolute));
                 // With WindowStyle None there is no title bar; dragging with the left button is
                 // the only way to move the window.
                 windows.MouseLeftButtonDown += popupPlayer_MouseLeftButtonDown;

@@ -14,7 +14,7 @@ namespace DesktopManager.Commands
         public override bool CanExecute(object parameter)
         {
             bool hasAppsToRemove = ViewModel.AllAppsToRemove().Any();
-            return true;
+            return hasAppsToRemove;
         }
 
         /// <summary>

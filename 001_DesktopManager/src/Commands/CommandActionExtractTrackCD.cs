@@ -25,7 +25,7 @@ namespace DesktopManager.Commands
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate()
             {
                 Window windows = new Window();
-                windows.Icon = new BitmapImage(new Uri(Directory.GetCurrentDirectory() + "/Datas/Logos/logoradio.jpg", UriKind.RelativeOrAbsolute));
+                windows.Icon = new BitmapImage(new Uri(System.AppDomain.CurrentDomain.BaseDirectory + "/Datas/Logos/logoradio.jpg", UriKind.RelativeOrAbsolute));
                 windows.MouseLeftButtonDown += (sender, e) => windows.DragMove();
                 windows.ResizeMode = ResizeMode.NoResize;
                 // The screen's close button closes its parent window.

@@ -45,7 +45,7 @@ namespace DesktopManager.Converters
                     // Fallback is the first file in Desktops/Background under the working
                     // directory; an empty folder gives a null path, the Uri constructor throws,
                     // and null is returned.
-                    string directoryPath = System.IO.Directory.GetCurrentDirectory() + "//Desktops/Background/";
+                    string directoryPath = System.AppDomain.CurrentDomain.BaseDirectory + "//Desktops/Background/";
                     string[] paths = System.IO.Directory.GetFiles(directoryPath);
                     string myPath = paths.FirstOrDefault();
                     bitmap = new BitmapImage(new Uri(myPath, UriKind.RelativeOrAbsolute));

@@ -138,6 +138,8 @@ namespace DesktopManager.Hmi
         object objectSelected = null;
         void MosaicButton_Click(object sender, RoutedEventArgs e)
         {
+            // The clicked button stands in a tile whose DataContext is its MainWindowViewModel.
+            objectSelected = (sender as FrameworkElement)?.DataContext;
             System.Windows.Threading.DispatcherOperation dispatcherOp
                = System.Windows.Application.Current.Dispatcher.BeginInvoke(
                (Action)

@@ -56,9 +56,9 @@ namespace DesktopManager.Hmi
 
 
             ShowInTaskbar = true;
-            // The path comes from the current working directory, so the icon only loads if the
-            // process starts in the folder holding Main.ico.
-            Icon = new BitmapImage(new Uri(String.Format("{0}/{1}", Directory.GetCurrentDirectory(), "Main.ico"), UriKind.RelativeOrAbsolute));
+            // The path comes from the program's folder, which holds Main.ico, wherever the
+            // process starts.
+            Icon = new BitmapImage(new Uri(String.Format("{0}/{1}", System.AppDomain.CurrentDomain.BaseDirectory, "Main.ico"), UriKind.RelativeOrAbsolute));
 
             // Both colour combos bind to the view model's list. The window's own list below is
             // built the same way, and its indexes are used against the combos' indexes, so both

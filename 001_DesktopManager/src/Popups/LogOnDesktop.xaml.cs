@@ -95,11 +95,12 @@ namespace DesktopManager.Popups
 
                 LogOnDesktopViewModel dataContext = this.DataContext as LogOnDesktopViewModel;
                 XmlDocument xmlDoc = new XmlDocument();
+                xmlDoc.Load(string.Format(Xpath.ConfigurationfilePath, configurationDir, configurationFile, extensionPath));
                 XmlNode noPassword = xmlDoc.SelectSingleNode(string.Format(Xpath.DeskNoPasswordXpath, this.ID));
 
                 if (noPassword != null)
                 {
-                    if (noPassword.InnerText == "on")
+                    if (noPassword.InnerText == "false")
                     {
                         this.OpenDesktop(this.ID, this.CurrentView);
                     }

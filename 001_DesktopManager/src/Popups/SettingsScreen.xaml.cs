@@ -26,7 +26,7 @@ namespace DesktopManager.Popups
             Window = window;
             Image image = new Image();
             ImageBrush brush = new ImageBrush();
-            brush.ImageSource = new BitmapImage(new System.Uri(Directory.GetCurrentDirectory() + Images.PersonalForceFunctions, System.UriKind.RelativeOrAbsolute));
+            brush.ImageSource = new BitmapImage(new System.Uri(System.AppDomain.CurrentDomain.BaseDirectory + Images.PersonalForceFunctions, System.UriKind.RelativeOrAbsolute));
             image.Source = brush.ImageSource;
             this.bSoftwareForce.Content = image;
 

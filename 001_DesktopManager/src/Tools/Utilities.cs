@@ -274,6 +274,7 @@ namespace DesktopManager.Tools
 
             // Set it to the backimg's source
             backImage = new BitmapImage(fileUri);
+            currentWindow.imgBackground.Source = backImage;
 
             #endregion
 

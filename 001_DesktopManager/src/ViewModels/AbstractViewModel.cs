@@ -416,7 +416,7 @@ namespace DesktopManager.ViewModels
                     {
                         var node = list[i];
                         dynamic element = node as XmlElement;
-                        if (element == null) element = node as XmlText;
+                        if (element == null) element = node;
 
                         if (element.Name.Equals("Description"))
                         {

@@ -313,7 +313,10 @@ namespace DesktopManager.Commands.DesktopActions
             foreach (XmlNode databaseRow in fileNameSelected)
             {
                 if (databaseRow.SelectSingleNode("LocalProgramName").InnerText == fileName)
+                {
+                    l = true;
                     break;
+                }
 
             }
             if (!l)
@@ -342,11 +345,11 @@ namespace DesktopManager.Commands.DesktopActions
                     XmlText textMid = desktopXmlDocument.CreateTextNode(string.Format("{0}", LicencingService.LicencingService.Encrypt(openFileDialog.FileName, true)));
                     XmlNode yidMid = Mid.AppendChild(textMid);
                     XmlNode Id = tabRow.AppendChild(Mid);
-                    // This needs at least one matching Desktop element. With none, index 0 returns
-                    // null and the insert throws. The new Program goes after the last child of the
-                    // last matching Desktop.
+                    // With no matching Desktop element, index 0 returns null and nothing is
+                    // inserted. The new Program goes after the last child of the last matching
+                    // Desktop.
                     XmlNode y =
-                        desktopLis[desktopLis.Count == 0 ? 0 : desktopLis.Count - 1].InsertAfter(tabRow,
+                        desktopLis[desktopLis.Count == 0 ? 0 : desktopLis.Count - 1]?.InsertAfter(tabRow,
                             desktopLis[desktopLis.Count == 0 ? 0 : desktopLis.Count - 1].LastChild);
                     // Saving overwrites the whole file with the updated document.
                     desktopXmlDocument.ToXDocument().Save(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", @"ConfigurationFile.xml"));
@@ -393,7 +396,10 @@ namespace DesktopManager.Commands.DesktopActions
             foreach (XmlNode desktopRow in fileNameSelected)
             {
                 if (desktopRow.SelectSingleNode("LocalProgramName").InnerText == localName)
+                {
+                    found = true;
                     break;
+                }
             }
 
             if (!found)
@@ -413,7 +419,7 @@ namespace DesktopManager.Commands.DesktopActions
                 XmlText pathText = desktopXmlDocument.CreateTextNode(LicencingService.LicencingService.IsAuthorizedToConnectedInDemonstrationTheApplication ? filename : string.Format("{0}", LicencingService.LicencingService.Encrypt(filename, true)));
                 pathRow.AppendChild(pathText);
                 programRow.AppendChild(pathRow);
-                desktopList[desktopList.Count == 0 ? 0 : desktopList.Count - 1].InsertAfter(programRow,
+                desktopList[desktopList.Count == 0 ? 0 : desktopList.Count - 1]?.InsertAfter(programRow,
                     desktopList[desktopList.Count == 0 ? 0 : desktopList.Count - 1].LastChild);
                 desktopXmlDocument.ToXDocument().Save(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", LicencingService.LicencingService.Encrypt(@"ConfigurationFile.xml", true)));
             }
@@ -451,7 +457,10 @@ namespace DesktopManager.Commands.DesktopActions
             foreach (XmlNode databaseRow in fileNameSelected)
             {
                 if (databaseRow.SelectSingleNode("LocalProgramName").InnerText == localName)
+                {
+                    l = true;
                     break;
+                }
             }
 
             if (!l)

@@ -181,7 +181,7 @@ namespace DesktopManager.Hmi.Main
                         comOpenDesktop.SetInitializedData(this.mainWindowViewModel.CurrentView);
                         comOpenDesktop.Execute(this.mainWindowViewModel.IdDesktopBck.ToString());
                     }
-                   this.RaisePropertyChanged("SelectedMosaics");
+                   this.RaisePropertyChanged("SelectedMosaic");
                 }), System.Windows.Threading.DispatcherPriority.Render);
             }
         }
@@ -332,11 +332,11 @@ namespace DesktopManager.Hmi.Main
             var filePath = configurationDir + ConfigNameFile;
             xmlDoc.Load(filePath);
             var nodes = xmlDoc.SelectNodes("/Desktops/Desktop");
-            // Only the last matching node is taken: with 5 nodes the index is 4 and the tile's
-            // Position becomes "4", the index rather than the node's Id attribute. With no nodes
-            // the index is -1, and this method has no catch.
+            // Only the last node, the desktop just added, is taken: the tile's Position is its
+            // Id attribute. With no nodes there is no tile to add.
+            if (nodes.Count == 0) return;
             ControlMosaicViewModel.NumberTotalDatas = nodes.Count - 1;
-            ((dynamic)this.Instance).Position = ControlMosaicViewModel.NumberTotalDatas.ToString();
+            ((dynamic)this.Instance).Position = nodes[NumberTotalDatas].Attributes["Id"].Value;
             ScreenMinimize sc = null;
             var res = this.MosaicDatas.Where(c => c.CurrentView != null && c.CurrentView.DataContext is MainWindowViewModel && (c.CurrentView.DataContext as MainWindowViewModel).Position == int.Parse(((dynamic)this.Instance).Position).ToString()).FirstOrDefault();
             var item = new MainWindowViewModel(sc, ((dynamic)this.Instance).Position);
@@ -430,9 +430,8 @@ namespace DesktopManager.Hmi.Main
                 xmlDoc.XmlResolver = null;
                 var filePath = configurationDir + ConfigNameFile;
                 xmlDoc.Load(filePath);
-                // Tiles are written to the children of the Desktops element by position, not by
-                // Id: the i-th tile goes to the i-th child. Each child needs both attributes
-                // already.
+                // Each tile is written to the Desktop whose Id is the tile's IdDesktopBck, which
+                // needs its Name attribute and Description element already.
                 var nodes = xmlDoc.SelectSingleNode("//Desktops").ChildNodes;
                 var i = 0;
                 if (this.MosaicDatas != null && this.MosaicDatas.Any())
@@ -440,7 +439,7 @@ namespace DesktopManager.Hmi.Main
 
                         var name = nd.DesktopName;
                         var des = nd.MetadatasToDisplay;
-                        var nod = nodes[i];
+                        var nod = xmlDoc.SelectSingleNode(string.Format("/Desktops/Desktop[@Id='{0}']", nd.IdDesktopBck));
                         nod.Attributes["Name"].Value = name;
                         nod["Description"].InnerText = des;
                         ++i;

@@ -19,10 +19,10 @@ namespace DesktopManager.Popups.About
         {
             InitializeComponent();
 
-            // Both paths come from the current working directory, so the files must sit in the
-            // folder the process starts in.
-            Icon = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(string.Format("{0}/{1}", Directory.GetCurrentDirectory(), "Main.ico"), System.UriKind.RelativeOrAbsolute));
-            imageLogo.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(string.Format("{0}/{1}", Directory.GetCurrentDirectory(), "Logo.png"), System.UriKind.RelativeOrAbsolute));
+            // Both paths come from the program's folder, which holds the files, wherever the
+            // process starts.
+            Icon = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(string.Format("{0}/{1}", System.AppDomain.CurrentDomain.BaseDirectory, "Main.ico"), System.UriKind.RelativeOrAbsolute));
+            imageLogo.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(string.Format("{0}/{1}", System.AppDomain.CurrentDomain.BaseDirectory, "Logo.png"), System.UriKind.RelativeOrAbsolute));
         }
         #endregion
 

@@ -140,11 +140,11 @@ namespace DesktopManager.Popups.ViewModels
                             long fz = m_SelectedApp.FileInfo.Length;
                             // Files over 1,000,000 bytes are refused with a message, and the popup
                             // stays open because this returns before the close below. The size is
-                            // shown as whole MiB plus the first two digits of the remainder;
-                            // 1,500,000 bytes gives 1 and 451424, shown as "1" and "45".
+                            // shown as whole MiB plus the hundredths of the remainder;
+                            // 1,500,000 bytes gives 1 and 451424, shown as "1" and "43".
                             if( ( fz ) > 1000000 )
                             {
-                                LoggingTools.Logger.MessageLogger.Display(string.Format(Properties.Resources.IDS_EXCEEDFILESIZE, ((Int64)( fz / 1048576)).ToString(), ((Int64)(fz % 1048576)).ToString().Substring(0, 2) ),Properties.Resources.IDS_TITLEWINDOW, false );
+                                LoggingTools.Logger.MessageLogger.Display(string.Format(Properties.Resources.IDS_EXCEEDFILESIZE, ((Int64)( fz / 1048576)).ToString(), ((fz % 1048576) * 100 / 1048576).ToString("00") ),Properties.Resources.IDS_TITLEWINDOW, false );
                                 return;
                             }
                             else
@@ -458,9 +458,8 @@ namespace DesktopManager.Popups.ViewModels
 
                 case AppType.BasicSounds:
                     {
-                        // Relative to the process working directory, so the folder found depends
-                        // on where the application was started.
-                        AllApp = Directory.GetCurrentDirectory() + @"\Sounds";
+                        // In the program's folder, wherever the application was started.
+                        AllApp = System.AppDomain.CurrentDomain.BaseDirectory + @"\Sounds";
                         break;
                     }
                 case AppType.Sounds:
@@ -555,8 +554,8 @@ namespace DesktopManager.Popups.ViewModels
                     }
                 case AppType.BasicSounds:
                     {
-                        // Relative to the process working directory, as in the menu constructor.
-                        AllApp = Directory.GetCurrentDirectory() + @"\Sounds";
+                        // In the program's folder, as in the menu constructor.
+                        AllApp = System.AppDomain.CurrentDomain.BaseDirectory + @"\Sounds";
                         break;
                     }
                 case AppType.Sounds:
@@ -619,18 +618,13 @@ namespace DesktopManager.Popups.ViewModels
                 List<string> subDiesList = Directory.GetDirectories(dirPath).ToList<string>().ToList<string>();
                 foreach (string subDir in subDiesList)
                 {
-                    // The child call gets a copy of count, so the position carries on here by
-                    // counting each returned file again.
-                    List<FileInfo> subRresults = this.AllFiles(subDir, level++, start, count);
+                    // The child call gets a copy of count and keeps the files of its own that fall
+                    // in the window; the position then moves on by every file of that subfolder,
+                    // which holds no deeper level.
+                    List<FileInfo> subRresults = this.AllFiles(subDir, level + 1, start, count);
 
-                    foreach (FileInfo subFile in subRresults)
-                    {
-                        if (count >= start && count <= start + 20)
-                        {
-                            results.Add(subFile);
-                        }
-                        count++;
-                    }
+                    results.AddRange(subRresults);
+                    count += Directory.GetFiles(subDir).Length;
                 }
             }
             catch (Exception ex)
@@ -650,7 +644,8 @@ namespace DesktopManager.Popups.ViewModels
         {
             List<FileInfo> results = new List<FileInfo>();
 
-            if (p == 2) return results;
+            // The search, started at 1, takes the folder and its subfolders, as the pages do.
+            if (p == 3) return results;
 
             try
             {
@@ -676,7 +671,7 @@ namespace DesktopManager.Popups.ViewModels
 
                 foreach (string subDir in subDiesList)
                 {
-                    List<FileInfo> subRresults = this.AllFiles(subDir, textSearch, p++);
+                    List<FileInfo> subRresults = this.AllFiles(subDir, textSearch, p + 1);
 
                     foreach (FileInfo subFile in subRresults)
                     {
@@ -788,8 +783,7 @@ namespace DesktopManager.Popups.ViewModels
 
                 var newFiles = AllFiles(AllApp, TextSearch1, 1);
 
-                if (!newFiles.Any())
-                    _isSearchEmpty = true;
+                _isSearchEmpty = !newFiles.Any();
 
                 foreach (var file in newFiles.Distinct())
                     allFilesList.Add(file);
@@ -836,7 +830,7 @@ namespace DesktopManager.Popups.ViewModels
             else
             {
                 // Once a page or a search comes back empty, _isSearchEmpty stays set and every
-                // later page load returns at once. Nothing in this class clears it.
+                // later page load returns at once, until a search finds something.
                 if (String.IsNullOrEmpty(AllApp) || _isSearchEmpty)
                     return;
 

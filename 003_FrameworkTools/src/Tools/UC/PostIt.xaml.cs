@@ -50,7 +50,7 @@ namespace FrameworkTools.Tools.UC
 
             //setting postit icon
 
-            Icon = new BitmapImage(new Uri(System.IO.Directory.GetCurrentDirectory()
+            Icon = new BitmapImage(new Uri(System.AppDomain.CurrentDomain.BaseDirectory
                 + "/dramebexLogo.ico", UriKind.RelativeOrAbsolute));
 
             var screenWidth = SystemParameters.PrimaryScreenWidth;

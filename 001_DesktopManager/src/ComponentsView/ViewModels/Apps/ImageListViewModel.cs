@@ -237,6 +237,8 @@ namespace DesktopManager.ComponentsView.ViewModels.Apps
             {
                 _selectedImage = value;
                 RaisePropertyChanged(Properties.Resources.Resx.AppMap);
+                // Clearing the selection writes nothing.
+                if (value == null) return;
                 // With no window given to the constructor, the picture becomes MainView's
                 // background and the mosaic is rebuilt. Otherwise it is saved as the icon image
                 // and handed to that window.
@@ -248,8 +250,6 @@ namespace DesktopManager.ComponentsView.ViewModels.Apps
                 }
                 else
                 {
-                    // Clearing the selection writes nothing in this branch.
-                    if (value == null) return;
                     Save(value.FileInfo.FullName);
                     MainWindow.PassingImage(value, _mainWindow);
                 }
@@ -343,8 +343,8 @@ namespace DesktopManager.ComponentsView.ViewModels.Apps
             // Create border:
             Border border = new Border()
             {
-                Width = 320d,
-                Height = 420d,
+                Width = 420d,
+                Height = 320d,
                 BorderThickness = new System.Windows.Thickness(1d),
                 BorderBrush = System.Windows.Media.Brushes.WhiteSmoke,
                 Child = stackPanel, Tag = Properties.Resources.Resx.BorderTag
@@ -387,7 +387,7 @@ namespace DesktopManager.ComponentsView.ViewModels.Apps
             {
                 string appName = Path.GetFileNameWithoutExtension(fileInfo.Name);
                 // Allow only the supported extensions:
-                if (fileInfo.Extension.Equals(".bmp") || fileInfo.Extension.Equals(".jpg") || fileInfo.Extension.Equals(".png") || fileInfo.Extension.Equals(".ico"))
+                if (new[] { ".bmp", ".jpg", ".jpeg", ".png", ".ico" }.Contains(fileInfo.Extension.ToLowerInvariant()))
                 {
                     ImageBrush brush = new ImageBrush();
                     BitmapImage bitmap = new BitmapImage();
