@@ -38,6 +38,7 @@ namespace FrameworkTools
             encoder.GetHashCode();
 
             var data = encoder.ComputeHash(Encoding.UTF8.GetBytes(desktopPwd));
+            encoder.Dispose();
 
             var sbMd5 = new StringBuilder();
 

@@ -75,6 +75,9 @@ namespace FrameworkTools.Tools.UC.Commands
             xmlDoc.Load(DramebexDesktopFolder + @"\Configuration" + $"/{ConfigNameFile}");
 
             XmlNode desktoNode = xmlDoc.SelectSingleNode($"//Desktops/Desktop[@Id = {this.mainWindowViewModel.GetIdentifier()}]");
+
+            if (desktoNode == null)
+                return;
             XmlNodeList postitsNode = xmlDoc.SelectNodes($"//Desktops/Desktop[@Id = {this.mainWindowViewModel.GetIdentifier()}]/PostIts");
 
             XmlElement postitElement = xmlDoc.CreateElement("PostIt");

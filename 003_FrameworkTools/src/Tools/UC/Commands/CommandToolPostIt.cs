@@ -86,6 +86,7 @@ namespace FrameworkTools.Tools.UC.Commands
                            catch (Exception e)
                            {
                                Console.WriteLine(e.Message);
+                               LoggingTools.Logger.MessageLogger.Display(e.Message, e.StackTrace);
                            }
 
                        }));
