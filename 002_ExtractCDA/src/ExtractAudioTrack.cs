@@ -144,6 +144,7 @@ namespace ExtractCDA
 
             intsize = Marshal.SizeOf(typeof(WAVEFORMATEX));
             rawbytes = new byte[intsize];
+            Marshal.FreeHGlobal(bufferArrayptr);
             bufferArrayptr = Marshal.AllocHGlobal(intsize);
             Marshal.StructureToPtr(wfex, bufferArrayptr, true);
             Marshal.Copy(bufferArrayptr, rawbytes, 0, rawbytes.Length);
@@ -155,6 +156,7 @@ namespace ExtractCDA
             wch.ChunkSize = 0;
             intsize = Marshal.SizeOf(typeof(WAVECHUNKHEADER));
             rawbytes = new byte[intsize];
+            Marshal.FreeHGlobal(bufferArrayptr);
             bufferArrayptr = Marshal.AllocHGlobal(intsize);
             Marshal.StructureToPtr(wch, bufferArrayptr, true);
             Marshal.Copy(bufferArrayptr, rawbytes, 0, rawbytes.Length);
@@ -173,6 +175,7 @@ namespace ExtractCDA
             uint retBytes = 0;
             intsize = RAW_SECTOR_SIZE * sectors;
             rawbytes = new byte[intsize];
+            Marshal.FreeHGlobal(bufferArrayptr);
             bufferArrayptr = Marshal.AllocHGlobal(intsize);
 
             // The device name is prefixed with \\.\ to open the drive itself rather than a file on
@@ -188,6 +191,7 @@ namespace ExtractCDA
                     IntPtr.Zero, 0, bufferArrayReadTOC, (uint)Marshal.SizeOf(
                     typeof(CDROM_TOC)),
                     ref retBytes, IntPtr.Zero);
+            Marshal.FreeHGlobal(bufferArrayReadTOC);
 
 
             if (succes)
@@ -235,12 +239,6 @@ namespace ExtractCDA
                         currentLba += sectors;
                         
                     }
-                    else
-                    {
-                        NativeMethods.CloseHandle(hDrive);
-                        // Moving the position to the end makes the loop exit after a failed read.
-                        currentLba = track.EndTrackHSG;
-                    }
 
                     pinnedPacket.Free();
 
@@ -248,9 +246,11 @@ namespace ExtractCDA
                     if (Progression != null)
                     {
                         // Progress is in sectors from the track start; after a failure it reports
-                        // the full count.
+                        // the sectors read, short of the full count.
                         Progression(new ExtractTrackEventArgs(track.Name, OutputFile, TrackNumber, TotalTracks, currentLba - track.StartTrackHSG, total_sectors));
                     }
+                    // A failed read ends the track with what was read.
+                    if (!succes) break;
                 }
                 //Close device
                 NativeMethods.CloseHandle(hDrive);
@@ -263,6 +263,7 @@ namespace ExtractCDA
                 // The data chunk size is the count of audio bytes actually written.
                 wch.ChunkSize = length_wav_bytes;
                 intsize = Marshal.SizeOf(typeof(WAVECHUNKHEADER));
+                Marshal.FreeHGlobal(bufferArrayptr);
                 bufferArrayptr = Marshal.AllocHGlobal(intsize);
                 Marshal.StructureToPtr(wch, bufferArrayptr, true);
                 rawbytes = new byte[intsize];
@@ -283,6 +284,13 @@ namespace ExtractCDA
                 fsout.Close();
                 fsout.Dispose();
             }
+            else
+            {
+                // The drive or its disc can't be read: the drive and the file are released.
+                NativeMethods.CloseHandle(hDrive);
+                bwout.Close();
+            }
+            Marshal.FreeHGlobal(bufferArrayptr);
             /*
              * END DIRECT DISK READ FOR RAW DATA
              */

@@ -37,6 +37,8 @@ namespace ExtractCDA
     private void buttonList_Click(object sender, EventArgs e)
     {
 
+      // Nothing is listed until a drive is chosen.
+      if (this.comboBoxDrive.SelectedItem == null) return;
       this.listView1.SuspendLayout();
 
       this.listView1.Items.Clear();
@@ -63,6 +65,8 @@ namespace ExtractCDA
     }
     private void buttonExtractOne_Click(object sender, EventArgs e)
     {
+      // Nothing is extracted until a track is listed.
+      if (this.tis == null || this.tis.Length == 0) return;
       // Removing first keeps exactly one subscription however often the button is clicked;
       // removing an absent handler does nothing.
       this.eat.Progression -= new ExtractTrackEventHandler(ExtractAudioTrack_OnProgression);
@@ -77,6 +81,7 @@ namespace ExtractCDA
     }
     private void buttonExtract_Click(object sender, EventArgs e)
     {
+      if (this.tis == null) return;
 
       this.eat.Progression -= new ExtractTrackEventHandler(ExtractAudioTrack_OnProgression);
       this.eat.Progression += new ExtractTrackEventHandler(ExtractAudioTrack_OnProgression);
@@ -124,8 +129,8 @@ namespace ExtractCDA
       if (fbd.ShowDialog() == DialogResult.OK)
       {
         this.textBoxOutputDir.Text = fbd.SelectedPath;
-        fbd.Dispose();
       }
+      fbd.Dispose();
     }
     
     private void listView1_SelectedIndexChanged(object sender, EventArgs e)

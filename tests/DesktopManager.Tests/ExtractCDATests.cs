@@ -78,8 +78,8 @@ namespace DesktopManager.Tests
         }
 
         /// <summary>
-        /// Runs an extraction as Form1 does and waits for its worker thread, found through the
-        /// last progress event.
+        /// Runs an extraction as Form1 does and waits for its worker thread, found through a
+        /// progress event.
         /// </summary>
         private System.Collections.Generic.List<ExtractTrackEventArgs> Extract(Action<ExtractAudioTrack> start)
         {
@@ -90,14 +90,11 @@ namespace DesktopManager.Tests
             eat.Progression += e =>
             {
                 events.Add(e);
-                if (e.TrackNumber == e.TotalTracks && e.CurrentPosition == e.EndPosition)
-                {
-                    worker = Thread.CurrentThread;
-                    done.Set();
-                }
+                worker = Thread.CurrentThread;
+                done.Set();
             };
             start(eat);
-            Assert.True(done.WaitOne(60000), "no last progress event");
+            Assert.True(done.WaitOne(60000), "no progress event");
             worker.Join();
             return events;
         }
@@ -154,6 +151,39 @@ namespace DesktopManager.Tests
             Assert.Equal(wav.Length - 8, BitConverter.ToInt32(wav, 4));
             Assert.Equal(27 * Sector, BitConverter.ToInt32(wav, 40));
             Assert.Equal(2, events.Count);
+            Assert.Equal(27, events[1].CurrentPosition);
+            Assert.Equal(60, events[1].EndPosition);
+        }
+
+        [Fact]
+        public void ADriveThatCannotBeReadReleasesTheOutputFile()
+        {
+            Environment.SetEnvironmentVariable("CDROM_IMAGE", Path.Combine(folder, "none.img"));
+            string output = Path.Combine(folder, "Piste01.wav");
+
+            new ExtractAudioTrack().ExtractOneTrack(ListTracks()[0], "D:", output);
+
+            for (int i = 0; ; i++)
+            {
+                try
+                {
+                    new FileStream(output, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+                    break;
+                }
+                catch (IOException) when (i < 100)
+                {
+                    Thread.Sleep(50);
+                }
+            }
+        }
+
+        [Fact]
+        public void ListAndExtractWaitForADriveAndATrack()
+        {
+            var form = new Form1();
+            foreach (var handler in new[] { "buttonList_Click", "buttonExtractOne_Click", "buttonExtract_Click" })
+                typeof(Form1).GetMethod(handler, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(form, new object[] { form, EventArgs.Empty });
+            form.Dispose();
         }
 
         [Fact]
