@@ -30,9 +30,9 @@ namespace GenerateConfigurationBase
             // A fresh GUID per run keeps each generated script from overwriting an earlier one.
             var fileName = string.Format("..\\..\\scripts\\generate-base-{0}.sql", guid.ToString());
 
-            // This appends the relative part after a path ending in "Webdesk.sql", so the target
-            // folder must already exist under that name or CreateText throws.
-            var path = string.Format("{0}\\{1}", filename, fileName);
+            // The relative part starts from the folder of "Webdesk.sql", the current one, where the
+            // scripts folder must already exist or CreateText throws.
+            var path = string.Format("{0}\\{1}", Path.GetDirectoryName(filename), fileName);
 
             var stwriter = File.CreateText(path);
 

@@ -48,8 +48,7 @@ namespace GenerateConfigurationBase.Entities
         /// </summary>
         public Desktop()
         {
-            // Starts empty, so a desktop with no links still renders; the Links INSERT then has no
-            // value rows.
+            // Starts empty, so a desktop with no links still renders, with no Links INSERT.
             this.Links = new List<Link>();
         }
 
@@ -61,32 +60,34 @@ namespace GenerateConfigurationBase.Entities
         /// </returns>
         public string GenerateDesktop()
         {
-            // The text built here is itself the format string, so any brace that a link adds to it
-            // is read as a placeholder by the final string.Format.
+            // Only the desktop row is a format string; link text is appended as it is.
             var stringBuilder = new StringBuilder();
 
-            stringBuilder.AppendLine(@"INSERT INTO Desktops VALUES (");
-            stringBuilder.AppendLine(@" ({0}, '{1}', '{2}', '{3}' ,'{4}','{5}') ");
-            stringBuilder.AppendLine(@");");
-
-            stringBuilder.AppendLine(@"INSERT INTO Links VALUES");
-
-            // Each link row ends with "),", so the last row leaves a comma just before the closing
-            // ";".
-            foreach (var link in this.Links)
-            {
-                // Link text is appended before formatting, so braces in a link's name or path
-                // throw FormatException or get filled with desktop fields.
-                stringBuilder.AppendLine(link.GenerateLink());
-            }
-
+            stringBuilder.AppendLine(@"INSERT INTO Desktops VALUES");
+            // Id goes in unquoted and unescaped; the other five fields have single quotes doubled.
+            // Null fields format as empty text.
+            stringBuilder.AppendLine(string.Format(@" ({0}, '{1}', '{2}', '{3}' ,'{4}','{5}') ", this.Id, EscapeSql(this.Name), EscapeSql(this.Password), EscapeSql(this.Description), EscapeSql(this.Background), EscapeSql(this.Metadatas)));
             stringBuilder.AppendLine(@";");
+
+            if (this.Links.Count > 0)
+            {
+                stringBuilder.AppendLine(@"INSERT INTO Links VALUES");
+
+                foreach (var link in this.Links)
+                {
+                    stringBuilder.AppendLine(link.GenerateLink());
+                }
+
+                // Each link row ends with "),": the comma of the last row is dropped before the
+                // closing ";".
+                stringBuilder.Length = stringBuilder.ToString().TrimEnd().Length - 1;
+                stringBuilder.AppendLine();
+                stringBuilder.AppendLine(@";");
+            }
 
             stringBuilder.AppendLine(@"GO");
 
-            // Id goes in unquoted and unescaped; the other five fields have single quotes doubled.
-            // Null fields format as empty text.
-            return string.Format(stringBuilder.ToString(), this.Id, EscapeSql(this.Name), EscapeSql(this.Password), EscapeSql(this.Description), EscapeSql(this.Background), EscapeSql(this.Metadatas));
+            return stringBuilder.ToString();
         }
 
         /// <summary>

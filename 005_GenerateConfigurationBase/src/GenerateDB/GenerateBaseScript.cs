@@ -108,9 +108,8 @@ namespace GenerateConfigurationBase.GenerateDB
             // Scanned once and shared by every desktop, unlike the start menu list below.
             var allPicturesPath = this.AllPicturesPaths();
 
-            // Ids start at 1, so desktop i takes picture index i and index 0 is never used as a
-            // background here; n desktops need n + 1 pictures or ArgumentOutOfRangeException is
-            // thrown.
+            // Ids start at 1, so desktop i takes picture index i - 1; n desktops need n pictures or
+            // ArgumentOutOfRangeException is thrown.
             for (var i = 1; i <= numberDesktop; i++)
             {
                 var desktop = new Desktop
@@ -119,7 +118,7 @@ namespace GenerateConfigurationBase.GenerateDB
                     Name = string.Format("Desktop {0}", i),
                     Description = emptyString,
                     Metadatas = emptyString,
-                    Background = allPicturesPath[i].FullName,
+                    Background = allPicturesPath[i - 1].FullName,
                     Password = this.GetMd5Encrypt(password)
                 };
 
