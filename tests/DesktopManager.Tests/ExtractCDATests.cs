@@ -1,3 +1,5 @@
+extern alias desktop;
+
 using System;
 using System.IO;
 using System.Text;
@@ -8,7 +10,8 @@ using Xunit;
 namespace DesktopManager.Tests
 {
     /// <summary>
-    /// 002: listing the .cda files of a drive, and extracting tracks through the CD drive stand-in.
+    /// 002 (and 004's ripper screen): listing the .cda files of a drive, and extracting tracks
+    /// through the CD drive stand-in.
     /// </summary>
     public class ExtractCDATests : IDisposable
     {
@@ -160,9 +163,17 @@ namespace DesktopManager.Tests
         {
             Environment.SetEnvironmentVariable("CDROM_IMAGE", Path.Combine(folder, "none.img"));
             string output = Path.Combine(folder, "Piste01.wav");
+            string ripped = Path.Combine(folder, "Piste02.wav");
 
             new ExtractAudioTrack().ExtractOneTrack(ListTracks()[0], "D:", output);
+            new desktop::ExtractCDA.ExtractAudioTrack().ExtractOneTrack(new desktop::ExtractCDA.CDAInfo().GetTrackInfo(Path.Combine(folder, "Piste02.cda")), "D:", ripped);
 
+            AssertReleased(output);
+            AssertReleased(ripped);
+        }
+
+        private static void AssertReleased(string output)
+        {
             for (int i = 0; ; i++)
             {
                 try
@@ -175,6 +186,32 @@ namespace DesktopManager.Tests
                     Thread.Sleep(50);
                 }
             }
+        }
+
+        [Fact]
+        public void TheRipperScreensExtractionEndsARefusedReadWhereItStopped()
+        {
+            WriteCda("Piste03.cda", 3, 150, 60);
+            string output = Path.Combine(folder, "Piste03.wav");
+            var positions = new System.Collections.Generic.List<int>();
+            var done = new ManualResetEvent(false);
+            Thread worker = null;
+            var eat = new desktop::ExtractCDA.ExtractAudioTrack();
+            eat.Progression += e =>
+            {
+                positions.Add(e.CurrentPosition);
+                worker = Thread.CurrentThread;
+                done.Set();
+            };
+
+            eat.ExtractOneTrack(new desktop::ExtractCDA.CDAInfo().GetTrackInfo(Path.Combine(folder, "Piste03.cda")), "D:", output);
+
+            Assert.True(done.WaitOne(60000), "no progress event");
+            worker.Join();
+            Assert.Equal(new[] { 27, 27 }, positions);
+            var wav = File.ReadAllBytes(output);
+            Assert.Equal(44 + 27 * Sector, wav.Length);
+            Assert.Equal(27 * Sector, BitConverter.ToInt32(wav, 40));
         }
 
         [Fact]

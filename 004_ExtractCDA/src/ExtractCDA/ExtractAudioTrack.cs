@@ -145,6 +145,7 @@ namespace ExtractCDA
 			
 			size = Marshal.SizeOf(typeof(WAVEFORMATEX));
 			tbl = new byte[size];
+			Marshal.FreeHGlobal(ptrWch);
 			ptrWch = Marshal.AllocHGlobal(size);
 			
 			Marshal.StructureToPtr(WFE,ptrWch, true);
@@ -158,6 +159,7 @@ namespace ExtractCDA
 			WCH.ChunkSize = 0;
 			size = Marshal.SizeOf(typeof(WAVECHUNKHEADER));
 			tbl = new byte[size];
+			Marshal.FreeHGlobal(ptrWch);
 			ptrWch = Marshal.AllocHGlobal(size);
 			
 			Marshal.StructureToPtr(WCH,ptrWch, true);
@@ -171,6 +173,7 @@ namespace ExtractCDA
 			// 2352 × 27 = 63,504 bytes, the output buffer for one raw read.
 			int iSize=RAW_SECTOR_SIZE*Sectors;
 			tbl = new byte[iSize];
+			Marshal.FreeHGlobal(ptrWch);
 			ptrWch = Marshal.AllocHGlobal(iSize);
 
 			// A device such as "D:" is opened as "\\.\D:".
@@ -181,10 +184,11 @@ namespace ExtractCDA
 			
 			CDROM_TOC TableOfContents;
 			// If the table of contents cannot be read, nothing more is written and the file keeps
-			// only its placeholder headers.
+			// only its placeholder headers; it is closed.
 			if ( status )
 			{
 				TableOfContents = (CDROM_TOC)Marshal.PtrToStructure(toc_ptr, typeof(CDROM_TOC));
+				Marshal.FreeHGlobal(toc_ptr);
 				
 				int size_CDROM_Read = Marshal.SizeOf(typeof(RAW_READ_INFO));
 				
@@ -221,15 +225,12 @@ namespace ExtractCDA
 						SizeExtract=SizeExtract+Sectors*RAW_SECTOR_SIZE;
 						SectorOffset = SectorOffset + Sectors ;
 					}
-					else
-					{
-						// After a failed read, jumping to the track end stops the loop. Audio
-						// already written is kept and the headers are still finalised.
-						SectorOffset=track.EndTrackHSG;
-					}
 					GCH.Free();
-					//progression
+					//progression: after a failed read, the sectors read, short of the full count
 					if(Progression!=null) Progression(new ExtractTrackEventArgs( track.Name,OutputFile,numtrackCurrent,numsTracks, SectorOffset-track.StartTrackHSG,SectorNumbers));
+					// A failed read ends the track. Audio already written is kept and the headers are
+					// still finalised.
+					if (!status) break;
 				}
 				
 				NativeMethods.CloseHandle(m_hDevice) ;
@@ -238,6 +239,7 @@ namespace ExtractCDA
 				// The data size equals the bytes of audio actually written.
 				WCH.ChunkSize = SizeExtract;
 				size = Marshal.SizeOf(typeof(WAVECHUNKHEADER));
+				Marshal.FreeHGlobal(ptrWch);
 				ptrWch = Marshal.AllocHGlobal(size);
 				
 				Marshal.StructureToPtr(WCH,ptrWch, true);
@@ -260,6 +262,14 @@ namespace ExtractCDA
 				FS.Dispose();
 				
 			}
+			else
+			{
+				// The drive, the table of contents and the file are released.
+				NativeMethods.CloseHandle(m_hDevice);
+				Marshal.FreeHGlobal(toc_ptr);
+				BW.Close();
+			}
+			Marshal.FreeHGlobal(ptrWch);
 		}
 		#endregion
     }

@@ -136,6 +136,8 @@ namespace ExtractCDA
 		#region buttonExtractOne_Click
 		void buttonExtractOne_Click(object sender, EventArgs e)
 		{
+			// Nothing is extracted until a row is selected.
+			if (trackSelected == null) return;
 			// Removing first keeps exactly one subscription however often the button is clicked.
 			eat.Progression -= new ExtractTrackEventHandler(this.ExtractAudioTrack_OnProgression);
 			eat.Progression += new ExtractTrackEventHandler(this.ExtractAudioTrack_OnProgression);
@@ -146,6 +148,7 @@ namespace ExtractCDA
 		#region buttonExtract_Click
 		void buttonExtract_Click(object sender, EventArgs e)
 		{
+			if (trackSelected == null) return;
 			eat.Progression -= new ExtractTrackEventHandler(this.ExtractAudioTrack_OnProgression);
 			eat.Progression += new ExtractTrackEventHandler(this.ExtractAudioTrack_OnProgression);
 			// trackSelected holds at most the one row picked in the grid.
@@ -191,8 +194,8 @@ namespace ExtractCDA
 			{
 				// Only the text box changes here. Extraction reads OpenDirectoryName.
 				textBoxOuputDir.Text=fb.SelectedPath;
-				fb.Dispose();
 			}
+			fb.Dispose();
 		}
 		#endregion
 

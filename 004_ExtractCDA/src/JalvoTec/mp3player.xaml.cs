@@ -155,8 +155,8 @@ namespace JalvoTec
                 currentDirectoryMusic = Environment.GetFolderPath(Environment.SpecialFolder.MyMusic);
                 _MediaPlayer.Changed += _MediaPlayer_Changed;
                 _JukeBox = new Dictionary<string, string>();
-                // Captures the MediaPlayer default speed. Play applies it again, so a Speed or
-                // Mute change lasts only until the next Play.
+                // Captures the MediaPlayer default speed. Play applies it again, so a Speed
+                // change lasts only until the next Play.
                 _SpeedRatio = _MediaPlayer.SpeedRatio;
                 // Only the public static properties of System.Drawing.Color, which are the named
                 // colours including Transparent.
@@ -188,9 +188,10 @@ namespace JalvoTec
                 else
                 {
                     var viewModel = this.DataContext as MusicPlayerComponent.Mp3Player.Mp3PlayerViewModel;
-                      // The slider holds milliseconds. int.Parse accepts only whole-number text,
-                      // so a fractional value such as 1500.5 goes to the catch below.
-                      this._MediaPlayer.Position = new TimeSpan(0, 0, 0, 0, int.Parse(sliderTimeElapsed.Value.ToString()));
+                      // The slider holds milliseconds; a fractional value such as 1500.5 is cut to
+                      // 1500. The playback heard moves with the silent player.
+                      this._MediaPlayer.Position = new TimeSpan(0, 0, 0, 0, (int)sliderTimeElapsed.Value);
+                      viewModel.AudioPlayback.CurrentTime = this._MediaPlayer.Position;
                     labelTimeElapsed.Content = string.Format("Time elapsed : {0}", _MediaPlayer.Position.ToString("hh\\:mm\\:ss\\.fff"));
                 }
                 if (_MediaPlayer.NaturalDuration.HasTimeSpan)
@@ -236,8 +237,8 @@ namespace JalvoTec
                                      }
                                      var viewModel = this.DataContext as MusicPlayerComponent.Mp3Player.Mp3PlayerViewModel;
                                      CanChangedTimer = false;
-                                     // isInitMaximum is only ever set to true in this class, so
-                                     // this block sets the slider range once.
+                                     // Play clears isInitMaximum, so this block sets the slider
+                                     // range once per track.
                                      if (_MediaPlayer.NaturalDuration.HasTimeSpan && !isInitMaximum)
                                      {
                                          if (viewModel.AudioPlayback == null)
@@ -431,6 +432,9 @@ namespace JalvoTec
 
                     // A file listed by its full path (opened from outside the music folder) is played where it is.
                     dirFile = System.IO.File.Exists(trackName) ? trackName : string.Format("{0}\\{1}", currentDirectory, trackName);
+                    // Only mp3 tracks go through the media player; any other goes through SoundPlayer.
+                    this.IsWaveFile = !dirFile.EndsWith(".mp3", StringComparison.OrdinalIgnoreCase);
+                    isInitMaximum = false;
 
                     //When open a track changed the equalization view to update peak EQ meter
                     if (EqualizationDemoViewComp.DataContext == null)
@@ -496,8 +500,7 @@ namespace JalvoTec
                     _MediaPlayer.Volume = 0;
                     labelTimeElapsed.Content = string.Format("Time elapsed : {0}", _MediaPlayer.Position.ToString());
                     // Changing the value fires sliderVolumePlayer_ValueChanged. That handler
-                    // writes the value back to AudioPlayback and lowers the equalizer volume by
-                    // 0.1.
+                    // writes the value back to AudioPlayback.
                     sliderVolume.Value = viewModel.AudioPlayback.Volume;
                     try
                     {
@@ -510,9 +513,9 @@ namespace JalvoTec
                     }
 
                     // A Thread object cannot be started twice, so new instances replace the
-                    // aborted ones. Both are foreground threads and keep the process alive until
-                    // aborted.
-                    _ThreadTimeElapsed = new Thread(TimeElapsedAction);
+                    // aborted ones. The timer loop is a background thread, so it ends with the
+                    // process however the window is closed.
+                    _ThreadTimeElapsed = new Thread(TimeElapsedAction) { IsBackground = true };
                     _ThreadTimer = new Thread(TimeElapsedActionUpdateSlider);
                     _ThreadTimeElapsed.Start();
                     _ThreadTimer.Start();
@@ -523,7 +526,10 @@ namespace JalvoTec
                 }
 
                 // Throws InvalidOperationException for .ogg and .wmv because CreateReaderStream
-                // returns null for them. The outer catch handles it.
+                // returns null for them. The outer catch handles it. The device and file of the
+                // previous Play are released first.
+                _waveOutDevice?.Dispose();
+                _volumeStream?.Dispose();
                 WaveStream outputStreamDevice = CreateInputStream(dirFile);
                 _waveOutDevice = new WaveOut();
                 _waveOutDevice.Init(outputStreamDevice);
@@ -574,12 +580,8 @@ namespace JalvoTec
                     viewModel.AudioPlayback.Play();
                     viewModelEqualizer.Play();
                     this.buttonPauseMedia.Content = "Pause";
-                    if (this._IsWaveFile)
-                    {
-                        // PlaySync blocks the UI thread until the wave file finishes.
-                        _MediaSoundPlayer.PlaySync();
-                    }
-                    else
+                    // A wave file is heard through AudioPlayback, resumed above, as when it started.
+                    if (!this._IsWaveFile)
                     {
                         _MediaPlayer.Play();
                     }
@@ -768,8 +770,8 @@ namespace JalvoTec
                                                                 else
                                                                 {
                                                                     // Non-mp3 files are not copied; the full path is
-                                                                    // listed instead. Setting the flag routes every
-                                                                    // later Play through SoundPlayer.
+                                                                    // listed instead. Play sets the flag again from the
+                                                                    // track it plays.
                                                                     this.IsWaveFile = true;
                                                                     this.jukeBoxList.Items.Add(dialog.FileName);
                                                                 }
@@ -818,8 +820,6 @@ namespace JalvoTec
             {
                 return;
             }
-            // Runs on every slider change, whatever the new value is.
-            viewModelEqualizer.Volume -= 0.1f;
             var mp3Player = this.DataContext as MusicPlayerComponent.Mp3Player.Mp3PlayerViewModel;
             var slider = sender as System.Windows.Controls.Slider;
             if (mp3Player == null || mp3Player.AudioPlayback == null)
@@ -840,16 +840,10 @@ namespace JalvoTec
         private void checkBoxMute_Checked(object sender, RoutedEventArgs e)
         {
             var viewModelEqualizer = EqualizationDemoViewComp.DataContext as EqualizationDemoViewModel;
-            // This handler serves both Checked and Unchecked. Ticking keeps the equalizer volume
-            // and unmutes _MediaPlayer. Unticking sets the equalizer volume to 0 and mutes it.
-            viewModelEqualizer.Volume = (sender as System.Windows.Controls.CheckBox).IsChecked.Value ? viewModelEqualizer.Volume : 0;
-            this._MediaPlayer.IsMuted = !(sender as System.Windows.Controls.CheckBox).IsChecked.Value;
-            // Every toggle doubles the speed (1, 2, 4) and stops all players, and the next Play
-            // resets the speed.
-            this._MediaPlayer.SpeedRatio = _MediaPlayer.SpeedRatio * 2;
-            _MediaPlayer.Stop();
-            _MediaSoundPlayer.Stop();
-            viewModelEqualizer.Stop();
+            // This handler serves both Checked and Unchecked. Ticking sets the equalizer volume
+            // to 0 and mutes _MediaPlayer. Unticking gives back the volume slider's value.
+            viewModelEqualizer.Volume = (sender as System.Windows.Controls.CheckBox).IsChecked.Value ? 0 : (float)sliderVolume.Value;
+            this._MediaPlayer.IsMuted = (sender as System.Windows.Controls.CheckBox).IsChecked.Value;
         }
 
 

@@ -70,6 +70,13 @@ namespace MusicPlayerComponent.Mp3Player
         public TimeSpan CurrentTime
         {
             get { return channel == null ? TimeSpan.Zero : channel.CurrentTime; }
+            set
+            {
+                if (channel != null)
+                {
+                    channel.CurrentTime = value;
+                }
+            }
         }
 
         public TimeSpan TotalTime
