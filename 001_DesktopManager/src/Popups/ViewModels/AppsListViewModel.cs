@@ -624,7 +624,14 @@ namespace DesktopManager.Popups.ViewModels
                     List<FileInfo> subRresults = this.AllFiles(subDir, level + 1, start, count);
 
                     results.AddRange(subRresults);
-                    count += Directory.GetFiles(subDir).Length;
+                    try
+                    {
+                        count += Directory.GetFiles(subDir).Length;
+                    }
+                    catch (Exception)
+                    {
+                        // An unreadable subfolder gave the child no file either.
+                    }
                 }
             }
             catch (Exception ex)
