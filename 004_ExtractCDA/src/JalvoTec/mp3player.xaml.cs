@@ -432,8 +432,8 @@ namespace JalvoTec
 
                     // A file listed by its full path (opened from outside the music folder) is played where it is.
                     dirFile = System.IO.File.Exists(trackName) ? trackName : string.Format("{0}\\{1}", currentDirectory, trackName);
-                    // Only mp3 tracks go through the media player; any other goes through SoundPlayer.
-                    this.IsWaveFile = !dirFile.EndsWith(".mp3", StringComparison.OrdinalIgnoreCase);
+                    // An mp3 track goes through the media player, even after a non-mp3 file was opened.
+                    if (dirFile.EndsWith(".mp3", StringComparison.OrdinalIgnoreCase)) this.IsWaveFile = false;
                     isInitMaximum = false;
 
                     //When open a track changed the equalization view to update peak EQ meter
@@ -770,8 +770,8 @@ namespace JalvoTec
                                                                 else
                                                                 {
                                                                     // Non-mp3 files are not copied; the full path is
-                                                                    // listed instead. Play sets the flag again from the
-                                                                    // track it plays.
+                                                                    // listed instead. Setting the flag routes every
+                                                                    // later Play of a non-mp3 track through SoundPlayer.
                                                                     this.IsWaveFile = true;
                                                                     this.jukeBoxList.Items.Add(dialog.FileName);
                                                                 }
