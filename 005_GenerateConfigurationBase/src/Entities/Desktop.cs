@@ -1,6 +1,8 @@
 namespace GenerateConfigurationBase.Entities
 {
+    using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Text;
 
     /// <summary>
@@ -73,15 +75,8 @@ namespace GenerateConfigurationBase.Entities
             {
                 stringBuilder.AppendLine(@"INSERT INTO Links VALUES");
 
-                foreach (var link in this.Links)
-                {
-                    stringBuilder.AppendLine(link.GenerateLink());
-                }
-
-                // Each link row ends with "),": the comma of the last row is dropped before the
-                // closing ";".
-                stringBuilder.Length = stringBuilder.ToString().TrimEnd().Length - 1;
-                stringBuilder.AppendLine();
+                // The rows are separated by commas, with none after the last.
+                stringBuilder.AppendLine(string.Join("," + Environment.NewLine, this.Links.Select(link => link.GenerateLink())));
                 stringBuilder.AppendLine(@";");
             }
 

@@ -36,7 +36,8 @@ namespace GenerateConfigurationBase.Entities
             stringBuilder.AppendLine(@" ""{0}"",");
             stringBuilder.AppendLine(@" ""{1}"",");
             stringBuilder.AppendLine(@" ""{2}""");
-            stringBuilder.AppendLine(@"),");
+            // The row's separator is left to the INSERT that lists it.
+            stringBuilder.Append(@")");
 
             // Values go in double quotes and are not escaped, so a double quote inside Key or
             // Value ends the quoted text early.
