@@ -237,10 +237,7 @@ namespace DesktopManager
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
                 xmlDoc.Load(String.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", ConfigNameFile));
-                // If there is no Desktops element this throws, and nothing is written.
-                XmlNodeList nodeList = xmlDoc.SelectSingleNode("//Desktops").ChildNodes;
                 //Loop
-                int cpt = 0;
                 if (MosaicDatas != null && MosaicDatas.Any())
                 {
                     foreach (MainWindowViewModel mosaicModel in MosaicDatas)
@@ -257,7 +254,6 @@ namespace DesktopManager
                             item.AppendChild(xmlDoc.CreateElement("Description"));
                         }
                         item["Description"].InnerText = metaData;
-                        cpt++;
                     }
                 }
                 //End loop

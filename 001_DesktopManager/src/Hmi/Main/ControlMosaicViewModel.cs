@@ -432,8 +432,6 @@ namespace DesktopManager.Hmi.Main
                 xmlDoc.Load(filePath);
                 // Each tile is written to the Desktop whose Id is the tile's IdDesktopBck, which
                 // needs its Name attribute and Description element already.
-                var nodes = xmlDoc.SelectSingleNode("//Desktops").ChildNodes;
-                var i = 0;
                 if (this.MosaicDatas != null && this.MosaicDatas.Any())
                     foreach (var nd in this.MosaicDatas) {
 
@@ -442,7 +440,6 @@ namespace DesktopManager.Hmi.Main
                         var nod = xmlDoc.SelectSingleNode(string.Format("/Desktops/Desktop[@Id='{0}']", nd.IdDesktopBck));
                         nod.Attributes["Name"].Value = name;
                         nod["Description"].InnerText = des;
-                        ++i;
                     }
                 // Saving only happens after the loop, so any failure above leaves the file
                 // untouched.
