@@ -92,11 +92,11 @@ namespace DesktopManager
             var file = new FileInfo(fileName);
 
             var sb = new StringBuilder();
-            var sb1 = sb.AppendLine(file.Name);
-            var sb2 = sb.AppendLine(@"Folder Name :" + file.FullName);
-            var sb3 = sb.AppendLine(@"Extension  data :" + file.Length);
+            sb.AppendLine(file.Name);
+            sb.AppendLine(@"Folder Name :" + file.FullName);
+            sb.AppendLine(@"Extension  data :" + file.Length);
             sb.AppendLine(@"Size :" + file.CreationTimeUtc);
-            var sb4 = sb.AppendLine(@"Last Access on  :" + file.LastWriteTimeUtc);
+            sb.AppendLine(@"Last Access on  :" + file.LastWriteTimeUtc);
             return sb;
         }
 
@@ -106,7 +106,6 @@ namespace DesktopManager
         /// </summary>
         public static BitmapImage UpdateIconBitmapImage(BitmapImage imgBtn, string fileName, string idDecrypt)
         {
-            Image img = new Image();
             using (MemoryStream outStream = new MemoryStream())
             {
                 Icon icon = Icon.ExtractAssociatedIcon(fileName);
@@ -114,27 +113,27 @@ namespace DesktopManager
                 bitmap.Save(outStream, System.Drawing.Imaging.ImageFormat.Jpeg);
                 bitmap.Dispose();
                 icon.Dispose();
-                long lenght = outStream.Seek(0, SeekOrigin.Begin);
+                outStream.Seek(0, SeekOrigin.Begin);
                 var g = Guid.NewGuid();
-                string user_folder = String.Format(@"{0}\{1}", GenuisDesktopFolder, ".media_desktop");
-                if (!System.IO.Directory.Exists(user_folder))
+                string mediaFolder = String.Format(@"{0}\{1}", GenuisDesktopFolder, ".media_desktop");
+                if (!System.IO.Directory.Exists(mediaFolder))
                 {
-                    System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(user_folder);
+                    System.IO.Directory.CreateDirectory(mediaFolder);
                 }
                 // Every call adds a new file, and nothing here deletes older ones.
-                FileStream autistic = System.IO.File.Create(String.Format(@"{0}\{1}",user_folder, ".desktop-image" + g + ".etss"));
-                autistic.Flush();
-                autistic.Close();
-                autistic = System.IO.File.Open(String.Format(@"{0}\{1}", user_folder, ".desktop-image" + g + ".etss"), FileMode.OpenOrCreate);
-                outStream.WriteTo(autistic);
-                autistic.Flush();
-                autistic.Close();
+                FileStream cacheFile = System.IO.File.Create(String.Format(@"{0}\{1}",mediaFolder, ".desktop-image" + g + ".etss"));
+                cacheFile.Flush();
+                cacheFile.Close();
+                cacheFile = System.IO.File.Open(String.Format(@"{0}\{1}", mediaFolder, ".desktop-image" + g + ".etss"), FileMode.OpenOrCreate);
+                outStream.WriteTo(cacheFile);
+                cacheFile.Flush();
+                cacheFile.Close();
                 imgBtn = new BitmapImage();
                 imgBtn.BeginInit();
-                autistic = System.IO.File.Open(String.Format(@"{0}\{1}", user_folder, ".desktop-image" + g + ".etss"), FileMode.Open);
-                imgBtn.StreamSource = autistic;
+                cacheFile = System.IO.File.Open(String.Format(@"{0}\{1}", mediaFolder, ".desktop-image" + g + ".etss"), FileMode.Open);
+                imgBtn.StreamSource = cacheFile;
                 imgBtn.EndInit();
-                ImagesStream.Add(autistic);
+                ImagesStream.Add(cacheFile);
             }
             return imgBtn;
         }
@@ -147,7 +146,6 @@ namespace DesktopManager
         {
             try
             {
-                Image img = new Image();
                 using (MemoryStream outStream = new MemoryStream())
                 {
                     if (System.IO.File.Exists(fileName))
@@ -156,25 +154,25 @@ namespace DesktopManager
                         Bitmap bitmap = new Bitmap(fileName);
                         bitmap.Save(outStream, System.Drawing.Imaging.ImageFormat.Jpeg);
                         bitmap.Dispose();
-                        long lenght = outStream.Seek(0, SeekOrigin.Begin);
+                        outStream.Seek(0, SeekOrigin.Begin);
                         var g = Guid.NewGuid();
-                        string user_folder = String.Format(@"{0}\{1}", GenuisDesktopFolder, ".media_desktop");
-                        if (!System.IO.Directory.Exists(user_folder))
+                        string mediaFolder = String.Format(@"{0}\{1}", GenuisDesktopFolder, ".media_desktop");
+                        if (!System.IO.Directory.Exists(mediaFolder))
                         {
-                            System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(user_folder);
+                            System.IO.Directory.CreateDirectory(mediaFolder);
                         }
-                        FileStream autistic = System.IO.File.Create(String.Format(@"{0}\{1}", GenuisDesktopFolder, ".blybly_brush_" + g + ".etss"));
-                        autistic.Flush();
-                        autistic.Close();
-                        autistic = System.IO.File.Open(String.Format(@"{0}\{1}", GenuisDesktopFolder, ".blybly_brush_" + g + ".etss"), System.IO.FileMode.OpenOrCreate);
-                        outStream.WriteTo(autistic);
-                        autistic.Flush();
-                        autistic.Close();
+                        FileStream cacheFile = System.IO.File.Create(String.Format(@"{0}\{1}", GenuisDesktopFolder, ".blybly_brush_" + g + ".etss"));
+                        cacheFile.Flush();
+                        cacheFile.Close();
+                        cacheFile = System.IO.File.Open(String.Format(@"{0}\{1}", GenuisDesktopFolder, ".blybly_brush_" + g + ".etss"), System.IO.FileMode.OpenOrCreate);
+                        outStream.WriteTo(cacheFile);
+                        cacheFile.Flush();
+                        cacheFile.Close();
                         imgBtn = new BitmapImage();
                         imgBtn.BeginInit();
-                        autistic = System.IO.File.Open(String.Format(@"{0}\{1}", GenuisDesktopFolder, ".blybly_brush_" + g + ".etss"), System.IO.FileMode.Open);
+                        cacheFile = System.IO.File.Open(String.Format(@"{0}\{1}", GenuisDesktopFolder, ".blybly_brush_" + g + ".etss"), System.IO.FileMode.Open);
 
-                        imgBtn.StreamSource = autistic;
+                        imgBtn.StreamSource = cacheFile;
                         imgBtn.EndInit();
                     }
                 }
@@ -240,7 +238,7 @@ namespace DesktopManager
             try
             {
                 var dispatcher = Application.Current.Dispatcher;
-                var cpo = dispatcher.BeginInvoke(new Action(() =>
+                dispatcher.BeginInvoke(new Action(() =>
                 {
                     if (sender is Button btn) { }
                     else
@@ -277,7 +275,7 @@ namespace DesktopManager
         public void MouseEnterButton(object sender, MouseEventArgs e)
         {
             var dispatcher = Application.Current.Dispatcher;
-            var cpo = dispatcher.BeginInvoke(new Action(() =>
+            dispatcher.BeginInvoke(new Action(() =>
             {
                 try
                 {

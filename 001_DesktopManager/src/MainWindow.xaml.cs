@@ -202,9 +202,9 @@ namespace DesktopManager
 
             DataContextMainView = DataContext as MainWindowViewModel;
 
-            var brushreturned1 = FindResource("GlobalColorBrush3") as SolidColorBrush;
+            var brush = FindResource("GlobalColorBrush3") as SolidColorBrush;
 
-            brushreturned1.Color = Colors.Goldenrod;
+            brush.Color = Colors.Goldenrod;
 
             MainWindowViewModel.PreInitializedUserPreferences();
 
@@ -220,13 +220,13 @@ namespace DesktopManager
             }
 
             ExtendedClass.Initialized();
-            var classed = new ExtendedClass(this);
-            Btn1.MouseEnter += classed.MouseEnterButton;
-            Btn2.MouseEnter += classed.MouseEnterButton;
-            Btn3.MouseEnter += classed.MouseEnterButton;
-            Btn4.MouseEnter += classed.MouseEnterButton;
-            Btn5.MouseEnter += classed.MouseEnterButton;
-            Btn6.MouseEnter += classed.MouseEnterButton;
+            var extended = new ExtendedClass(this);
+            Btn1.MouseEnter += extended.MouseEnterButton;
+            Btn2.MouseEnter += extended.MouseEnterButton;
+            Btn3.MouseEnter += extended.MouseEnterButton;
+            Btn4.MouseEnter += extended.MouseEnterButton;
+            Btn5.MouseEnter += extended.MouseEnterButton;
+            Btn6.MouseEnter += extended.MouseEnterButton;
 
             try
             {
@@ -361,14 +361,12 @@ namespace DesktopManager
                     return;
 
                 // Retrieve the Window info
-                int styles = GetWindowLong(p.MainWindowHandle, GWL_STYLE);
-                IntPtr p_ = p.MainWindowHandle;
                 RECT r = new RECT();
-                bool p1 = GetWindowRect(p_, ref r);
+                GetWindowRect(p.MainWindowHandle, ref r);
 
                 // Resize the window
-                bool p2 = SetWindowPos(p.MainWindowHandle, IntPtr.Zero,
-                    100, 100, r.right - r.left, r.bottom - r.top, 20);
+                SetWindowPos(p.MainWindowHandle, IntPtr.Zero,
+                    100, 100, r.right - r.left, r.bottom - r.top, SWP_NOZORDER | SWP_NOACTIVATE);
 
             }
             catch (Exception exp)
@@ -389,7 +387,7 @@ namespace DesktopManager
 
                 // Resize the window
                 SetWindowPos(currentProcess.MainWindowHandle, IntPtr.Zero,
-                    0, 0, (int)stackPanel.Width, (int)stackPanel.Height, 20);
+                    0, 0, (int)stackPanel.Width, (int)stackPanel.Height, SWP_NOZORDER | SWP_NOACTIVATE);
 
             }
             catch (Exception)
@@ -449,7 +447,7 @@ namespace DesktopManager
 
                 try
                 {
-                    IntPtr ptrHwnd = SetParent(currentProcess.MainWindowHandle, hwndSource.Handle);
+                    SetParent(currentProcess.MainWindowHandle, hwndSource.Handle);
                 }
                 catch (NotSupportedException)
                 {
@@ -491,7 +489,7 @@ namespace DesktopManager
 
             try
             {
-                String myPossible = Environment.GetFolderPath(Environment.SpecialFolder.MyMusic);
+                String myMusic = Environment.GetFolderPath(Environment.SpecialFolder.MyMusic);
 
                 if (Directory.Exists(System.AppDomain.CurrentDomain.BaseDirectory + @"\Resources\Music"))
                 {
@@ -501,7 +499,7 @@ namespace DesktopManager
                     {
                         FileInfo fileInfo = new FileInfo(item);
 
-                        var destinationFileName = myPossible + "\\" + fileInfo.Name;
+                        var destinationFileName = myMusic + "\\" + fileInfo.Name;
 
                         if (!File.Exists(destinationFileName))
                         {
@@ -632,9 +630,9 @@ namespace DesktopManager
             xmlDoc.XmlResolver = null;
             xmlDoc.Load(string.Format("{0}{1}", GenuisDesktopFolder + @"\Configuration\", "ConfigurationFile.xml"));
 
-            XmlNodeList xmldeskeditreturned = xmlDoc.SelectNodes("/Desktops/Desktop");
+            XmlNodeList desktopNodes = xmlDoc.SelectNodes("/Desktops/Desktop");
 
-            if (xmldeskeditreturned.Count == 0)
+            if (desktopNodes.Count == 0)
             {
                 MainVM.CommandActionCreatedDesktop.Execute(null);
             }
@@ -651,7 +649,7 @@ namespace DesktopManager
             bottom.Width = SystemParameters.WorkArea.Width;
 
             bottom.SetInitializedData(this);
-            whiteCap.Content = bottom;
+            bottomContent.Content = bottom;
 
             mosaicDesktops.SetInitializedData(this);
 
@@ -689,9 +687,7 @@ namespace DesktopManager
 
                 var menu = new System.Windows.Controls.Menu();
 
-                var textBrush = (System.Windows.Media.Brush)new System.Windows.Media.BrushConverter().ConvertFromString("#FFB4AFAF");
-
-                var entry = menu.Items.Add(new TextBlock() { Text = "Bureau" });
+                menu.Items.Add(new TextBlock() { Text = "Bureau" });
 
                 foreach (var item in listeMenuItem)
                     menu.Items.Add(item);
@@ -706,11 +702,11 @@ namespace DesktopManager
                 XmlNodeList nodeList = xmlDoc.SelectNodes("/Desktops/Desktop");
 
                 int n = 0;
-                foreach (XmlNode nlm in nodeList)
+                foreach (XmlNode desktopNode in nodeList)
                 {
                     MenuItem item = MenuItems[n];
 
-                    var command = new DesktopCommand(int.Parse(nlm.Attributes["Id"].Value));
+                    var command = new DesktopCommand(int.Parse(desktopNode.Attributes["Id"].Value));
 
                     command.SetInitializedData(this);
 
@@ -748,10 +744,8 @@ namespace DesktopManager
             button.BorderThickness = new Thickness(2);
             button.HorizontalAlignment = HorizontalAlignment.Center;
             button.VerticalAlignment = VerticalAlignment.Center;
-            StackPanel strPanel = new StackPanel();
             System.Windows.Media.ImageBrush myBrush = new System.Windows.Media.ImageBrush();
             System.Windows.Media.Imaging.BitmapImage image = new System.Windows.Media.Imaging.BitmapImage();
-            System.Windows.Controls.Image img = new System.Windows.Controls.Image();
             myBrush.ImageSource = image;
 
             button.Background = myBrush;
@@ -770,7 +764,7 @@ namespace DesktopManager
 
                 var menu = new System.Windows.Controls.Menu();
 
-                int x = menu.Items.Add(new TextBlock() { Text = "Bureau" });
+                menu.Items.Add(new TextBlock() { Text = "Bureau" });
 
                 foreach (var item in defaultList)
                     menu.Items.Add(item);
@@ -846,7 +840,6 @@ namespace DesktopManager
             if (e.Key == System.Windows.Input.Key.LWin ||
                e.Key == System.Windows.Input.Key.RWin)
             {
-                System.Windows.Interop.WindowInteropHelper helper = new System.Windows.Interop.WindowInteropHelper(this);
                 e.Handled = true;
             }
         }
@@ -862,7 +855,6 @@ namespace DesktopManager
             switch (e.Key)
             {
                 case System.Windows.Input.Key.LWin:
-                    System.Windows.Interop.WindowInteropHelper helper = new System.Windows.Interop.WindowInteropHelper(this);
                     e.Handled = true;
                     break;
                 case System.Windows.Input.Key.RWin:
@@ -917,17 +909,10 @@ namespace DesktopManager
 
         private void GridButton_DragEnter(object sender, DragEventArgs e)
         {
-            IDataObject data = e.Data;
-            object OriginalSource = e.Source;
-            object OriginalSource2 = sender;
-
         }
 
         private void GridButton_Drop(object sender, DragEventArgs e)
         {
-            IDataObject data = e.Data;
-            object OriginalSource = e.Source;
-            object OriginalSource2 = sender;
         }
 
         bool bDraggable = false;
@@ -940,7 +925,7 @@ namespace DesktopManager
         {
             if (e.LeftButton == MouseButtonState.Pressed)
             {
-                var result = DragDrop.DoDragDrop(afficheur, new DataObject(), DragDropEffects.Copy | DragDropEffects.Move);
+                DragDrop.DoDragDrop(afficheur, new DataObject(), DragDropEffects.Copy | DragDropEffects.Move);
 
                 var trans = new System.Windows.Media.TranslateTransform();
 
@@ -1007,10 +992,10 @@ namespace DesktopManager
             trigger.GradientStops[2].Color = (palette.Background as SolidColorBrush).Color;
             trigger.GradientStops[3].Color = (palette.Background as SolidColorBrush).Color;
 
-            var ttt = DataContext as MainWindowViewModel;
+            var viewModel = DataContext as MainWindowViewModel;
 
-            ttt.MainColor = palette.Background as SolidColorBrush;
-            ttt.MainColor2 = palette.Background as SolidColorBrush;
+            viewModel.MainColor = palette.Background as SolidColorBrush;
+            viewModel.MainColor2 = palette.Background as SolidColorBrush;
 
             var trigger2 = FindResource("StackPanelStyle2") as System.Windows.Media.LinearGradientBrush;
 
@@ -1065,7 +1050,7 @@ namespace DesktopManager
             }
             catch (Exception exp)
             {
-                var result = MessageBox.Show("An Error occurred : " + exp.Message);
+                MessageBox.Show("An Error occurred : " + exp.Message);
             }
 
             var triggerDown = FindResource("StackPanelStyle2") as System.Windows.Media.LinearGradientBrush;
@@ -1116,10 +1101,10 @@ namespace DesktopManager
             trigger.GradientStops[3].Color = color;
 
 
-            var ttt = DataContext as MainWindowViewModel;
+            var viewModel = DataContext as MainWindowViewModel;
 
-            ttt.MainColor = new SolidColorBrush(color);
-            ttt.MainColor2 = new SolidColorBrush(color);
+            viewModel.MainColor = new SolidColorBrush(color);
+            viewModel.MainColor2 = new SolidColorBrush(color);
 
             var trigger2 = FindResource("StackPanelStyle2") as System.Windows.Media.LinearGradientBrush;
 
@@ -1162,13 +1147,13 @@ namespace DesktopManager
         {
             var dispatch = System.Windows.Application.Current.Dispatcher;
 
-            DispatcherOperation aLongRunningOperation = dispatch.BeginInvoke(new Action(() => ShowAboutWindow()), new object[] { });
+            dispatch.BeginInvoke(new Action(() => ShowAboutWindow()), new object[] { });
         }
         static void ShowAboutWindow()
         {
 
-            var wndowNote = new DesktopManager.Popups.About.About();
-            wndowNote.Show();
+            var aboutWindow = new DesktopManager.Popups.About.About();
+            aboutWindow.Show();
         }
 
         #endregion
@@ -1219,8 +1204,6 @@ namespace DesktopManager
                 {
                     if ((e.OriginalSource as System.Windows.Controls.Image).Parent is System.Windows.Controls.Canvas)
                     {
-                        var sourcesButton = (((e.OriginalSource as System.Windows.Controls.Image).Parent as System.Windows.Controls.Canvas).Parent as System.Windows.Controls.Button);
-
                         e.Effects = DragDropEffects.None;
                     }
                 }
@@ -1323,10 +1306,10 @@ namespace DesktopManager
             processing = true;
             currentPoint = e.GetPosition(afficheur);
 
-            Thread1(sender, e);
+            SwapButtons(sender, e);
         }
 
-        void Thread1(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        void SwapButtons(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             Dispatcher.BeginInvoke(new Action(delegate ()
             {
@@ -1479,32 +1462,32 @@ namespace DesktopManager
 
         private void ButtonBtnYoutube_Click(object sender, RoutedEventArgs e)
         {
-            Process p = System.Diagnostics.Process.Start("https://video.example/channel/sample-channel");
+            System.Diagnostics.Process.Start("https://video.example/channel/sample-channel");
         }
 
         private void ButtonBtnFacebook_Click(object sender, RoutedEventArgs e)
         {
-            Process p = System.Diagnostics.Process.Start("https://social.example/sample-page");
+            System.Diagnostics.Process.Start("https://social.example/sample-page");
         }
 
         private void ButtonBtnTwitter_Click(object sender, RoutedEventArgs e)
         {
-            Process p = System.Diagnostics.Process.Start("https://microblog.example/sample-account");
+            System.Diagnostics.Process.Start("https://microblog.example/sample-account");
         }
 
         private void ButtonBtnDaily_Click(object sender, RoutedEventArgs e)
         {
-           Process p = System.Diagnostics.Process.Start("https://profiles.example/sample-profile");
+           System.Diagnostics.Process.Start("https://profiles.example/sample-profile");
         }
 
         private void ButtonBtnGoogle_Click(object sender, RoutedEventArgs e)
         {
-            Process p = System.Diagnostics.Process.Start("https://profiles.example/sample-profile");
+            System.Diagnostics.Process.Start("https://profiles.example/sample-profile");
         }
 
         private void ButtonBtnLinkedin_Click(object sender, RoutedEventArgs e)
         {
-            Process p = System.Diagnostics.Process.Start("https://network.example/in/sample-profile");
+            System.Diagnostics.Process.Start("https://network.example/in/sample-profile");
 
         }
 
@@ -1564,16 +1547,12 @@ namespace DesktopManager
             {
                 try
                 {
-                    String myPossible = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
+                    String myPictures = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
 
-                    var dirPath = AllFiles(myPossible);
-                    float progress = (100 /(float) dirPath.Count);
-                    float progressValue = progress;
+                    var dirPath = AllFiles(myPictures);
 
                     foreach (var fileInfo in dirPath)
                     {
-                        var nameFile = Path.GetFileNameWithoutExtension(fileInfo.Name);
-
                         if (extensionAllowed.Contains(fileInfo.Extension.ToLowerInvariant()))
                         {
                             System.Windows.Media.ImageBrush myBrush = new System.Windows.Media.ImageBrush();
@@ -1582,7 +1561,7 @@ namespace DesktopManager
 
                             try
                             {
-                                image = ExtendedClass.ExtractBitmapImage(image, fileInfo.FullName) as BitmapImage;
+                                image = ExtendedClass.ExtractBitmapImage(image, fileInfo.FullName);
                             }
                             catch ( FileNotFoundException _ex)
                             {

@@ -21,7 +21,7 @@ namespace DesktopManager
         public const string ConfigNameFile = "ConfigurationFile.xml";
         public const string InfoBar = @"Sounds/Ring02.wav";
         protected const string escapeChar = @"..";
-        protected const string slashCah = @"/";
+        protected const string slashChar = @"/";
         protected const string configurationFile = @"ConfigurationFile";
         protected const string extensionPath = @".xml";
         protected const string DesktopBackgroundPath = "//Desktops/Background";

@@ -13,7 +13,7 @@ namespace DesktopManager.Converters
     public class BackgroundCvrtd : System.Windows.Data.IValueConverter
     {
         protected const string escapeChar = "..";
-        protected const string slashCah = "/";
+        protected const string slashChar = "/";
         protected const string configurationFile = "ConfigurationFile";
         protected const string extensionPath = ".xml";
         protected const string DesktopBackgroundPath = "//Desktops/Background";
@@ -31,7 +31,7 @@ namespace DesktopManager.Converters
                 XmlDocument document = new XmlDocument();
                 // The folder plus "/" and then "/" again gives
                 // "...\Genuis//ConfigurationFile.xml".
-                string path = string.Format("{0}/{1}{2}", GenuisDesktopFolder + slashCah, configurationFile, extensionPath);
+                string path = string.Format("{0}/{1}{2}", GenuisDesktopFolder + slashChar, configurationFile, extensionPath);
                 document.Load(path);
                 // Uses the first Back element whose id attribute matches; its inner text is the
                 // picture URI.

@@ -15,7 +15,7 @@ namespace DesktopManager.Hmi
         protected const string DesktopBackgroundPath = @"//Desktops/Background";
 
         protected const string escapeChar = @"..";
-        protected const string slashCah = @"/";
+        protected const string slashChar = @"/";
         public const string ConfigNameFile = "ConfigurationFile.xml";
         public const string InfoBar = @"Sounds/Ring02.wav";
         public static string SoundWave = A.cbbf9d22cbc72c0a5fafe932d7331182c.cb89c531a4135612118ff61477b2d6279(1980);
@@ -105,8 +105,7 @@ namespace DesktopManager.Hmi
         {
             // Queued at Render priority, so SelectedMosaic is set after this handler returns.
             // SelectedItem is read when the queued action runs, not when the event fired.
-            System.Windows.Threading.DispatcherOperation dispatcherOp
-               = System.Windows.Application.Current.Dispatcher.BeginInvoke(
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(
                      (Action)(() =>
                      {
                          (this.DataContext as ControlMosaicViewModel).SelectedMosaic
@@ -140,8 +139,7 @@ namespace DesktopManager.Hmi
         {
             // The clicked button stands in a tile whose DataContext is its MainWindowViewModel.
             objectSelected = (sender as FrameworkElement)?.DataContext;
-            System.Windows.Threading.DispatcherOperation dispatcherOp
-               = System.Windows.Application.Current.Dispatcher.BeginInvoke(
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(
                (Action)
                 (() =>
                  {

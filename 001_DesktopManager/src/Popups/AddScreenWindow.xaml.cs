@@ -305,7 +305,7 @@ namespace DesktopManager.Popups
                         var mosaicBottom = new MosaicBottom();
                         mosaicBottom.Width = SystemParameters.WorkArea.Width;
                         mosaicBottom.SetInitializedData(currentWindow);
-                        currentWindow.whiteCap.Content = mosaicBottom;
+                        currentWindow.bottomContent.Content = mosaicBottom;
                         currentWindow.mosaicDesktops.SetInitializedData(currentWindow);
                         (this.Parent as Window).Close();
                     }));

@@ -56,7 +56,7 @@ namespace DesktopManager.Popups
 
         protected const string escapeChar = "..";
 
-        protected const string slashCah = "/";
+        protected const string slashChar = "/";
         
         protected const string configurationFile = "ConfigurationFile";       
 

@@ -52,7 +52,7 @@ namespace DesktopManager.Tools
         /// </summary>
         protected const string escapeChar = "..";
 
-        protected const string slashCah = "/";
+        protected const string slashChar = "/";
 
         protected const string configurationFile = "ConfigurationFile";
 

@@ -46,7 +46,7 @@ namespace DesktopManager.ViewModels
         /// <summary>
         /// slash
         /// </summary>
-        protected const string slashCah = "/";
+        protected const string slashChar = "/";
 
         #region Constant path
 
@@ -410,7 +410,7 @@ namespace DesktopManager.ViewModels
                 // back below.
                 if (nodes.Count == 1)
                 {
-                    bool trued = false;
+                    bool found = false;
                     XmlNodeList list = nodes[0].ChildNodes;
                     for (int i = 0; i < list.Count; ++i)
                     {
@@ -422,26 +422,25 @@ namespace DesktopManager.ViewModels
                         {
                             XmlText text = doc.CreateTextNode(metadatas);
                             XmlElement element1 = doc.CreateElement("Description");
-                            XmlNode nodeElement = element1.AppendChild(text);
+                            element1.AppendChild(text);
                             // The old Description is removed and the new one is appended, so
                             // Description always ends up as the last child of the desktop. Code
                             // that reads children by position will see a different order after a
                             // save.
                             nodes[0].RemoveChild(element);
                             nodes[0].AppendChild(element1);
-                            trued = true;
-                            ++i;
+                            found = true;
                             // Only the first Description is replaced. Any later duplicates stay in
                             // the file.
                             break;
                         }
                     }
                     // A desktop with no Description yet gets a new one appended.
-                    if (!trued)
+                    if (!found)
                     {
                         XmlElement element1 = doc.CreateElement("Description");
                         XmlText text = doc.CreateTextNode(metadatas);
-                        XmlNode nodeElement = element1.AppendChild(text);
+                        element1.AppendChild(text);
                         nodes[0].AppendChild(element1);
                     }
                 }

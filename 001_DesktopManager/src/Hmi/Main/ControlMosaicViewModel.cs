@@ -58,9 +58,9 @@ namespace DesktopManager.Hmi.Main
         protected const string escapeChar = "..";
 
         /// <summary>
-        /// The slash cah
+        /// The slash char
         /// </summary>
-        protected const string slashCah = "/";
+        protected const string slashChar = "/";
 
         /// <summary>
         /// The main window view model
@@ -97,7 +97,7 @@ namespace DesktopManager.Hmi.Main
         /// </summary>
         protected object instance;
 
-        private MosaicBottom instanceButtom;
+        private MosaicBottom instanceBottom;
         private MainWindow mainView;
         #endregion
 
@@ -172,7 +172,7 @@ namespace DesktopManager.Hmi.Main
                // The setter returns before the value is stored: assignment and opening run later
                // on the UI dispatcher at Render priority, so the getter keeps returning the
                // previous tile until then.
-               var ts = System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+               System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                {
                     this.mainWindowViewModel = value;
                     if (this.mainWindowViewModel != null)
@@ -192,8 +192,8 @@ namespace DesktopManager.Hmi.Main
         }
 
         public MosaicBottom InstanceBottom {
-            get => this.instanceButtom;
-            set => this.instanceButtom = value;
+            get => this.instanceBottom;
+            set => this.instanceBottom = value;
         }
 
         public MainWindow MainView {
@@ -401,14 +401,14 @@ namespace DesktopManager.Hmi.Main
                     this.MosaicDatas[i].MetadatasToDisplay = itm.Value;
                     // GetScreenMinimize is resolved at run time on Instance. A null result leaves
                     // that tile without a tooltip or command.
-                    var na = ((dynamic)this.Instance).GetScreenMinimize(i);
-                    if (na != null) {
+                    var screenMinimize = ((dynamic)this.Instance).GetScreenMinimize(i);
+                    if (screenMinimize != null) {
 
-                        na.ToolTip = itm.Key;
+                        screenMinimize.ToolTip = itm.Key;
                         var comOpenDesktop = new DesktopCommand(int.Parse(nodes[i].Attributes["Id"].Value));
                         comOpenDesktop.SetInitializedData(this.MainView);
-                        na.Command = comOpenDesktop;
-                        this.MosaicDatas[i].ScreenMinimize = na;
+                        screenMinimize.Command = comOpenDesktop;
+                        this.MosaicDatas[i].ScreenMinimize = screenMinimize;
                     }
                     ++i;
                 }
@@ -433,13 +433,13 @@ namespace DesktopManager.Hmi.Main
                 // Each tile is written to the Desktop whose Id is the tile's IdDesktopBck, which
                 // needs its Name attribute and Description element already.
                 if (this.MosaicDatas != null && this.MosaicDatas.Any())
-                    foreach (var nd in this.MosaicDatas) {
+                    foreach (var mosaic in this.MosaicDatas) {
 
-                        var name = nd.DesktopName;
-                        var des = nd.MetadatasToDisplay;
-                        var nod = xmlDoc.SelectSingleNode(string.Format("/Desktops/Desktop[@Id='{0}']", nd.IdDesktopBck));
-                        nod.Attributes["Name"].Value = name;
-                        nod["Description"].InnerText = des;
+                        var name = mosaic.DesktopName;
+                        var description = mosaic.MetadatasToDisplay;
+                        var desktop = xmlDoc.SelectSingleNode(string.Format("/Desktops/Desktop[@Id='{0}']", mosaic.IdDesktopBck));
+                        desktop.Attributes["Name"].Value = name;
+                        desktop["Description"].InnerText = description;
                     }
                 // Saving only happens after the loop, so any failure above leaves the file
                 // untouched.

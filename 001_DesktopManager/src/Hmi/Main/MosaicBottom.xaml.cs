@@ -24,7 +24,7 @@ namespace DesktopManager.Hmi.Main
         public const string ConfigNameFile = "ConfigurationFile.xml";
         public const string InfoBar = @"Sounds/Ring02.wav";
         protected const string escapeChar = @"..";
-        protected const string slashCah = @"/";
+        protected const string slashChar = @"/";
         protected const string configurationFile = @"ConfigurationFile";
         protected const string extensionPath = @".xml";
         protected const string DesktopBackgroundPath = "//Desktops/Background";
@@ -142,7 +142,7 @@ namespace DesktopManager.Hmi.Main
         {
             // This is queued at Render priority, so it runs after this handler returns.
             // SelectedItem is read when the queued action runs, not when the event was raised.
-            var operation = Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
                 ((ControlMosaicViewModel)DataContext).SelectedMosaic = (((ListBox)sender).SelectedItem) as MainWindowViewModel;
                 Thread.Sleep(100);
@@ -155,7 +155,7 @@ namespace DesktopManager.Hmi.Main
         {
             var operation = ((Action)(() =>
             {
-                ((ControlMosaicViewModel)this.DataContext).SelectedMosaic = (object)null as MainWindowViewModel;
+                ((ControlMosaicViewModel)this.DataContext).SelectedMosaic = null;
 
             }));
             // Clearing the selection is queued at the same Render priority as the selection

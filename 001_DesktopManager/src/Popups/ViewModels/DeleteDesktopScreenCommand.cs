@@ -21,7 +21,7 @@ namespace DesktopManager.Popups.ViewModels
         public const string ConfigNameFile = "ConfigurationFile.xml";
         public const string InfoBar = "Sounds/infoBar.wav";
         protected const string escapeChar = "..";
-        protected const string slashCah = "/";
+        protected const string slashChar = "/";
         protected const string configurationFile = "ConfigurationFile";
         protected const string extensionPath = ".xml";
         protected const string DesktopBackgroundPath = "//Desktops/Background";
@@ -128,7 +128,7 @@ namespace DesktopManager.Popups.ViewModels
 
                     CurrentView.InitMenuDesktops();
                     ((CurrentView.col1.Content as Hmi.ControlMosaic).DataContext as Hmi.Main.ControlMosaicViewModel).InitDataContext();
-                    ((CurrentView.whiteCap.Content as Hmi.Main.MosaicBottom).DataContext as Hmi.Main.ControlMosaicViewModel).InitDataContext();
+                    ((CurrentView.bottomContent.Content as Hmi.Main.MosaicBottom).DataContext as Hmi.Main.ControlMosaicViewModel).InitDataContext();
                     CurrentView.mosaicDesktops.SetInitializedData(CurrentView);
                 }
                 catch (ArgumentException argumentException)
