@@ -23,8 +23,8 @@ namespace DesktopManager.Commands
             {
                 // parameter must be an integer as text, e.g. "2" becomes (AppType)2. The cast does
                 // not check that the value is defined.
-                int itemCount = int.Parse(parameter.ToString());
-                MainWindowViewModel.DisplayAppToSelect((AppType)itemCount);
+                int appType = int.Parse(parameter.ToString());
+                MainWindowViewModel.DisplayAppToSelect((AppType)appType);
             }));
         }
     }

@@ -62,25 +62,25 @@ namespace DesktopManager.Commands
             // the window exists; each call opens another window.
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate()
             {
-                Window windows = new Window();
+                Window window = new Window();
                 // The icon path is in the program's folder.
-                windows.Icon = new BitmapImage(new Uri(System.AppDomain.CurrentDomain.BaseDirectory + "/Datas/Logos/logoradio.jpg", UriKind.RelativeOrAbsolute));
+                window.Icon = new BitmapImage(new Uri(System.AppDomain.CurrentDomain.BaseDirectory + "/Datas/Logos/logoradio.jpg", UriKind.RelativeOrAbsolute));
                 // With WindowStyle None there is no title bar; dragging with the left button is
                 // the only way to move the window.
-                windows.MouseLeftButtonDown += popupPlayer_MouseLeftButtonDown;
-                windows.ResizeMode = ResizeMode.NoResize;
+                window.MouseLeftButtonDown += popupPlayer_MouseLeftButtonDown;
+                window.ResizeMode = ResizeMode.NoResize;
                 var miniTools = new MiniTools();
                 // SetInitializedData must run before Start, or MiniTools gets null.
                 miniTools.SetInitializedData(CurrentView);
-                windows.Content = miniTools;
+                window.Content = miniTools;
                 // Adds 20 to each side length; a 300 by 200 MiniTools gives a 320 by 220 window.
-                windows.Height = miniTools.Height +20;
-                windows.Width = miniTools.Width + 20;
-                windows.AllowsTransparency = false;
-                windows.Topmost = true;
-                windows.WindowStyle = WindowStyle.None;
-                windows.WindowStartupLocation = WindowStartupLocation.CenterScreen;
-                windows.Show();
+                window.Height = miniTools.Height +20;
+                window.Width = miniTools.Width + 20;
+                window.AllowsTransparency = false;
+                window.Topmost = true;
+                window.WindowStyle = WindowStyle.None;
+                window.WindowStartupLocation = WindowStartupLocation.CenterScreen;
+                window.Show();
 
             }));
         }

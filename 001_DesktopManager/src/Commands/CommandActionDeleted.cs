@@ -13,8 +13,7 @@ namespace DesktopManager.Commands
 
         public override bool CanExecute(object parameter)
         {
-            bool hasAppsToRemove = ViewModel.AllAppsToRemove().Any();
-            return hasAppsToRemove;
+            return ViewModel.AllAppsToRemove().Any();
         }
 
         /// <summary>

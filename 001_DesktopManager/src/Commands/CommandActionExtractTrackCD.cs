@@ -24,17 +24,17 @@ namespace DesktopManager.Commands
         {
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(delegate()
             {
-                Window windows = new Window();
-                windows.Icon = new BitmapImage(new Uri(System.AppDomain.CurrentDomain.BaseDirectory + "/Datas/Logos/logoradio.jpg", UriKind.RelativeOrAbsolute));
-                windows.MouseLeftButtonDown += (sender, e) => windows.DragMove();
-                windows.ResizeMode = ResizeMode.NoResize;
+                Window window = new Window();
+                window.Icon = new BitmapImage(new Uri(System.AppDomain.CurrentDomain.BaseDirectory + "/Datas/Logos/logoradio.jpg", UriKind.RelativeOrAbsolute));
+                window.MouseLeftButtonDown += (sender, e) => window.DragMove();
+                window.ResizeMode = ResizeMode.NoResize;
                 // The screen's close button closes its parent window.
-                windows.Content = new ExtractCDA.ExtractTrackCD(mainViewModel);
-                windows.SizeToContent = SizeToContent.WidthAndHeight;
-                windows.Topmost = true;
-                windows.WindowStyle = WindowStyle.None;
-                windows.WindowStartupLocation = WindowStartupLocation.CenterScreen;
-                windows.Show();
+                window.Content = new ExtractCDA.ExtractTrackCD(mainViewModel);
+                window.SizeToContent = SizeToContent.WidthAndHeight;
+                window.Topmost = true;
+                window.WindowStyle = WindowStyle.None;
+                window.WindowStartupLocation = WindowStartupLocation.CenterScreen;
+                window.Show();
             }));
         }
     }

@@ -42,9 +42,8 @@ namespace DesktopManager.Commands
                 window.Content = settingsScreen;
                 window.DataContext = new SettingsScreenViewModel(MainWindow);
 
-                // Blocks inside the dispatcher callback until the settings window closes. The
-                // result is not used.
-                var result = window.ShowDialog();
+                // Blocks inside the dispatcher callback until the settings window closes.
+                window.ShowDialog();
             }));
         }
     }

@@ -11,7 +11,7 @@ namespace DesktopManager.Commands
     {
         private AppsListViewModel CurrentViewModel { get; set; }
         private string textSearch = string.Empty;
-        private bool isSeach = false;
+        private bool isSearch = false;
 
         /// <summary>
         /// isSearch is fixed for each instance and decides whether Start refreshes the list in
@@ -19,7 +19,7 @@ namespace DesktopManager.Commands
         /// </summary>
         public CommandMoreApp(bool isSearch = false)
         {
-            this.isSeach = isSearch; 
+            this.isSearch = isSearch; 
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace DesktopManager.Commands
             // rebuilt.
             Application.Current.Dispatcher?.BeginInvoke(DispatcherPriority.Background, new Action(() =>
             {
-                if (!this.isSeach)
+                if (!this.isSearch)
                 {
                     CurrentViewModel.RefreshAppListModel(false);
                 }

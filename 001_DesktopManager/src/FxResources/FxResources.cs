@@ -20,11 +20,11 @@ namespace FxResources.DesktopManager.Display
         /// {0}: the program's folder, {1}: the picture.
         /// </summary>
         public const string PersonalPathPicture = @"{0}\{1}";
-        public const string WindowPersonalXmlPath = "Main.ico";
+        public const string IconFile = "Main.ico";
         /// <summary>
         /// Appended to the program's folder.
         /// </summary>
-        public const string PersonalForceFunctions = @"\Logo.png";
+        public const string LogoPath = @"\Logo.png";
     }
 }
 

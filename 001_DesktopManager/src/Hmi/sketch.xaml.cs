@@ -228,9 +228,9 @@ namespace DesktopManager.Hmi
 
                 // The thickness is read from the Line in the selected item. This relies on each
                 // item holding a StackPanel whose first child is that Line.
-                var selectedint = colorPlanetTraces.SelectedValue as ComboBoxItem;
+                var selectedItem = colorPlanetTraces.SelectedValue as ComboBoxItem;
 
-                var selectPen = selectedint.Content as System.Windows.Controls.StackPanel;
+                var selectPen = selectedItem.Content as System.Windows.Controls.StackPanel;
 
                 var lineAttached = selectPen.Children[0] as Line;
 
@@ -314,7 +314,7 @@ namespace DesktopManager.Hmi
             catch (Exception exp)
             {
                 // Errors from encoding or writing are shown here and do not propagate.
-                var result = MessageBox.Show(exp.ToString(), "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(exp.ToString(), "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -323,14 +323,14 @@ namespace DesktopManager.Hmi
             var comboxSender = sender as ComboBox;
             // The combo's index is used against the window's list, which holds because both lists
             // share one order.
-            var _namemedia = PanelColors[comboxSender.SelectedIndex].Color;
+            var brush = PanelColors[comboxSender.SelectedIndex].Color;
 
-            if(_namemedia == null)
+            if(brush == null)
                 return;
 
-           var _typemedia =  _namemedia.Color;
+           var color =  brush.Color;
 
-            DrawColor = new SolidColorBrush(_typemedia);
+            DrawColor = new SolidColorBrush(color);
            
 
         }
@@ -338,14 +338,14 @@ namespace DesktopManager.Hmi
         private void ColorPaletteBackground_Click(object sender, SelectionChangedEventArgs e)
         {
             var comboxSender = sender as ComboBox;
-            var _namemedia = PanelColors[comboxSender.SelectedIndex].Color;
+            var brush = PanelColors[comboxSender.SelectedIndex].Color;
 
-            if (_namemedia == null)
+            if (brush == null)
                 return;
 
-            var _typemedia = _namemedia.Color;
+            var color = brush.Color;
 
-            DrawColorBackground = new SolidColorBrush(_typemedia);
+            DrawColorBackground = new SolidColorBrush(color);
             // The property setter does not touch the canvas, so the background is applied here and
             // ends up in the saved image.
             canvasDraw.Background = DrawColorBackground;

@@ -237,17 +237,17 @@ namespace DesktopManager.Popups
                         // Creation d'un attribut id
                         XmlAttribute idAtts = xmldoc.CreateAttribute("Id");
                         idAtts.Value = String.Format("{0}", target + 1);
-                        var id = xmlElement.Attributes.Append(idAtts);
+                        xmlElement.Attributes.Append(idAtts);
                         // Creation d'un attribut name
                         XmlAttribute nameAtts = xmldoc.CreateAttribute("Name");
                         nameAtts.Value = String.Format("{0}", this.NameDesktop);
-                        var name = xmlElement.Attributes.Append(nameAtts);
+                        xmlElement.Attributes.Append(nameAtts);
                         // Creation d'un attribut password
                         if (ckPwd2)
                         {
                             XmlAttribute pwdAtts = xmldoc.CreateAttribute("protected");
                             pwdAtts.Value = String.Format("{0}", "true");
-                            var pwds = xmlElement.Attributes.Append(pwdAtts);
+                            xmlElement.Attributes.Append(pwdAtts);
                             XmlAttribute password = xmldoc.CreateAttribute("Password");
                             // Hash
                             MD5 md5 = MD5.Create();
@@ -259,25 +259,25 @@ namespace DesktopManager.Popups
                                 sbPwd.Append(hash[i].ToString("X2"));
                             }
                             password.Value = String.Format("{0}", sbPwd.ToString());
-                            var pwd = xmlElement.Attributes.Append(password);
+                            xmlElement.Attributes.Append(password);
                         }
                         else
                         {
                             XmlAttribute pwdAtts = xmldoc.CreateAttribute("protected");
                             pwdAtts.Value = String.Format("{0}", "false");
-                            var pwds = xmlElement.Attributes.Append(pwdAtts);
+                            xmlElement.Attributes.Append(pwdAtts);
                         }
 
                         // Creation de la node Description
                         XmlElement descrAtts = xmldoc.CreateElement("Description");
                         descrAtts.InnerText = String.Format("{0}", this.Description);
-                        var descr = xmlElement.AppendChild(descrAtts);
+                        xmlElement.AppendChild(descrAtts);
                         // Node Config
                         XmlElement config = xmldoc.CreateElement("Config");
                         // Creation de la node Config dans la node desktop
-                        var background = xmlElement.AppendChild(config);
+                        xmlElement.AppendChild(config);
                         // Creation du new desktop
-                        var addNode = desktops[0].InsertAfter(xmlElement, desktops[desktops.Count == 0 ? 0 : (desktops.Count - 1)].LastChild);
+                        desktops[0].InsertAfter(xmlElement, desktops[desktops.Count == 0 ? 0 : (desktops.Count - 1)].LastChild);
                         // Save du fichier
                         xmldoc.ToXDocument().Save(String.Format("{0}{1}{2}", DramebexDesktopFolder + @"\", AddScreenWindow.configurationFile, AddScreenWindow.extensionPath));
                         currentWindow.RefreshMenu();

@@ -119,10 +119,10 @@ namespace DesktopManager.Popups
 
                     string configurationFilePath = string.Format(Xpath.ConfigurationfilePath, configurationDir, configurationFile, extensionPath);
                     xmlDoc.Load(configurationFilePath);
-                    var nodeBackground = xmlDoc.SelectNodes(string.Format(Xpath.DeskPasswordByIdXpath, this.ID));
-                    if (nodeBackground[0] != null && nodeBackground[0].Attributes[Texts.attributeName] != null)
+                    var desktopNodes = xmlDoc.SelectNodes(string.Format(Xpath.DeskPasswordByIdXpath, this.ID));
+                    if (desktopNodes[0] != null && desktopNodes[0].Attributes[Texts.attributeName] != null)
                     {
-                        var password = nodeBackground[0].Attributes[Texts.attributeName].Value;
+                        var password = desktopNodes[0].Attributes[Texts.attributeName].Value;
                         ok = passwordEncrypt.Equals(password);
                     }
 
@@ -170,7 +170,7 @@ namespace DesktopManager.Popups
                 
                 command.SetInitializedData(this.CurrentView);
                 command.IsLoggedOn = true;
-                command.Execute((object)id);
+                command.Execute(id);
                 if (this.Parent != null)
                 {
                     (this.Parent as Window).Close();

@@ -15,7 +15,7 @@ namespace DesktopManager.Popups
         {
             this.InitializeComponent();
 
-            Icon = new BitmapImage(new System.Uri(string.Format(FxResources.DesktopManager.Display.Images.PersonalPathPicture, System.AppDomain.CurrentDomain.BaseDirectory, FxResources.DesktopManager.Display.Images.WindowPersonalXmlPath), System.UriKind.RelativeOrAbsolute));
+            Icon = new BitmapImage(new System.Uri(string.Format(FxResources.DesktopManager.Display.Images.PersonalPathPicture, System.AppDomain.CurrentDomain.BaseDirectory, FxResources.DesktopManager.Display.Images.IconFile), System.UriKind.RelativeOrAbsolute));
 
             
         }

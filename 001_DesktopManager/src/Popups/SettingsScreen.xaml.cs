@@ -26,7 +26,7 @@ namespace DesktopManager.Popups
             Window = window;
             Image image = new Image();
             ImageBrush brush = new ImageBrush();
-            brush.ImageSource = new BitmapImage(new System.Uri(System.AppDomain.CurrentDomain.BaseDirectory + Images.PersonalForceFunctions, System.UriKind.RelativeOrAbsolute));
+            brush.ImageSource = new BitmapImage(new System.Uri(System.AppDomain.CurrentDomain.BaseDirectory + Images.LogoPath, System.UriKind.RelativeOrAbsolute));
             image.Source = brush.ImageSource;
             this.bSoftwareForce.Content = image;
 
@@ -85,14 +85,14 @@ namespace DesktopManager.Popups
         {
             Button button = sender as Button;
             Button bg = button.FindName("BackgroundShadow1") as Button;
-            SolidColorBrush bb = bg.Background as SolidColorBrush;
+            SolidColorBrush brush = bg.Background as SolidColorBrush;
 
-            if (bb == null)
+            if (brush == null)
             {
                 return;
             }
 
-            Color color = bb.Color;
+            Color color = brush.Color;
             var dataContext = this.DataContext as SettingsScreenViewModel;
             var dataContext2 = this.DataContext as DesktopManager.MainWindowViewModel;
 
@@ -119,12 +119,12 @@ namespace DesktopManager.Popups
         {
             Button button = sender as Button;
             Button bg = button.FindName("BackgroundShadow2") as Button;
-            SolidColorBrush bb = bg.Background as SolidColorBrush;
+            SolidColorBrush brush = bg.Background as SolidColorBrush;
 
-            if(bb == null)
+            if(brush == null)
                 return;
 
-            Color color = bb.Color;
+            Color color = brush.Color;
             var dataContext = this.DataContext as SettingsScreenViewModel;
             var dataContext2 = this.DataContext as DesktopManager.MainWindowViewModel;
 

@@ -11,7 +11,7 @@ namespace DesktopManager.Properties
             public const string AppUrl = "AppUrl";
             public const string AppIcon = "AppIcon";
             public const string Apps = "Apps";
-            public const string AppMap = "SelectedImage";
+            public const string SelectedImage = "SelectedImage";
             public const string BorderTag = "Border";
             public const string ConfigurationDir = @"\Configuration";
             public const string ConfigurationFileSuffixe = "ConfigurationFile";

@@ -113,11 +113,6 @@ namespace DesktopManager.Tools
 
             try
             {
-                //**************
-                // User command association with create action
-                //**************
-                var desktopCommand = new CreateDesktopCommand(currentWindow);
-
                 // Manages drag and drop toggle button  
                 toggleButton.HorizontalAlignment = HorizontalAlignment.Center;
                 toggleButton.VerticalAlignment = VerticalAlignment.Center;
@@ -209,10 +204,10 @@ namespace DesktopManager.Tools
 
                 // Each button gets its own ExtendedClass instance, which provides its mouse enter
                 // and leave handlers.
-                var assist = new ExtendedClass(currentWindow);
+                var extended = new ExtendedClass(currentWindow);
 
-                toggleButton.MouseEnter += assist.MouseEnterButton;
-                toggleButton.MouseLeave += assist.MouseLeaveButton;
+                toggleButton.MouseEnter += extended.MouseEnterButton;
+                toggleButton.MouseLeave += extended.MouseLeaveButton;
             }
             catch (Exception exception)
             {

@@ -131,11 +131,10 @@ namespace DesktopManager.Commands.DesktopActions
         /// </summary>
         private Border CreateBorderLink(OpenFileDialog sender)
         {
-            var button = new ToggleButton {Width = 70, Height = 70, BorderThickness = new Thickness(2)};
+            var button = new ToggleButton {Width = ButtonSize, Height = ButtonSize, BorderThickness = new Thickness(2)};
 
             
             var imageToggle = new Image();
-            CreateDesktopCommand createDesktopCommand = new CreateDesktopCommand(CurrentWindow);
             string filename = sender.FileName;
             imageToggle.AllowDrop = true;
             imageToggle.Width = 70;
@@ -159,8 +158,6 @@ namespace DesktopManager.Commands.DesktopActions
             brush1.ImageSource = bitMapImage;
             imageToggle.Source = brush1.ImageSource;
             var textBlocTooltip = new TextBlock();
-            var animationColorBrush = new SolidColorBrush();
-            animationColorBrush.Color = Colors.YellowGreen;
             textBlocTooltip.Background = Brushes.Transparent;
             textBlocTooltip.TextWrapping = TextWrapping.Wrap;
             // Takes the text before the first dot, so "my.tool.exe" gives "my". The view-model
@@ -194,8 +191,8 @@ namespace DesktopManager.Commands.DesktopActions
             var sp = new StackPanel();
             sp.HorizontalAlignment = HorizontalAlignment.Center;
             sp.VerticalAlignment = VerticalAlignment.Center;
-            var buttonIndex = sp.Children.Add(button);
-            var textIndex = sp.Children.Add(textBlocTooltip);
+            sp.Children.Add(button);
+            sp.Children.Add(textBlocTooltip);
             Border b = new Border();
             b.Width = 75;
             b.Height = 95;
@@ -225,12 +222,11 @@ namespace DesktopManager.Commands.DesktopActions
                 Margin = new Thickness(1),
                 AllowDrop = true,
                 Background = Brushes.Transparent,
-                Width = 70,
-                Height = 70
+                Width = ButtonSize,
+                Height = ButtonSize
             };
             button.BorderThickness = new Thickness(2);
             var image = new Image();
-            CreateDesktopCommand createDesktopCommand = new CreateDesktopCommand(CurrentWindow);
             string filename = fileInfo.FullName;
             image.AllowDrop = true;
             image.Width = 70;
@@ -244,8 +240,6 @@ namespace DesktopManager.Commands.DesktopActions
             brush1.ImageSource = bitMapImage;
             image.Source = brush1.ImageSource;
             var textBlocTooltip = new TextBlock();
-            var animationColorBrush = new SolidColorBrush();
-            animationColorBrush.Color = Colors.YellowGreen;
             textBlocTooltip.Background = Brushes.Transparent;
             textBlocTooltip.TextWrapping = TextWrapping.Wrap;
             // FileInfo.Name keeps the extension, so the label reads "app.exe" and not "app".
@@ -265,7 +259,7 @@ namespace DesktopManager.Commands.DesktopActions
             button.Content = image;
             var sp = new StackPanel {Width = 75, Height = 95};
             sp.Children.Add(button);
-            var textIndex = sp.Children.Add(textBlocTooltip);
+            sp.Children.Add(textBlocTooltip);
             Border b = new Border();
             b.Width = 75;
             b.Height = 95;
@@ -285,7 +279,6 @@ namespace DesktopManager.Commands.DesktopActions
         /// </summary>
         public void CreateButtonLink(object sender)
         {
-            MainWindowViewModel vm = CurrentWindow.DataContext as MainWindowViewModel;
             // A new GUID is made on each call, so adding the same executable twice gives two
             // separate ids.
             string IdProgram = Guid.NewGuid().ToString();
@@ -299,7 +292,7 @@ namespace DesktopManager.Commands.DesktopActions
             // The file is Personal\GenuisDatas\Configuration\ConfigurationFile.xml. Load throws if the
             // file is missing or is not well-formed XML.
             desktopXmlDocument.Load(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", @"ConfigurationFile.xml"));
-            MainWindowViewModel vmw = CurrentWindow.DataContext as MainWindowViewModel;
+            MainWindowViewModel vm = CurrentWindow.DataContext as MainWindowViewModel;
             // Selects the programs of the Desktop whose Id attribute equals the current desktop id.
             // The id is placed straight into the XPath text.
             var fileNameSelected = desktopXmlDocument.SelectNodes(string.Format("//Desktops/Desktop[@Id='{0}']/Program", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
@@ -307,31 +300,31 @@ namespace DesktopManager.Commands.DesktopActions
             // "my.tool.exe", not the name shown on the tile.
             var localName = (sender as OpenFileDialog).SafeFileName.Split('.');
             var fileName = localName[0];
-            var buttonLink = vmw.CreateButton(IdProgram, openFileDialog.FileName,
+            var buttonLink = vm.CreateButton(IdProgram, openFileDialog.FileName,
             Path.GetFileNameWithoutExtension(openFileDialog.SafeFileName), openFileDialog.FileName);
-            var l = false;
+            var found = false;
             foreach (XmlNode databaseRow in fileNameSelected)
             {
                 if (databaseRow.SelectSingleNode("LocalProgramName").InnerText == fileName)
                 {
-                    l = true;
+                    found = true;
                     break;
                 }
 
             }
-            if (!l)
+            if (!found)
             {
                 {
                     // The file is read again from disk before the new Program element is built.
                     // Anything done to the first loaded copy is discarded, and the element is
                     // added to what is on disk at this moment.
                     desktopXmlDocument.Load(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", @"ConfigurationFile.xml"));
-                    var desktopLis = desktopXmlDocument.SelectNodes(string.Format("//Desktops/Desktop[@Id='{0}']", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
-                    XmlElement tabRow = desktopXmlDocument.CreateElement("Program");
+                    var desktopList = desktopXmlDocument.SelectNodes(string.Format("//Desktops/Desktop[@Id='{0}']", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
+                    XmlElement programRow = desktopXmlDocument.CreateElement("Program");
                     XmlElement persRow = desktopXmlDocument.CreateElement("LocalProgramName");
                     XmlElement persLRow = desktopXmlDocument.CreateElement("IdProgram");
-                    XmlNode xIdProgram = tabRow.AppendChild(persLRow);
-                    XmlNode xLocalProgramName = tabRow.AppendChild(persRow);
+                    XmlNode xIdProgram = programRow.AppendChild(persLRow);
+                    XmlNode xLocalProgramName = programRow.AppendChild(persRow);
                     // In this overload the values are always encrypted. The FileInfo overloads
                     // write plain text when demonstration mode is on.
                     persLRow.AppendChild(desktopXmlDocument.CreateTextNode(LicencingService.LicencingService.Encrypt(IdProgram, true)));
@@ -339,18 +332,17 @@ namespace DesktopManager.Commands.DesktopActions
                     // AppendChild on a node that is already a child moves it to the end rather
                     // than copying it. After these two calls the order is still IdProgram, then
                     // LocalProgramName, and ProgramFilePath is appended after them.
-                    var v = (XmlNode) tabRow.AppendChild(xIdProgram);
-                    var w = (XmlNode) tabRow.AppendChild(xLocalProgramName);
-                    var Mid = desktopXmlDocument.CreateElement("ProgramFilePath");
+                    programRow.AppendChild(xIdProgram);
+                    programRow.AppendChild(xLocalProgramName);
+                    var pathRow = desktopXmlDocument.CreateElement("ProgramFilePath");
                     XmlText textMid = desktopXmlDocument.CreateTextNode(string.Format("{0}", LicencingService.LicencingService.Encrypt(openFileDialog.FileName, true)));
-                    XmlNode yidMid = Mid.AppendChild(textMid);
-                    XmlNode Id = tabRow.AppendChild(Mid);
+                    pathRow.AppendChild(textMid);
+                    programRow.AppendChild(pathRow);
                     // With no matching Desktop element, index 0 returns null and nothing is
                     // inserted. The new Program goes after the last child of the last matching
                     // Desktop.
-                    XmlNode y =
-                        desktopLis[desktopLis.Count == 0 ? 0 : desktopLis.Count - 1]?.InsertAfter(tabRow,
-                            desktopLis[desktopLis.Count == 0 ? 0 : desktopLis.Count - 1].LastChild);
+                    desktopList[desktopList.Count == 0 ? 0 : desktopList.Count - 1]?.InsertAfter(programRow,
+                            desktopList[desktopList.Count == 0 ? 0 : desktopList.Count - 1].LastChild);
                     // Saving overwrites the whole file with the updated document.
                     desktopXmlDocument.ToXDocument().Save(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", @"ConfigurationFile.xml"));
                 }
@@ -373,7 +365,7 @@ namespace DesktopManager.Commands.DesktopActions
             buttonLink.Margin = new Thickness(5);
             // UpdateLayout forces measure and arrange to run now, so the new tile has its size and
             // position before this method returns.
-            int buttonIndex = CurrentWindow.stackPanelViewsDesktopMainWindow.Children.Add(buttonLink);
+            CurrentWindow.stackPanelViewsDesktopMainWindow.Children.Add(buttonLink);
             CurrentWindow.stackPanelViewsDesktopMainWindow.UpdateLayout();
             // The column is advanced after placing the tile, so the next tile goes one column to
             // the right.
@@ -389,7 +381,6 @@ namespace DesktopManager.Commands.DesktopActions
             XmlDocument desktopXmlDocument = new XmlDocument();
             desktopXmlDocument.XmlResolver = null;
             desktopXmlDocument.Load(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", @"ConfigurationFile.xml"));
-            MainWindowViewModel vmw = CurrentWindow.DataContext as MainWindowViewModel;
             var fileNameSelected = desktopXmlDocument.SelectNodes(string.Format("//Desktops/Desktop[@Id='{0}']/Program", LicencingService.LicencingService.Encrypt(DesktopManager.ViewModels.AbstractViewModel.IdDesktop, true)));
             var localName = fileInfo.Name;
             var found = false;
@@ -431,7 +422,7 @@ namespace DesktopManager.Commands.DesktopActions
             Grid.SetColumn(border, ColumnIndex);
             Grid.SetRow(border, RowIndex);
             border.Margin = new Thickness(5);
-            int borderIndex = CurrentWindow.stackPanelViewsDesktopMainWindow.Children.Add(border);
+            CurrentWindow.stackPanelViewsDesktopMainWindow.Children.Add(border);
             CurrentWindow.stackPanelViewsDesktopMainWindow.UpdateLayout();
             ColumnIndex++;
         }
@@ -450,57 +441,56 @@ namespace DesktopManager.Commands.DesktopActions
             XmlDocument desktopXmlDocument = new XmlDocument();
             desktopXmlDocument.XmlResolver = null;
             desktopXmlDocument.Load(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", @"ConfigurationFile.xml"));
-            MainWindowViewModel vmw = CurrentWindow.DataContext as MainWindowViewModel;
             var fileNameSelected = desktopXmlDocument.SelectNodes(string.Format("//Desktops/Desktop[@Id='{0}']/Program", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
             var localName = fileInfo.Name;
-            var l = false;
+            var found = false;
             foreach (XmlNode databaseRow in fileNameSelected)
             {
                 if (databaseRow.SelectSingleNode("LocalProgramName").InnerText == localName)
                 {
-                    l = true;
+                    found = true;
                     break;
                 }
             }
 
-            if (!l)
+            if (!found)
             {
                 {
                     desktopXmlDocument.Load(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", @"ConfigurationFile.xml"));
-                    var desktopLis = desktopXmlDocument.SelectNodes(string.Format("//Desktops/Desktop[@Id='{0}']", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
-                    XmlElement tabRow = desktopXmlDocument.CreateElement("Program");
+                    var desktopList = desktopXmlDocument.SelectNodes(string.Format("//Desktops/Desktop[@Id='{0}']", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
+                    XmlElement programRow = desktopXmlDocument.CreateElement("Program");
                     XmlElement persRow = desktopXmlDocument.CreateElement("LocalProgramName");
                     XmlElement persLRow = desktopXmlDocument.CreateElement("IdProgram");
-                    XmlNode xIdProgram = tabRow.AppendChild(persLRow);
-                    XmlNode xLocalProgramName = tabRow.AppendChild(persRow);
+                    XmlNode xIdProgram = programRow.AppendChild(persLRow);
+                    XmlNode xLocalProgramName = programRow.AppendChild(persRow);
                     // In demonstration mode the id, name and path are stored as plain text.
                     // Otherwise each value is encrypted separately.
                     persLRow.AppendChild(desktopXmlDocument.CreateTextNode(LicencingService.LicencingService.IsAuthorizedToConnectedInDemonstrationTheApplication ? IdProgram : LicencingService.LicencingService.Encrypt(IdProgram, true)));
                     persRow.AppendChild(desktopXmlDocument.CreateTextNode(LicencingService.LicencingService.IsAuthorizedToConnectedInDemonstrationTheApplication ? localName : LicencingService.LicencingService.Encrypt(localName, true)));
                     // Re-appending existing children moves them, so the saved order is IdProgram,
                     // LocalProgramName, ProgramFilePath.
-                    XmlNode v = tabRow.AppendChild(xIdProgram);
-                    XmlNode w = tabRow.AppendChild(xLocalProgramName);
-                    var Mid = desktopXmlDocument.CreateElement("ProgramFilePath");
+                    programRow.AppendChild(xIdProgram);
+                    programRow.AppendChild(xLocalProgramName);
+                    var pathRow = desktopXmlDocument.CreateElement("ProgramFilePath");
                     XmlText textMid = desktopXmlDocument.CreateTextNode(string.Format("{0}", LicencingService.LicencingService.IsAuthorizedToConnectedInDemonstrationTheApplication ? filename : LicencingService.LicencingService.Encrypt(filename, true)));
-                    XmlNode yidMid = Mid.AppendChild(textMid);
-                    XmlNode Id = tabRow.AppendChild(Mid);
+                    pathRow.AppendChild(textMid);
+                    programRow.AppendChild(pathRow);
                     // If the query found no Desktop, the element is appended only when a direct
                     // single-node lookup finds one. Otherwise the document is saved without the
                     // new program.
-                    if (desktopLis.Count == 0)
+                    if (desktopList.Count == 0)
                     {
                         var desktops = desktopXmlDocument.SelectSingleNode(
                             string.Format("//Desktops/Desktop[@Id='{0}']", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
                         if (desktops != null)
                         {
-                            XmlNode youhou = desktops.AppendChild(tabRow);
+                            desktops.AppendChild(programRow);
                         }
                     }
                     else
                     {
-                        XmlNode y = desktopLis[desktopLis.Count == 0 ? 0 : desktopLis.Count - 1].InsertAfter(tabRow,
-                            desktopLis[desktopLis.Count == 0 ? 0 : desktopLis.Count - 1].LastChild);
+                        desktopList[desktopList.Count == 0 ? 0 : desktopList.Count - 1].InsertAfter(programRow,
+                            desktopList[desktopList.Count == 0 ? 0 : desktopList.Count - 1].LastChild);
                     }
                     desktopXmlDocument.ToXDocument().Save(string.Format(@"{0}\{1}", GenuisDesktopFolder + @"\Configuration", @"ConfigurationFile.xml"));
                 }
@@ -515,7 +505,7 @@ namespace DesktopManager.Commands.DesktopActions
             Grid.SetColumn(buttonLink, ColumnIndex);
             Grid.SetRow(buttonLink, RowIndex);
             buttonLink.Margin = new Thickness(5);
-            int buttonIndex = CurrentWindow.stackPanelViewsDesktopMainWindow.Children.Add(buttonLink);
+            CurrentWindow.stackPanelViewsDesktopMainWindow.Children.Add(buttonLink);
             CurrentWindow.stackPanelViewsDesktopMainWindow.UpdateLayout();
             ColumnIndex++;
 
@@ -543,7 +533,7 @@ namespace DesktopManager.Commands.DesktopActions
             // Only files with the .exe extension are offered.
             dialog.Filter = @"exe files (*.exe)|*.exe";
             dialog.FileOk += DisplayFileDialog_FileOk;
-            var result = dialog.ShowDialog();
+            dialog.ShowDialog();
         }
     }
 }

@@ -137,14 +137,14 @@ namespace DesktopManager.Popups.ViewModels
 
                         if( f != null )
                         {
-                            long fz = m_SelectedApp.FileInfo.Length;
+                            long fileSize = m_SelectedApp.FileInfo.Length;
                             // Files over 1,000,000 bytes are refused with a message, and the popup
                             // stays open because this returns before the close below. The size is
                             // shown as whole MiB plus the hundredths of the remainder;
                             // 1,500,000 bytes gives 1 and 451424, shown as "1" and "43".
-                            if( ( fz ) > 1000000 )
+                            if( ( fileSize ) > 1000000 )
                             {
-                                LoggingTools.Logger.MessageLogger.Display(string.Format(Properties.Resources.IDS_EXCEEDFILESIZE, ((Int64)( fz / 1048576)).ToString(), ((fz % 1048576) * 100 / 1048576).ToString("00") ),Properties.Resources.IDS_TITLEWINDOW, false );
+                                LoggingTools.Logger.MessageLogger.Display(string.Format(Properties.Resources.IDS_EXCEEDFILESIZE, (fileSize / 1048576).ToString(), ((fileSize % 1048576) * 100 / 1048576).ToString("00") ),Properties.Resources.IDS_TITLEWINDOW, false );
                                 return;
                             }
                             else
@@ -169,8 +169,6 @@ namespace DesktopManager.Popups.ViewModels
         /// </summary>
         private void StartupUpdateConfigurationFile(string app)
         {
-            XDocument xdoc = XDocument.Load(string.Format(@"{0}{1}", configurationDir, Config.AssociationFileName));
-
             var configXmlDoc = new System.Xml.XmlDocument();
             configXmlDoc.Load(string.Format(@"{0}{1}", configurationDir, Config.AssociationFileName));
 
@@ -182,11 +180,11 @@ namespace DesktopManager.Popups.ViewModels
             if (configRoot.Count == 0 )
             {
                 configRoot = configXmlDoc.SelectNodes(string.Format(@"//Desktops/Desktop[@Id={0}]", DesktopManager.ViewModels.AbstractViewModel.IdDesktop));
-                System.Xml.XmlElement chargementElement = configXmlDoc.CreateElement(DesktopManager.Popups.ViewModels.Config.PathAssocitated);
-                System.Xml.XmlText chargementText = configXmlDoc.CreateTextNode(app);
+                System.Xml.XmlElement soundtrackElement = configXmlDoc.CreateElement(DesktopManager.Popups.ViewModels.Config.PathAssocitated);
+                System.Xml.XmlText soundtrackText = configXmlDoc.CreateTextNode(app);
 
-                System.Xml.XmlNode chargText = chargementElement.AppendChild(chargementText);
-                System.Xml.XmlNode childNode = configRoot[0].InsertBefore(chargementElement, configRoot[0].FirstChild);
+                soundtrackElement.AppendChild(soundtrackText);
+                configRoot[0].InsertBefore(soundtrackElement, configRoot[0].FirstChild);
 
             }
             else
@@ -196,8 +194,6 @@ namespace DesktopManager.Popups.ViewModels
                 configRoot[0].InnerText = app;
             }
 
-            // Only the XmlDocument is saved; the XDocument loaded above plays no part in the
-            // written file.
             configXmlDoc.Save(string.Format(@"{0}{1}", configurationDir, Config.AssociationFileName));
         }
 
@@ -214,7 +210,6 @@ namespace DesktopManager.Popups.ViewModels
 
 
             Image appImage = new Image();
-            string name = appName;
             appImage.AllowDrop = true;
             appImage.Width = 85d;
             appImage.Height = 85d;
@@ -259,8 +254,8 @@ namespace DesktopManager.Popups.ViewModels
             StackPanel stack = new StackPanel();
             stack.Width = 90;
             stack.Height = 110;
-            int appButtonIncrement = stack.Children.Add(appButton);
-            int textIncrement = stack.Children.Add(text);
+            stack.Children.Add(appButton);
+            stack.Children.Add(text);
 
             Border border = new Border();
             border.Width = 90;
@@ -299,7 +294,6 @@ namespace DesktopManager.Popups.ViewModels
 
 
             Image appImage = new Image();
-            string name = appName;
             appImage.AllowDrop = true;
             appImage.Width = 65d;
             appImage.Height = 65d;
@@ -344,11 +338,10 @@ namespace DesktopManager.Popups.ViewModels
             StackPanel stack = new StackPanel();
             stack.HorizontalAlignment = HorizontalAlignment.Center;
             text.HorizontalAlignment = HorizontalAlignment.Center;
-            int appButtonIncrement = stack.Children.Add(appButton);
-            int textIncrement = stack.Children.Add(text);
+            stack.Children.Add(appButton);
+            stack.Children.Add(text);
 
             Border border = new Border();
-            BrushConverter bcBorder = new BrushConverter();
             Brush brush2Border = (Brush)bc.ConvertFromString(Config.DefaultColor);
             border.Background = brush2Border;
             border.HorizontalAlignment = HorizontalAlignment.Center;
@@ -378,9 +371,7 @@ namespace DesktopManager.Popups.ViewModels
         public AppsListViewModel(AppsMenu currentViewMenu, AppType appType)
         {
             CurrentViewMenu = currentViewMenu;
-            System.Diagnostics.Process[] processes = System.Diagnostics.Process.GetProcesses();
             Apps = new ObservableCollection<AppMap>();
-            string appName = string.Empty;
 
             SelectApp = appType;
 
@@ -479,9 +470,7 @@ namespace DesktopManager.Popups.ViewModels
         public AppsListViewModel(AppsList currentView, AppType appType)
         {
             CurrentView = currentView;
-            System.Diagnostics.Process[] processes = System.Diagnostics.Process.GetProcesses();
             Apps = new ObservableCollection<AppMap>();
-            string appName = string.Empty;
 
 
             
@@ -590,10 +579,10 @@ namespace DesktopManager.Popups.ViewModels
             List<string> fList = new List<string>();
             try
             {
-                fList = Directory.GetFiles(dirPath).ToList<string>().ToList<string>();
+                fList = Directory.GetFiles(dirPath).ToList<string>();
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -615,15 +604,15 @@ namespace DesktopManager.Popups.ViewModels
 
             try
             {
-                List<string> subDiesList = Directory.GetDirectories(dirPath).ToList<string>().ToList<string>();
-                foreach (string subDir in subDiesList)
+                List<string> subDirsList = Directory.GetDirectories(dirPath).ToList<string>();
+                foreach (string subDir in subDirsList)
                 {
                     // The child call gets a copy of count and keeps the files of its own that fall
                     // in the window; the position then moves on by every file of that subfolder,
                     // which holds no deeper level.
-                    List<FileInfo> subRresults = this.AllFiles(subDir, level + 1, start, count);
+                    List<FileInfo> subResults = this.AllFiles(subDir, level + 1, start, count);
 
-                    results.AddRange(subRresults);
+                    results.AddRange(subResults);
                     try
                     {
                         count += Directory.GetFiles(subDir).Length;
@@ -634,7 +623,7 @@ namespace DesktopManager.Popups.ViewModels
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -674,13 +663,13 @@ namespace DesktopManager.Popups.ViewModels
                 if (!Directory.Exists(dirPath))
                     return results;
 
-                List<string> subDiesList = Directory.GetDirectories(dirPath).ToList<string>();
+                List<string> subDirsList = Directory.GetDirectories(dirPath).ToList<string>();
 
-                foreach (string subDir in subDiesList)
+                foreach (string subDir in subDirsList)
                 {
-                    List<FileInfo> subRresults = this.AllFiles(subDir, textSearch, p + 1);
+                    List<FileInfo> subResults = this.AllFiles(subDir, textSearch, p + 1);
 
-                    foreach (FileInfo subFile in subRresults)
+                    foreach (FileInfo subFile in subResults)
                     {
                         if (subFile.FullName.ToUpper().Contains(textSearch.ToUpper()))
                         {
@@ -689,7 +678,7 @@ namespace DesktopManager.Popups.ViewModels
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -749,31 +738,31 @@ namespace DesktopManager.Popups.ViewModels
             }
         }
 
-        private string m_TextSearch1;
+        private string m_TextSearch;
 
-        public string TextSearch1
+        public string TextSearch
         {
-            get { return m_TextSearch1; }
+            get { return m_TextSearch; }
             set 
             { 
-                m_TextSearch1 = value;
-                RaisePropertyChanged("TextSearch1");
+                m_TextSearch = value;
+                RaisePropertyChanged("TextSearch");
 
                 // Fewer than three characters runs no search and leaves the current list as it is.
-                if (m_TextSearch1.Length < 3)
+                if (m_TextSearch.Length < 3)
                     return;
 
 
                 // The search text is handed over when the command is built, so a new command is
                 // made for each change rather than reusing SearchCommand.
                 _searchCommand = new CommandMoreApp(true);
-                _searchCommand.SetInitializedData(this, TextSearch1);
+                _searchCommand.SetInitializedData(this, TextSearch);
                 _searchCommand.Execute(null);
             }
         }
 
         /// <summary>
-        /// With isSearch the list shows the first 20 matches for TextSearch1; otherwise the next 20
+        /// With isSearch the list shows the first 20 matches for TextSearch; otherwise the next 20
         /// files are appended to Apps. Both raise the Apps change once at the end.
         /// </summary>
         public void RefreshAppListModel( bool isSearch = false )
@@ -788,7 +777,7 @@ namespace DesktopManager.Popups.ViewModels
 
                 List<FileInfo> allFilesList = new List<FileInfo>();
 
-                var newFiles = AllFiles(AllApp, TextSearch1, 1);
+                var newFiles = AllFiles(AllApp, TextSearch, 1);
 
                 _isSearchEmpty = !newFiles.Any();
 
@@ -957,9 +946,9 @@ namespace DesktopManager.Popups.ViewModels
                 if (_searchCommand == null)
                 {
                     _searchCommand = new CommandMoreApp(true);
-                    // This takes TextSearch1 as it is on first access; later edits reach the
+                    // This takes TextSearch as it is on first access; later edits reach the
                     // search only through the setter above, which replaces this command.
-                    _searchCommand.SetInitializedData(this, TextSearch1);
+                    _searchCommand.SetInitializedData(this, TextSearch);
                 }
                 return _searchCommand;
             }

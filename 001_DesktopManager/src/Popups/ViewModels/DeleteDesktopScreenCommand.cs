@@ -90,17 +90,15 @@ namespace DesktopManager.Popups.ViewModels
 
         public override void Start(object parameter)
         {
-            DispatcherOperation dispatcherOperation = Application.Current.Dispatcher.BeginInvoke(new System.Action(() =>
+            Application.Current.Dispatcher.BeginInvoke(new System.Action(() =>
             {
                 XmlDocument xmlDocument = new XmlDocument();
-                string relativePath = MainWindow.GenuisDesktopFolder + @"\Configuration\" + ConfigNameFile;
-                xmlDocument.Load(relativePath);
+                string configurationFilePath = MainWindow.GenuisDesktopFolder + @"\Configuration\" + ConfigNameFile;
+                xmlDocument.Load(configurationFilePath);
                 XmlNode rootNode = xmlDocument.DocumentElement;
 
                 XmlNode xmlNode = rootNode.SelectSingleNode(string.Format("//Desktops/Desktop[@Id='{0}']", IdDesktop));
                 if (xmlNode == null) return;
-
-                string nameDesktop = xmlNode.Attributes["Name"].InnerText;
 
                 PasswordDesktop = DeleteDesktopScreenViewModel.Password;
 
@@ -117,12 +115,10 @@ namespace DesktopManager.Popups.ViewModels
                 try
                 {
                     // remove desk child.
-                    XmlNode removeNode = rootNode.RemoveChild(xmlNode);
-                    xmlDocument.Save(relativePath);
+                    rootNode.RemoveChild(xmlNode);
+                    xmlDocument.Save(configurationFilePath);
 
                     if (CurrentView == null) return;
-
-                    MainWindowViewModel mainWindowViewModel = CurrentView.DataContext as MainWindowViewModel;
 
                     DeleteDesktopScreenViewModel.InitializedBusinessLayer();
 

@@ -57,7 +57,6 @@ namespace DesktopManager.Popups.ViewModels
                 if (string.IsNullOrEmpty(_password)) return string.Empty;
                 MD5 md5 = MD5.Create();
                 md5.Initialize();
-                int result = md5.GetHashCode();
 
                 byte[] hashbyte = md5.ComputeHash(Encoding.UTF8.GetBytes(_password));
                 StringBuilder stringBuilder = new StringBuilder();

@@ -152,34 +152,30 @@ namespace DesktopManager.ComponentsView.ViewModels.Apps
             // Get the project path:
             var finalUri = _selectedImage.FileInfo.FullName;
 
-            // Create Uri:
-            Uri customFinalUri = new Uri(finalUri, UriKind.RelativeOrAbsolute);
-
             // Load file Xml :
-            XDocument dock = XDocument.Load($"{configurationDir}\\{configurationFile}{extensionPath}");
-            XmlDocument docsct = new XmlDocument();
+            XmlDocument xmlDoc = new XmlDocument();
             // With no resolver, Load does not fetch external DTDs or entities.
-            docsct.XmlResolver = null;
-            docsct.Load($"{configurationDir}\\{configurationFile}{extensionPath}");
-            XmlNodeList nodes = docsct.SelectNodes("Desktops/Desktop[@Id='" + AbstractViewModel.IdDesktop + "']/IconImage");
+            xmlDoc.XmlResolver = null;
+            xmlDoc.Load($"{configurationDir}\\{configurationFile}{extensionPath}");
+            XmlNodeList nodes = xmlDoc.SelectNodes("Desktops/Desktop[@Id='" + AbstractViewModel.IdDesktop + "']/IconImage");
             if (nodes.Count == 0)
             {
-                nodes = docsct.SelectNodes("Desktops/Desktop[@Id='" + AbstractViewModel.IdDesktop + "']");
-                XmlElement newElem = docsct.CreateElement("IconImage");
-                XmlText text2 = docsct.CreateTextNode(finalUri);
-                newElem.AppendChild(text2);
+                nodes = xmlDoc.SelectNodes("Desktops/Desktop[@Id='" + AbstractViewModel.IdDesktop + "']");
+                XmlElement newElem = xmlDoc.CreateElement("IconImage");
+                XmlText text = xmlDoc.CreateTextNode(finalUri);
+                newElem.AppendChild(text);
                 // Inserted as the first child; if the desktop element has no children,
                 // InsertBefore with a null reference appends instead.
                 nodes[0].InsertBefore(newElem, nodes[0].FirstChild);
             }
             else
             {
-                nodes = docsct.SelectNodes("Desktops/Desktop[@Id='" + AbstractViewModel.IdDesktop + "']/IconImage");
+                nodes = xmlDoc.SelectNodes("Desktops/Desktop[@Id='" + AbstractViewModel.IdDesktop + "']/IconImage");
                 // Only the first IconImage is updated; any later duplicates keep their old text.
                 nodes[0].InnerText = finalUri;
             }
 
-            docsct.Save($"{configurationDir}\\{configurationFile}{extensionPath}");
+            xmlDoc.Save($"{configurationDir}\\{configurationFile}{extensionPath}");
         }
 
         /// <summary>
@@ -204,26 +200,25 @@ namespace DesktopManager.ComponentsView.ViewModels.Apps
             MainView.imgBackground.UpdateLayout(); // Update background layout:
 
             // Load file Xml :
-            XDocument dock = XDocument.Load($"{configurationDir}\\{configurationFile}{extensionPath}");
-            XmlDocument docsct = new XmlDocument();
-            docsct.XmlResolver = null;
-            docsct.Load($"{configurationDir}\\{configurationFile}{extensionPath}");
-            XmlNodeList nodes = docsct.SelectNodes("Desktops/Desktop[@Id='" + AbstractViewModel.IdDesktop + "']/BackgroundImage");
+            XmlDocument xmlDoc = new XmlDocument();
+            xmlDoc.XmlResolver = null;
+            xmlDoc.Load($"{configurationDir}\\{configurationFile}{extensionPath}");
+            XmlNodeList nodes = xmlDoc.SelectNodes("Desktops/Desktop[@Id='" + AbstractViewModel.IdDesktop + "']/BackgroundImage");
             if (nodes.Count == 0)
             {
-                nodes = docsct.SelectNodes("Desktops/Desktop[@Id='" + AbstractViewModel.IdDesktop + "']");
-                XmlElement newElem = docsct.CreateElement("BackgroundImage");
-                XmlText text2 = docsct.CreateTextNode(finalUri);
-                XmlNode oldChild = newElem.AppendChild(text2);
-                XmlNode result = nodes[0].InsertBefore(newElem, nodes[0].FirstChild);
+                nodes = xmlDoc.SelectNodes("Desktops/Desktop[@Id='" + AbstractViewModel.IdDesktop + "']");
+                XmlElement newElem = xmlDoc.CreateElement("BackgroundImage");
+                XmlText text = xmlDoc.CreateTextNode(finalUri);
+                newElem.AppendChild(text);
+                nodes[0].InsertBefore(newElem, nodes[0].FirstChild);
             }
             else
             {
-                nodes = docsct.SelectNodes("Desktops/Desktop[@Id='" + AbstractViewModel.IdDesktop + "']/BackgroundImage");
+                nodes = xmlDoc.SelectNodes("Desktops/Desktop[@Id='" + AbstractViewModel.IdDesktop + "']/BackgroundImage");
                 nodes[0].InnerText = finalUri;
             }
 
-            docsct.Save($"{configurationDir}\\{configurationFile}{extensionPath}");
+            xmlDoc.Save($"{configurationDir}\\{configurationFile}{extensionPath}");
         }
 
         public AppMap SelectedImage
@@ -236,7 +231,7 @@ namespace DesktopManager.ComponentsView.ViewModels.Apps
             set
             {
                 _selectedImage = value;
-                RaisePropertyChanged(Properties.Resources.Resx.AppMap);
+                RaisePropertyChanged(Properties.Resources.Resx.SelectedImage);
                 // Clearing the selection writes nothing.
                 if (value == null) return;
                 // With no window given to the constructor, the picture becomes MainView's
@@ -273,8 +268,7 @@ namespace DesktopManager.ComponentsView.ViewModels.Apps
             };
 
             // Create new Image
-            Image image = new Image(); ;
-            string content = appName;
+            Image image = new Image();
 
             // Set image properties
             image.AllowDrop = true;
@@ -319,7 +313,7 @@ namespace DesktopManager.ComponentsView.ViewModels.Apps
             textColor.Color = System.Windows.Media.Colors.YellowGreen;
             toolTip.Background = System.Windows.Media.Brushes.Transparent;
             toolTip.TextWrapping = System.Windows.TextWrapping.Wrap;
-            toolTip.Text = content;
+            toolTip.Text = appName;
             toolTip.Foreground = System.Windows.Media.Brushes.DarkGoldenrod;
             toolTip.FontSize = 14;
             toolTip.FontWeight = System.Windows.FontWeights.ExtraBold;
@@ -336,9 +330,9 @@ namespace DesktopManager.ComponentsView.ViewModels.Apps
             stackPanel.Width = 420d;
             stackPanel.Height = 320d;
 
-            int buttonPosition = stackPanel.Children.Add(button);
+            stackPanel.Children.Add(button);
             // The TextBlock is placed under the button, so the name appears as a visible caption.
-            int toolTipPosition = stackPanel.Children.Add(toolTip);
+            stackPanel.Children.Add(toolTip);
 
             // Create border:
             Border border = new Border()
@@ -367,9 +361,6 @@ namespace DesktopManager.ComponentsView.ViewModels.Apps
 
             // Set current is null:
             CurrentView = currentView;
-
-            // Get all running process on really-time:
-            Process[] processlist = Process.GetProcesses();
 
             Apps = new ObservableCollection<AppMap>();
 
@@ -422,7 +413,7 @@ namespace DesktopManager.ComponentsView.ViewModels.Apps
                 }
 
                 // Updating wait popup on really-time:
-                MainWindowViewModel.WaitingPopupAction.SetProgress((double)pbValue);
+                MainWindowViewModel.WaitingPopupAction.SetProgress(pbValue);
                 pbValue += gainProgressBar;
             }
 
