@@ -49,7 +49,7 @@ namespace ExtractCDA
         /// <param name="tracks">Tracks to extract</param>
         /// <param name="device">Device to read the compact disc</param>
         /// <param name="OutputDir">Folder where files will be written.</param>
-        public void ExtrackTracks(TrackInfo[] tracks, string device, string OutputDir)
+        public void ExtractTracks(TrackInfo[] tracks, string device, string OutputDir)
         {
             // All tracks are read one after another on a single thread, so only one handle to the
             // drive is open at a time.
@@ -199,32 +199,30 @@ namespace ExtractCDA
 
 
                 //Start retriving data on the device
-                int sizestruct = Marshal.SizeOf(typeof(RAW_READ_INFO));
-
                 int length_wav_bytes = 0;
                 int total_sectors = track.EndTrackHSG - track.StartTrackHSG;
                 // Reads full batches, then the sectors left before the track end as one last,
                 // shorter batch.
                 while (currentLba < track.EndTrackHSG)
                 {
-                    RAW_READ_INFO struct1 = new RAW_READ_INFO();
+                    RAW_READ_INFO readInfo = new RAW_READ_INFO();
                     sectors = Math.Min(LARGEST_SECTORS_PER_READ, track.EndTrackHSG - currentLba);
 
 
                     // The raw read takes its offset in 2048-byte units even though each returned
                     // sector is 2352 bytes; e.g. sector 150 becomes offset 307200. Only LowPart is
                     // set, so the offset must fit in an Int32.
-                    struct1.DiskOffset.LowPart = currentLba * 2048;
-                    struct1.SectorCount = sectors;
-                    struct1.TrackMode = TRACK_MODE_TYPE.CDDA;
+                    readInfo.DiskOffset.LowPart = currentLba * 2048;
+                    readInfo.SectorCount = sectors;
+                    readInfo.TrackMode = TRACK_MODE_TYPE.CDDA;
                     // Put into structure
 
-                    GCHandle pinnedPacket = GCHandle.Alloc(struct1, GCHandleType.Pinned);
-                    IntPtr ptrc = pinnedPacket.AddrOfPinnedObject();
+                    GCHandle pinnedPacket = GCHandle.Alloc(readInfo, GCHandleType.Pinned);
+                    IntPtr readInfoPtr = pinnedPacket.AddrOfPinnedObject();
 
                     succes = NativeMethods.DeviceIoControl(hDrive,
-                        IOCTL_CDROM_RAW_READ, ptrc,
-                        (uint)Marshal.SizeOf(struct1), bufferArrayptr,
+                        IOCTL_CDROM_RAW_READ, readInfoPtr,
+                        (uint)Marshal.SizeOf(readInfo), bufferArrayptr,
                         (uint)intsize, ref retBytes, IntPtr.Zero);
 
                     if (succes)

@@ -58,14 +58,14 @@ namespace ExtractCDA
             : base()
         { }
 
-        public ExtractTrackEventArgs(string tn, string ot, short tnum, short tt, int cp, int ep)
+        public ExtractTrackEventArgs(string trackName, string outputTrack, short trackNumber, short totalTracks, int currentPosition, int endPosition)
         {
-            this._TrackName = tn;
-            this._OutputTrack = ot;
-            this._TrackNumber = tnum;
-            this._TotalTracks = tt;
-            this._CurrentPosition = cp;
-            this._EndPosition = ep;
+            this._TrackName = trackName;
+            this._OutputTrack = outputTrack;
+            this._TrackNumber = trackNumber;
+            this._TotalTracks = totalTracks;
+            this._CurrentPosition = currentPosition;
+            this._EndPosition = endPosition;
         }
 
     }

@@ -13,14 +13,14 @@ namespace ExtractCDA
     private delegate void DelExtractTrackProgress(ExtractTrackEventArgs e);
  
     private CDAInfo cda = new CDAInfo();
-    private ExtractAudioTrack eat = new ExtractAudioTrack();
+    private ExtractAudioTrack extractAudioTrack = new ExtractAudioTrack();
 
     public Form1()
     {
       InitializeComponent();
     }
 
-    private TrackInfo[] tis;
+    private TrackInfo[] tracks;
 
     private void Form1_Load(object sender, EventArgs e)
     {
@@ -43,8 +43,8 @@ namespace ExtractCDA
 
       this.listView1.Items.Clear();
 
-      this.tis = this.cda.GetTracksInfo(this.comboBoxDrive.SelectedItem.ToString());
-      foreach (TrackInfo ti in this.tis)
+      this.tracks = this.cda.GetTracksInfo(this.comboBoxDrive.SelectedItem.ToString());
+      foreach (TrackInfo ti in this.tracks)
       {
 
         this.listView1.Items.Add(new ListViewItem(new string[] {
@@ -58,54 +58,54 @@ namespace ExtractCDA
       this.listView1.ResumeLayout();
 
       this.numericUpDownTrack.Minimum = 0;
-      // The spinner holds a zero-based index into tis, not the track number.
-      this.numericUpDownTrack.Maximum = this.tis.Length - 1;
+      // The spinner holds a zero-based index into tracks, not the track number.
+      this.numericUpDownTrack.Maximum = this.tracks.Length - 1;
       
 
     }
     private void buttonExtractOne_Click(object sender, EventArgs e)
     {
       // Nothing is extracted until a track is listed.
-      if (this.tis == null || this.tis.Length == 0) return;
+      if (this.tracks == null || this.tracks.Length == 0) return;
       // Removing first keeps exactly one subscription however often the button is clicked;
       // removing an absent handler does nothing.
-      this.eat.Progression -= new ExtractTrackEventHandler(ExtractAudioTrack_OnProgression);
-      this.eat.Progression += new ExtractTrackEventHandler(ExtractAudioTrack_OnProgression);
+      this.extractAudioTrack.Progression -= new ExtractTrackEventHandler(ExtractAudioTrack_OnProgression);
+      this.extractAudioTrack.Progression += new ExtractTrackEventHandler(ExtractAudioTrack_OnProgression);
 
       // Substring(0, 2) turns a drive name such as "D:\" into "D:".
-      this.eat.ExtractOneTrack(
-                               this.tis[(int)this.numericUpDownTrack.Value],
+      this.extractAudioTrack.ExtractOneTrack(
+                               this.tracks[(int)this.numericUpDownTrack.Value],
                                this.comboBoxDrive.SelectedItem.ToString().Substring(0, 2),
-                               Path.Combine(this.textBoxOutputDir.Text, this.tis[(int)this.numericUpDownTrack.Value].Name + ".wav")
+                               Path.Combine(this.textBoxOutputDir.Text, this.tracks[(int)this.numericUpDownTrack.Value].Name + ".wav")
                                );
     }
     private void buttonExtract_Click(object sender, EventArgs e)
     {
-      if (this.tis == null) return;
+      if (this.tracks == null) return;
 
-      this.eat.Progression -= new ExtractTrackEventHandler(ExtractAudioTrack_OnProgression);
-      this.eat.Progression += new ExtractTrackEventHandler(ExtractAudioTrack_OnProgression);
+      this.extractAudioTrack.Progression -= new ExtractTrackEventHandler(ExtractAudioTrack_OnProgression);
+      this.extractAudioTrack.Progression += new ExtractTrackEventHandler(ExtractAudioTrack_OnProgression);
 
-      List<TrackInfo> ltis = new List<TrackInfo>();
+      List<TrackInfo> selectedTracks = new List<TrackInfo>();
       for (int i = 0; i < this.listView1.Items.Count; i++)
       {
         if (this.listView1.Items[i].Checked)
         {
-          // Row i maps to tis[i] because buttonList_Click adds one row per track in array order.
-          ltis.Add(this.tis[i]);
+          // Row i maps to tracks[i] because buttonList_Click adds one row per track in array order.
+          selectedTracks.Add(this.tracks[i]);
         }
       }
-      this.eat.ExtrackTracks(ltis.ToArray(), this.comboBoxDrive.SelectedItem.ToString().Substring(0, 2), this.textBoxOutputDir.Text);
+      this.extractAudioTrack.ExtractTracks(selectedTracks.ToArray(), this.comboBoxDrive.SelectedItem.ToString().Substring(0, 2), this.textBoxOutputDir.Text);
 
     }
 
     private void ExtractAudioTrack_OnProgression(ExtractTrackEventArgs e)
     {
-        DelExtractTrackProgress ldel = new DelExtractTrackProgress(this.DisplayProgress);
+        DelExtractTrackProgress displayProgress = new DelExtractTrackProgress(this.DisplayProgress);
 
         // Invoke runs DisplayProgress on the form's thread and waits for it, so controls are only
         // touched there.
-        this.Invoke(ldel, new Object[] { e });
+        this.Invoke(displayProgress, new Object[] { e });
         
     }
 

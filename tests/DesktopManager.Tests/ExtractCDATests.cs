@@ -224,11 +224,11 @@ namespace DesktopManager.Tests
         }
 
         [Fact]
-        public void ExtrackTracksWritesEachSelectedTrack()
+        public void ExtractTracksWritesEachSelectedTrack()
         {
             var tis = ListTracks();
 
-            var events = Extract(eat => eat.ExtrackTracks(tis, "D:", folder));
+            var events = Extract(eat => eat.ExtractTracks(tis, "D:", folder));
 
             AssertWav(Path.Combine(folder, "Piste01.wav"), tis[0]);
             AssertWav(Path.Combine(folder, "Piste02.wav"), tis[1]);
