@@ -47,9 +47,7 @@ namespace FrameworkTools
                 sbMd5.Append(data[i].ToString("x2"));
             }
 
-            string sss = sbMd5.ToString();
-
-            return sss;
+            return sbMd5.ToString();
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace LoggingTools.Logger
     /// </summary>
     void ButtonClose_Click(object sender, System.Windows.RoutedEventArgs e)
     {
-      ((this.Parent as System.Windows.Window) as System.Windows.Window).Close();
+      (this.Parent as System.Windows.Window).Close();
     }
   }
 }

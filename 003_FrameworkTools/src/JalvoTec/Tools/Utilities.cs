@@ -14,7 +14,7 @@ namespace JalvoTec.Tools
         public const string InfoBar = "Sounds/infoBar.wav";
 
         protected const string escapeChar = "..";
-        protected const string slashCah = "/";
+        protected const string slashChar = "/";
         protected const string configurationFile = "ConfigurationFile";
         protected const string extensionPath = ".xml";
         protected const string DesktopBackgroundPath = "//Desktops/Background";

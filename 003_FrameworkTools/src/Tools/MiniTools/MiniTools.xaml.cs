@@ -30,7 +30,7 @@ namespace FrameworkTools.Tools.MiniTools
     /// </summary>
     private void MetataDataClose_Click(object sender, System.Windows.RoutedEventArgs args)
     {
-      ((this.Parent as System.Windows.Window) as System.Windows.Window).Close();
+      (this.Parent as System.Windows.Window).Close();
     }
 
     /// <summary>
@@ -42,7 +42,7 @@ namespace FrameworkTools.Tools.MiniTools
       {
         case Key.Escape:
         case Key.Enter:
-          ((this.Parent as System.Windows.Window) as System.Windows.Window).Close();
+          (this.Parent as System.Windows.Window).Close();
           break;
       }
     }

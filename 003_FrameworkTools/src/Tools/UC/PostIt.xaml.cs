@@ -166,24 +166,24 @@ namespace FrameworkTools.Tools.UC
         //Change PostIt Colors
         private void ColorPalette_Click(object sender, RoutedEventArgs e)
         {
-            GradientStop c0 = this.BdrMetadatas.FindName("ColorOffsetX1") as GradientStop;
-            GradientStop y0 = this.BdrMetadatas.FindName("ColorOffsetY1") as GradientStop;
+            GradientStop stopX1 = this.BdrMetadatas.FindName("ColorOffsetX1") as GradientStop;
+            GradientStop stopY1 = this.BdrMetadatas.FindName("ColorOffsetY1") as GradientStop;
 
             Button btn = (sender as Button).FindName("BtnPalette") as Button;
 
-            c0.Color = ((btn as Button).Background as SolidColorBrush).Color;
-            y0.Color = ((btn as Button).Background as SolidColorBrush).Color;
+            stopX1.Color = (btn.Background as SolidColorBrush).Color;
+            stopY1.Color = (btn.Background as SolidColorBrush).Color;
 
 
-            GradientStop c1 = (this.BdrMetadatas.FindName("StackPanelPostIT") as StackPanel).FindName("ColorOffsetX2") as GradientStop;
-            GradientStop y1 = (this.BdrMetadatas.FindName("StackPanelPostIT") as StackPanel).FindName("ColorOffsetY2") as GradientStop;
-            c1.Color = ((btn as Button).Background as SolidColorBrush).Color;
-            y1.Color = ((btn as Button).Background as SolidColorBrush).Color;
+            GradientStop stopX2 = (this.BdrMetadatas.FindName("StackPanelPostIT") as StackPanel).FindName("ColorOffsetX2") as GradientStop;
+            GradientStop stopY2 = (this.BdrMetadatas.FindName("StackPanelPostIT") as StackPanel).FindName("ColorOffsetY2") as GradientStop;
+            stopX2.Color = (btn.Background as SolidColorBrush).Color;
+            stopY2.Color = (btn.Background as SolidColorBrush).Color;
 
-            GradientStop c2 = (this.TxtMetadata.FindName("ColorOffsetX3") as GradientStop);
-            GradientStop y2 = (this.TxtMetadata.FindName("ColorOffsetY3") as GradientStop);
-            c2.Color = ((btn as Button).Background as SolidColorBrush).Color;
-            y2.Color = ((btn as Button).Background as SolidColorBrush).Color;
+            GradientStop stopX3 = this.TxtMetadata.FindName("ColorOffsetX3") as GradientStop;
+            GradientStop stopY3 = this.TxtMetadata.FindName("ColorOffsetY3") as GradientStop;
+            stopX3.Color = (btn.Background as SolidColorBrush).Color;
+            stopY3.Color = (btn.Background as SolidColorBrush).Color;
         }
         #endregion Methods
 

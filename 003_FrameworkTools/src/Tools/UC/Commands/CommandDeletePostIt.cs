@@ -78,9 +78,9 @@ namespace FrameworkTools.Tools.UC.Commands
             xmlDoc.XmlResolver = null;
             xmlDoc.Load(DramebexDesktopFolder + @"\Configuration" + $"/{ConfigNameFile}");
 
-            XmlNode desktoNode = xmlDoc.SelectSingleNode($"//Desktops/Desktop[@Id = {this.mainWindowViewModel.GetIdentifier()}]");
+            XmlNode desktopNode = xmlDoc.SelectSingleNode($"//Desktops/Desktop[@Id = {this.mainWindowViewModel.GetIdentifier()}]");
 
-            if (desktoNode == null)
+            if (desktopNode == null)
                 return;
 
             XmlNodeList postitsNode = xmlDoc.SelectNodes($"//Desktops/Desktop[@Id = {this.mainWindowViewModel.GetIdentifier()}]/PostIts");

@@ -74,9 +74,9 @@ namespace FrameworkTools.Tools.UC.Commands
             xmlDoc.XmlResolver = null;
             xmlDoc.Load(DramebexDesktopFolder + @"\Configuration" + $"/{ConfigNameFile}");
 
-            XmlNode desktoNode = xmlDoc.SelectSingleNode($"//Desktops/Desktop[@Id = {this.mainWindowViewModel.GetIdentifier()}]");
+            XmlNode desktopNode = xmlDoc.SelectSingleNode($"//Desktops/Desktop[@Id = {this.mainWindowViewModel.GetIdentifier()}]");
 
-            if (desktoNode == null)
+            if (desktopNode == null)
                 return;
             XmlNodeList postitsNode = xmlDoc.SelectNodes($"//Desktops/Desktop[@Id = {this.mainWindowViewModel.GetIdentifier()}]/PostIts");
 
@@ -89,8 +89,8 @@ namespace FrameworkTools.Tools.UC.Commands
 
             if (postitsNode.Count == 0)
             {
-                XmlNode postitselement = desktoNode.AppendChild(xmlDoc.CreateElement("PostIts"));
-                postitselement.AppendChild(postitElement);
+                XmlNode postItsElement = desktopNode.AppendChild(xmlDoc.CreateElement("PostIts"));
+                postItsElement.AppendChild(postitElement);
             }
             else
             {
