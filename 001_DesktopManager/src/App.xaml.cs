@@ -6,7 +6,7 @@ using System.Windows.Markup;
 using System.ComponentModel.Composition.Hosting;
 using System.Reflection;
 using DesktopManager.Tools;
-using NetAudioWpfDemo;
+using NAudioWpfDemo;
 
 namespace DesktopManager
 {

@@ -12,7 +12,7 @@ using FrameworkBases.Extensions;
 using FrameworkBases.Interfaces;
 using FrameworkTools.Tools.MiniTools;
 using FrameworkTools.Tools.UC.Commands;
-using NetAudioWpfDemo;
+using NAudioWpfDemo;
 using System;
 using System.Collections.Generic;
 using System.IO;

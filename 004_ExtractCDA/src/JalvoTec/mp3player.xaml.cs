@@ -19,9 +19,9 @@ using JalvoTec.Commands;
 using Microsoft.Win32;
 using MusicPlayerComponent.Mp3Player;
 using NAudio.Wave;
-using NetAudioWpfDemo;
-using NetAudioWpfDemo.AudioPlaybackDemo;
-using NetAudioWpfDemo.EqualizationDemo;
+using NAudioWpfDemo;
+using NAudioWpfDemo.AudioPlaybackDemo;
+using NAudioWpfDemo.EqualizationDemo;
 using System.ComponentModel.Composition;
 
 #endregion

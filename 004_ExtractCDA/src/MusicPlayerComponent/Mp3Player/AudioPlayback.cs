@@ -1,6 +1,6 @@
 using System;
 using NAudio.Wave;
-using NetAudioWpfDemo.EqualizationDemo;
+using NAudioWpfDemo.EqualizationDemo;
 
 namespace MusicPlayerComponent.Mp3Player
 {

@@ -1,7 +1,7 @@
 using System.Windows.Media;
 using BusinessLogic;
 using DesktopManager;
-using NetAudioWpfDemo.AudioPlaybackDemo;
+using NAudioWpfDemo.AudioPlaybackDemo;
 
 namespace MusicPlayerComponent.Mp3Player
 {

@@ -8,7 +8,7 @@ using System.Windows.Data;
 using NAudio.Dsp;
 using NAudio.Wave;
 
-namespace NetAudioWpfDemo.EqualizationDemo
+namespace NAudioWpfDemo.EqualizationDemo
 {
     public class EqualizerBand
     {

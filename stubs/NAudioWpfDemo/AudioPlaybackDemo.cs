@@ -2,7 +2,7 @@
 // registry serves: the contract and the spectrum analyser exported to the module scan.
 using System.ComponentModel.Composition;
 
-namespace NetAudioWpfDemo.AudioPlaybackDemo
+namespace NAudioWpfDemo.AudioPlaybackDemo
 {
     public interface IVisualizationPlugin
     {
