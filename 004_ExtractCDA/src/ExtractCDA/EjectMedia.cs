@@ -101,7 +101,7 @@ namespace ExtractCDA
 					}
 				}
 			}
-			result = CloseHandle(handle);
+			CloseHandle(handle);
 			// Returns true once the dismount succeeded, whatever the later removal and eject calls
 			// returned.
 			return IsOpen;

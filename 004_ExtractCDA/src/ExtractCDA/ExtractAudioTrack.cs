@@ -65,7 +65,7 @@ namespace ExtractCDA
 		/// <param name="tracks">ensemble des pistes sélectionnées</param>
 		/// <param name="device">lecteur de cd-rom</param>
 		/// <param name="OutputDir">dossier de sortie</param>
-		public void ExtrackTracks(TrackInfo[] tracks,string device,string OutputDir)
+		public void ExtractTracks(TrackInfo[] tracks,string device,string OutputDir)
 		{
 			Thread t=new Thread(ThProcTracks);
 			t.Priority = ThreadPriority.Lowest ;
@@ -177,20 +177,16 @@ namespace ExtractCDA
 			ptrWch = Marshal.AllocHGlobal(iSize);
 
 			// A device such as "D:" is opened as "\\.\D:".
-			IntPtr m_hDevice = NativeMethods.CreateFile(@"\\.\" + device,GENERIC_READ,ExtractAudioTrack.FILE_SHARE_READ ,IntPtr.Zero,ExtractAudioTrack.OPEN_EXISTING,FILE_ATTRIBUTE_NORMAL,IntPtr.Zero);
+			IntPtr hDevice = NativeMethods.CreateFile(@"\\.\" + device,GENERIC_READ,ExtractAudioTrack.FILE_SHARE_READ ,IntPtr.Zero,ExtractAudioTrack.OPEN_EXISTING,FILE_ATTRIBUTE_NORMAL,IntPtr.Zero);
 			IntPtr toc_ptr=Marshal.AllocHGlobal( Marshal.SizeOf(typeof(CDROM_TOC)) );
 			//-->http://msdn.microsoft.com/en-us/library/aa363147.aspx
-			bool status = NativeMethods.DeviceIoControl(m_hDevice, (uint) IOCTL_CDROM_READ_TOC, IntPtr.Zero,0, toc_ptr, (uint)Marshal.SizeOf(typeof(CDROM_TOC)), ref BytesReturned, IntPtr.Zero);
+			bool status = NativeMethods.DeviceIoControl(hDevice, IOCTL_CDROM_READ_TOC, IntPtr.Zero,0, toc_ptr, (uint)Marshal.SizeOf(typeof(CDROM_TOC)), ref BytesReturned, IntPtr.Zero);
 			
-			CDROM_TOC TableOfContents;
 			// If the table of contents cannot be read, nothing more is written and the file keeps
 			// only its placeholder headers; it is closed.
 			if ( status )
 			{
-				TableOfContents = (CDROM_TOC)Marshal.PtrToStructure(toc_ptr, typeof(CDROM_TOC));
 				Marshal.FreeHGlobal(toc_ptr);
-				
-				int size_CDROM_Read = Marshal.SizeOf(typeof(RAW_READ_INFO));
 				
 				GCHandle GCH;
 				
@@ -216,7 +212,7 @@ namespace ExtractCDA
 					IntPtr ptrRawRead= GCH.AddrOfPinnedObject();
 
 					//-->http://msdn.microsoft.com/en-us/library/aa363147.aspx
-					status=NativeMethods.DeviceIoControl(m_hDevice,IOCTL_CDROM_RAW_READ, ptrRawRead,(uint) Marshal.SizeOf(CdromRawRead), ptrWch ,(uint)iSize , ref BytesReturned , IntPtr.Zero);
+					status=NativeMethods.DeviceIoControl(hDevice,IOCTL_CDROM_RAW_READ, ptrRawRead,(uint) Marshal.SizeOf(CdromRawRead), ptrWch ,(uint)iSize , ref BytesReturned , IntPtr.Zero);
 					if (status)
 					{
 						// Copies the sectors of this batch: 63504 bytes for a full one.
@@ -233,7 +229,7 @@ namespace ExtractCDA
 					if (!status) break;
 				}
 				
-				NativeMethods.CloseHandle(m_hDevice) ;
+				NativeMethods.CloseHandle(hDevice) ;
 				
 				WCH.ChunkId = "data".ToCharArray();
 				// The data size equals the bytes of audio actually written.
@@ -265,7 +261,7 @@ namespace ExtractCDA
 			else
 			{
 				// The drive, the table of contents and the file are released.
-				NativeMethods.CloseHandle(m_hDevice);
+				NativeMethods.CloseHandle(hDevice);
 				Marshal.FreeHGlobal(toc_ptr);
 				BW.Close();
 			}

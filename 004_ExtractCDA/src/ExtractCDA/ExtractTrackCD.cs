@@ -29,7 +29,7 @@ namespace ExtractCDA
 		/// </summary>
 		private delegate void DelExtractTrackProgress(ExtractTrackEventArgs e);
 		#region variables pour la musique en cours
-		TrackInfo[] tis;
+		TrackInfo[] tracks;
         List<TrackInfo> trackSelected;
 
         IMainViewModel mainViewModel;
@@ -49,7 +49,7 @@ namespace ExtractCDA
         public string OpenDirectoryName { get { return openDirectoryName; } set { openDirectoryName = value; } }
         #endregion
         CDAInfo cda = new CDAInfo();
-        ExtractAudioTrack eat = new ExtractAudioTrack();
+        ExtractAudioTrack extractAudioTrack = new ExtractAudioTrack();
         #region private
         private void Form1_Load()
         {
@@ -69,8 +69,8 @@ namespace ExtractCDA
             // The clicked palette button's brush becomes the header background and the colour of
             // all three gradient stops. Assigning the stops directly replaces their ColorExtractCd
             // binding with a local value.
-            var t = DataContext as ExtractTrackCDViewModel;
-             t.ColorBackgound= (sender as Button).Background as SolidColorBrush;
+            var viewModel = DataContext as ExtractTrackCDViewModel;
+             viewModel.ColorBackgound= (sender as Button).Background as SolidColorBrush;
                GradientStopX0.Color = ((sender as Button).Background as SolidColorBrush).Color;
                GradientStopX1.Color = ((sender as Button).Background as SolidColorBrush).Color;
                GradientStopX2.Color = ((sender as Button).Background as SolidColorBrush).Color;
@@ -82,12 +82,11 @@ namespace ExtractCDA
         public void UpdateCtx(){
             var ctx = new ExtractTrackCDViewModel(mainViewModel);
             ctx.DataContextItem = new List<DataItem>();
-            tis = cda.GetTracksInfo(ComboBoxDrive.SelectedItem.ToString());
+            tracks = cda.GetTracksInfo(ComboBoxDrive.SelectedItem.ToString());
             List<DataItem> data = new List<DataItem>();
-            if (tis == null) return;
-            foreach (var i in tis)
+            if (tracks == null) return;
+            foreach (var ti in tracks)
             {
-                var ti = i;
                 var item = new DataItem()
                 {
                     TrackNumber = ti.TrackNumber.ToString(),
@@ -139,20 +138,20 @@ namespace ExtractCDA
 			// Nothing is extracted until a row is selected.
 			if (trackSelected == null) return;
 			// Removing first keeps exactly one subscription however often the button is clicked.
-			eat.Progression -= new ExtractTrackEventHandler(this.ExtractAudioTrack_OnProgression);
-			eat.Progression += new ExtractTrackEventHandler(this.ExtractAudioTrack_OnProgression);
+			extractAudioTrack.Progression -= new ExtractTrackEventHandler(this.ExtractAudioTrack_OnProgression);
+			extractAudioTrack.Progression += new ExtractTrackEventHandler(this.ExtractAudioTrack_OnProgression);
 			//gère les erreurs saisies pour le nom du fichier
-			eat.ExtractOneTrack(trackSelected[0],ComboBoxDrive.SelectedItem.ToString().Substring(0,2),Path.Combine(OpenDirectoryName+"\\",(string.IsNullOrEmpty(textBoxOuputName.Text)? trackSelected[0].Name: textBoxOuputName.Text) + ".wav"));
+			extractAudioTrack.ExtractOneTrack(trackSelected[0],ComboBoxDrive.SelectedItem.ToString().Substring(0,2),Path.Combine(OpenDirectoryName+"\\",(string.IsNullOrEmpty(textBoxOuputName.Text)? trackSelected[0].Name: textBoxOuputName.Text) + ".wav"));
 		}
 		#endregion
 		#region buttonExtract_Click
 		void buttonExtract_Click(object sender, EventArgs e)
 		{
 			if (trackSelected == null) return;
-			eat.Progression -= new ExtractTrackEventHandler(this.ExtractAudioTrack_OnProgression);
-			eat.Progression += new ExtractTrackEventHandler(this.ExtractAudioTrack_OnProgression);
+			extractAudioTrack.Progression -= new ExtractTrackEventHandler(this.ExtractAudioTrack_OnProgression);
+			extractAudioTrack.Progression += new ExtractTrackEventHandler(this.ExtractAudioTrack_OnProgression);
 			// trackSelected holds at most the one row picked in the grid.
-			eat.ExtrackTracks(trackSelected.ToArray(), ComboBoxDrive.SelectedItem.ToString().Substring(0,2),OpenDirectoryName);
+			extractAudioTrack.ExtractTracks(trackSelected.ToArray(), ComboBoxDrive.SelectedItem.ToString().Substring(0,2),OpenDirectoryName);
 		}
 		#endregion
 
@@ -210,14 +209,14 @@ namespace ExtractCDA
 		}
         private void ListViewPiste_SelectedCellsChanged(object sender, SelectedCellsChangedEventArgs e)
         {
-            DataGrid d = sender as DataGrid;
+            DataGrid grid = sender as DataGrid;
            
-            var dataItem = d.SelectedItem as DataItem;
+            var dataItem = grid.SelectedItem as DataItem;
 
             if (dataItem == null) return;
             // The row is matched by comparing the track number's text. FirstOrDefault yields null
             // when nothing matches.
-            trackSelected = new List<TrackInfo>() { tis.FirstOrDefault(ti => ti.TrackNumber.ToString().Equals(dataItem.TrackNumber))};
+            trackSelected = new List<TrackInfo>() { tracks.FirstOrDefault(ti => ti.TrackNumber.ToString().Equals(dataItem.TrackNumber))};
             // Prefills the name used by single-track extraction.
             textBoxOuputName.Text = dataItem.TrackInfo;
         }
@@ -226,10 +225,10 @@ namespace ExtractCDA
 		#region private
 		void EjectButton_Click(object sender, RoutedEventArgs e)
 		{
-			EjectMedia e1=new EjectMedia();
+			EjectMedia ejectMedia=new EjectMedia();
 			// Passes the drive name as listed, for example "D:\". EjectMediaDrive strips the
 			// backslash.
-			e1.EjectMediaDrive(ComboBoxDrive.SelectedItem.ToString());
+			ejectMedia.EjectMediaDrive(ComboBoxDrive.SelectedItem.ToString());
 		}
 		#endregion
 

@@ -35,8 +35,8 @@ namespace JalvoTec
 
         /// <summary>
         /// Decides which engine Play, Pause, Stop and Speed drive. True sends playback to
-        /// _MediaSoundPlayer; false sends it to _MediaPlayer. Only buttonOpenMedia_Click sets it,
-        /// when a non-mp3 file is opened, and nothing in this class sets it back to false.
+        /// _MediaSoundPlayer; false sends it to _MediaPlayer. buttonOpenMedia_Click sets it when a
+        /// non-mp3 file is opened, and buttonPlayMedia_Click clears it for an mp3 track.
         /// </summary>
         private bool _IsWaveFile;
         private SoundPlayer _MediaSoundPlayer;
@@ -673,7 +673,6 @@ namespace JalvoTec
             {
                 return;
             }
-            var viewModelEqualizer = EqualizationDemoViewComp.DataContext as EqualizationDemoViewModel;
             if (this._IsWaveFile)
             {
                 System.Windows.MessageBox.Show("Volume option wasn't disponible");
@@ -896,7 +895,6 @@ namespace JalvoTec
         private void checkBoxAutoReverse_Checked(object sender, RoutedEventArgs e)
         {
             this.AutoReverse = true;
-            var viewModel = this.DataContext as MusicPlayerComponent.Mp3Player.Mp3PlayerViewModel;
 
         }
 
@@ -940,9 +938,9 @@ namespace JalvoTec
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal,
                                 (Action)delegate()
                                 {
-                                    CommandSoundPlayer CommandSoundPlayer = new CommandSoundPlayer(true);
-                                    CommandSoundPlayer.SetInitializedData(mainViewModel);
-                                    CommandSoundPlayer.Execute(null);
+                                    CommandSoundPlayer command = new CommandSoundPlayer(true);
+                                    command.SetInitializedData(mainViewModel);
+                                    command.Execute(null);
 
                                 }
                                 );

@@ -45,7 +45,6 @@ namespace MusicPlayerComponent.Grabber
          {
              get
              {
-                 var colorX = mainViewModel.RandomColor;
                  // A colour is picked only on the first read, and only when the main view model
                  // allows random colours. Otherwise the stored value is returned, which is the
                  // default Color until set.
