@@ -28,19 +28,19 @@ namespace GenerateConfigurationBase
 
             var guid = Guid.NewGuid();
             // A fresh GUID per run keeps each generated script from overwriting an earlier one.
-            var fileName = string.Format("..\\..\\scripts\\generate-base-{0}.sql", guid.ToString());
+            var relativePath = string.Format("..\\..\\scripts\\generate-base-{0}.sql", guid.ToString());
 
             // The relative part starts from the folder of "Webdesk.sql", the current one, where the
             // scripts folder must already exist or CreateText throws.
-            var path = string.Format("{0}\\{1}", Path.GetDirectoryName(filename), fileName);
+            var path = string.Format("{0}\\{1}", Path.GetDirectoryName(filename), relativePath);
 
-            var stwriter = File.CreateText(path);
+            var writer = File.CreateText(path);
 
             // The whole script is built in memory before the file is written.
-            stwriter.Write(generateDefaultConfig);
+            writer.Write(generateDefaultConfig);
 
-            stwriter.Flush();
-            stwriter.Close();
+            writer.Flush();
+            writer.Close();
         }
     }
 }

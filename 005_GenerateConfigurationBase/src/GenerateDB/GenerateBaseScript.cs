@@ -103,7 +103,6 @@ namespace GenerateConfigurationBase.GenerateDB
         /// </returns>
         public string GenerateDefaultConfig(int numberDesktop, string password)
         {
-            var emptyString = string.Empty;
             var desktops = new List<Desktop>();
             // Scanned once and shared by every desktop, unlike the start menu list below.
             var allPicturesPath = this.AllPicturesPaths();
@@ -116,8 +115,8 @@ namespace GenerateConfigurationBase.GenerateDB
                 {
                     Id = i.ToString(),
                     Name = string.Format("Desktop {0}", i),
-                    Description = emptyString,
-                    Metadatas = emptyString,
+                    Description = string.Empty,
+                    Metadatas = string.Empty,
                     Background = allPicturesPath[i - 1].FullName,
                     Password = this.GetMd5Encrypt(password)
                 };
@@ -240,12 +239,12 @@ namespace GenerateConfigurationBase.GenerateDB
         {
             // Per-user Programs folder of the start menu; its files come before the public
             // desktop's files, which affects which 10 are taken.
-            var pathByYou = Environment.GetFolderPath(Environment.SpecialFolder.StartMenu) + @"\Programs";
-            var filesByMenu = this.AllFiles2(pathByYou);
+            var userProgramsPath = Environment.GetFolderPath(Environment.SpecialFolder.StartMenu) + @"\Programs";
+            var filesByMenu = this.AllFiles2(userProgramsPath);
 
             // PUBLIC: Public Desktop
-            var pathByPublic = Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory);
-            filesByMenu.AddRange(this.AllFiles2(pathByPublic));
+            var publicDesktopPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory);
+            filesByMenu.AddRange(this.AllFiles2(publicDesktopPath));
 
             return filesByMenu;
         }
@@ -258,10 +257,9 @@ namespace GenerateConfigurationBase.GenerateDB
         /// </returns>
         public List<FileInfo> AllAccessoriesPaths()
         {
-            var pathByYou = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\Microsoft\Windows\Start Menu\Programs\Accessories";
-            var filesByMenu = this.AllFiles(pathByYou);
+            var accessoriesPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\Microsoft\Windows\Start Menu\Programs\Accessories";
 
-            return filesByMenu;
+            return this.AllFiles(accessoriesPath);
         }
 
         /// <summary>
@@ -273,11 +271,11 @@ namespace GenerateConfigurationBase.GenerateDB
         public List<FileInfo> AllPicturesPaths()
         {
             var myPictures = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
-            var picturesByPics = this.AllFiles(myPictures);
+            var pictures = this.AllFiles(myPictures);
 
             // Comparison is case-insensitive via ToUpper, so ".jpg" and ".JPG" both match; ".jpeg"
             // does not.
-            return picturesByPics.Where(f => f.Extension.ToUpper() == ".JPG").ToList();
+            return pictures.Where(f => f.Extension.ToUpper() == ".JPG").ToList();
         }
     }
 }
